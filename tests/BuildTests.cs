@@ -1,0 +1,11 @@
+using System.Reflection;
+using Xunit;
+
+public class BuildTests
+{
+    [Fact]
+    public void PluginAssemblyLoads()
+    {
+        Assert.Equal("OptimizationPlugin", Assembly.Load("OptimizationPlugin").GetName().Name);
+    }
+}
