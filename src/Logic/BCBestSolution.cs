@@ -149,7 +149,7 @@ namespace ELDENIA.Arena.Logic
                     {
                         OptData_ObjectModify optData =
                             new OptData_ObjectModify(parentBes, ew.DataObject.ID,
-                                                     ModificationType.ModificationTypeQualifier, false);
+                                                     ModificationType.Modify, false);
                         CStateServiceProvider.Instance.SetState(optData);
                     }
 
@@ -189,7 +189,7 @@ namespace ELDENIA.Arena.Logic
                 {
                     OptData_ObjectModify optData =
                         new OptData_ObjectModify(parentBes, ew.DataObject.ID,
-                                                 ModificationType.ModificationTypeQualifier, false);
+                                                 ModificationType.Modify, false);
                     CStateServiceProvider.Instance.SetState(optData);
                 }
 
@@ -290,7 +290,7 @@ namespace ELDENIA.Arena.Logic
         /// <summary>
         /// gets the underlying optimization data
         /// </summary>
-        protected Optimization OptData
+        protected ELDENIA.Arena.UI.Visualization.Optimization OptData
         {
             get { return this.ParentData.OptData; }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ELDENIA.ADK;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.Editors;
@@ -102,7 +101,7 @@ namespace ELDENIA.Arena.Logic
         /// </summary>
         static public string ActionAdd(IActionHistoryContext historyContext, string sNewName, int iIndex)
         {
-            string path = ELDENIA.Arena.UI.Visualization.Visualization.PGWOptConstraint.GetRootPath(iIndex);
+            ActionHistoryPath path = ELDENIA.Arena.UI.Visualization.Visualization.PGWOptConstraint.GetRootPath(iIndex);
             ELDENIA.Arena.UI.Visualization.Constraint ct = null;
             EditorWindow ew = ELDENIA.ADK.UI.Services.EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
             if (ew != null)
@@ -215,7 +214,7 @@ namespace ELDENIA.Arena.Logic
         public override bool MarkBCObjBase(string sID, bool bInclude)
         {
             EditorWindow ew = ELDENIA.ADK.UI.Services.EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
-            string path = GetRootPath();
+            ActionHistoryPath path = GetRootPath();
             return History.DoAction((s) =>
             {
                 if (!string.Equals(sID, ""))
@@ -328,7 +327,7 @@ namespace ELDENIA.Arena.Logic
 
         public override bool Delete(DeleteInfo info)
         {
-            string path = GetRootPath();
+            ActionHistoryPath path = GetRootPath();
             ELDENIA.Arena.UI.Visualization.Constraint old_data = null;
             History.DoAction((s) =>
             {
@@ -409,7 +408,7 @@ namespace ELDENIA.Arena.Logic
             // The linear flag is captured too, because the action overwrites it on every edit.
             bool bLinearExpression = Data.LinearExpression;
 
-            string path = GetRootPath();
+            ActionHistoryPath path = GetRootPath();
             return History.DoAction((s) =>
             {
                 if (!string.Equals(sID, ""))

@@ -98,7 +98,7 @@ namespace ELDENIA.Arena.Logic
       // The editor window is captured once, so undo and redo notify this editor even if another
       // window is active by then.
       EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
-      string rootPath = GetRootPath();
+      ActionHistoryPath rootPath = GetRootPath();
       // Copies the array into a list so that both the do and undo lambdas work on the same fixed
       // set of items, even after the caller reuses its array.
       List<object> list = new List<object>(objs);
@@ -114,7 +114,7 @@ namespace ELDENIA.Arena.Logic
                      bcCO.IgnoreSender(this);
                      CStateServiceProvider.Instance.SetState(bcCO);
 
-                     var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.EDIT, false);
+                     var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                      CStateServiceProvider.Instance.SetState(smd);
 
                      Selected = true;
@@ -129,7 +129,7 @@ namespace ELDENIA.Arena.Logic
                    }
                    if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                    {
-                     var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.EDIT, false);
+                     var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                      CStateServiceProvider.Instance.SetState(smd);
                    }
                    // Re-select the subtree objective object
@@ -198,7 +198,7 @@ namespace ELDENIA.Arena.Logic
               OptObject_Control dataCtl = dragInfo[0].Data as OptObject_Control;
               if (dataCtl.AddConRecord != null)
               {
-                string rootPath = GetRootPath();
+                ActionHistoryPath rootPath = GetRootPath();
                 ELDENIA.Arena.UI.Visualization.Constraint old_data = null;
                 History.DoAction(s =>
                     {
@@ -214,7 +214,7 @@ namespace ELDENIA.Arena.Logic
                       EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                       if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                       {
-                        var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.ADD, false);
+                        var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Add, false);
                         CStateServiceProvider.Instance.SetState(smd);
 
                         var refsh = new ToolbarItem_Refresh(old_data.ID);
@@ -233,7 +233,7 @@ namespace ELDENIA.Arena.Logic
                         EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                         if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                         {
-                          var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.EDIT, false);
+                          var smd = new OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                           CStateServiceProvider.Instance.SetState(smd);
 
                           Selected = true;
@@ -279,7 +279,7 @@ namespace ELDENIA.Arena.Logic
     /// </summary>
     public virtual void SelectAll(object sender, EventArgs e)
     {
-      string rootPath = GetRootPath();
+      ActionHistoryPath rootPath = GetRootPath();
       var constraintVarOldData = new List<Constraint>();
       History.DoAction(s =>
                {
@@ -298,7 +298,7 @@ namespace ELDENIA.Arena.Logic
                    }
                  }
 
-                 var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT);
+                 var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify);
                  CStateServiceProvider.Instance.SetState(smd);
 
                  Selected = true;
@@ -315,7 +315,7 @@ namespace ELDENIA.Arena.Logic
             constraintVar.Included = false;
           }
         }
-        var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT);
+        var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify);
         CStateServiceProvider.Instance.SetState(smd);
 
         Selected = true;
@@ -329,7 +329,7 @@ namespace ELDENIA.Arena.Logic
     /// </summary>
     public void ClearAll(object sender, EventArgs e)
     {
-      string rootPath = GetRootPath();
+      ActionHistoryPath rootPath = GetRootPath();
       var constraintVarOldData = new List<Constraint>();
       History.DoAction(s =>
                {
@@ -344,7 +344,7 @@ namespace ELDENIA.Arena.Logic
                      constraintVarOldData.Add(constraintVar);
                    }
                  }
-                 var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT);
+                 var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify);
                  CStateServiceProvider.Instance.SetState(smd);
 
                  Selected = true;
@@ -359,7 +359,7 @@ namespace ELDENIA.Arena.Logic
             constraintVar.Included = true;
           }
         }
-        var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT);
+        var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify);
         CStateServiceProvider.Instance.SetState(smd);
 
 
@@ -374,7 +374,7 @@ namespace ELDENIA.Arena.Logic
     /// </summary>
     public void Add(object sender, EventArgs e)
     {
-      string rootPath = GetRootPath();
+      ActionHistoryPath rootPath = GetRootPath();
       Constraint ct = null;
       string sNewName = "";
       EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
@@ -413,7 +413,7 @@ namespace ELDENIA.Arena.Logic
 
                    ct.LinearExpression = false;
 
-                   var smd = new OptData_ObjectModify(this, ID, ModificationType.ADD, false);
+                   var smd = new OptData_ObjectModify(this, ID, ModificationType.Add, false);
                    CStateServiceProvider.Instance.SetState(smd);
 
                    var refsh = new ToolbarItem_Refresh(ct.ID);
@@ -431,7 +431,7 @@ namespace ELDENIA.Arena.Logic
             (ew as OptimizationEditor).OptObjManager.RemoveObject(ct.ID);
             ProblemDefinitionData.Constraints.Remove(ct);
 
-            var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT, false);
+            var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify, false);
             CStateServiceProvider.Instance.SetState(smd);
             Selected = true;
 
@@ -469,7 +469,7 @@ namespace ELDENIA.Arena.Logic
       if (objs == null)
         return false;
 
-      string rootPath = GetRootPath();
+      ActionHistoryPath rootPath = GetRootPath();
       var OldData = new List<ELDENIA.Arena.UI.Visualization.Constraint>();
       // The snapshot is taken once. After undo, only the constraints included before the first run
       // remain included.
@@ -486,7 +486,7 @@ namespace ELDENIA.Arena.Logic
            cons.Included = true;
          }
 
-         var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT);
+         var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify);
          CStateServiceProvider.Instance.SetState(smd);
          Selected = true;
          return true;
@@ -501,7 +501,7 @@ namespace ELDENIA.Arena.Logic
              }
            }
 
-           var smd = new OptData_ObjectModify(this, ID, ModificationType.EDIT);
+           var smd = new OptData_ObjectModify(this, ID, ModificationType.Modify);
            CStateServiceProvider.Instance.SetState(smd);
            Selected = true;
 

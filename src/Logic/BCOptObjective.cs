@@ -40,7 +40,7 @@ namespace ELDENIA.Arena.Logic
       else
       {
         // Use black and white icon
-        m_iconKey = Services.GraphicsServiceProvider.Instance.GetBWPictureItem(ICON_KEY).Key;
+        m_iconKey = GraphicsServiceProvider.Instance.GetBWPictureItem(ICON_KEY).Key;
       }
 
       m_OptType = OptObjectType.OPTOBJECTIVES;
@@ -580,7 +580,7 @@ namespace ELDENIA.Arena.Logic
 
     public override bool Delete(DeleteInfo info)
     {
-      String sRoot = GetRootPath();
+      ActionHistoryPath sRoot = GetRootPath();
 
       Objective old_data = null;
       History.DoAction(

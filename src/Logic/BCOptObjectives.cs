@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ELDENIA.ADK;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
 using ELDENIA.ADK.UI.Editors;
@@ -97,7 +96,7 @@ namespace ELDENIA.Arena.Logic
         public override bool DeleteBCItems(object[] objs)
         {
             EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
-            string path = GetRootPath();
+            ActionHistoryPath path = GetRootPath();
             // Copied so the undo and redo actions keep their own list of the items being deleted.
             List<object> objs2 = new List<object>(objs);
 
@@ -222,7 +221,7 @@ namespace ELDENIA.Arena.Logic
                             // anything else is ignored without an undo entry.
                             if (objCtl.AddObjRecord != null)
                             {
-                                string path = GetRootPath();
+                                ActionHistoryPath path = GetRootPath();
                                 Objective old_data = null;
                                 History.DoAction(
                                     s =>
@@ -324,7 +323,7 @@ namespace ELDENIA.Arena.Logic
 
         public void Add(object sender, EventArgs e)
         {
-            string path = GetRootPath();
+            ActionHistoryPath path = GetRootPath();
 
             Objective ob = null;
             string sNewName = "";

@@ -8,15 +8,9 @@ using ELDENIA.ADK.UI.Editors;
 using ELDENIA.ADK.UI.Registration;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.States;
-using ELDENIA.ADK.UI.UITypeEditors;
-using ELDENIA.ADK.UI.Utils;
 using ELDENIA.Arena.UI.Visualization;
-using ELDENIA.ADK.UI.Dialogs;
 using ELDENIA.DataStore.Engine;
-using ELDENIA.OWAccess;
-using ELDENIA.UTILITIES.Engine;
 using ELDENIA.Arena3D.Design;
-using UserInfo = ELDENIA.ADK.UI.Utils.UserInfo;
 
 namespace ELDENIA.Arena.Logic
 {
@@ -86,8 +80,8 @@ namespace ELDENIA.Arena.Logic
         /// </summary>
         public static string ActionAdd(IActionHistoryContext historyContext, String sNewName, int iIndex )
         {            
-            String sPath;
-            sPath = Visualization.PGWOptConstraint.GetRootPath(iIndex);
+            ActionHistoryPath sPath;
+            sPath = ELDENIA.Arena.UI.Visualization.Visualization.PGWOptSuggestedSolution.GetRootPath(iIndex);
              SuggestedSolution sg = null;
             string sNewName2 = "";
            
@@ -233,8 +227,8 @@ namespace ELDENIA.Arena.Logic
         /// </summary>
         public static String DragBestSolutionAdd(IActionHistoryContext historyContext, BestSolution bs, int iIndex)
         {
-             String sPath;
-            sPath = Visualization.PGWOptConstraint.GetRootPath(iIndex);
+             ActionHistoryPath sPath;
+            sPath = ELDENIA.Arena.UI.Visualization.Visualization.PGWOptSuggestedSolution.GetRootPath(iIndex);
              SuggestedSolution sg = null;
             string sNewName2 = ""; 
             
@@ -351,7 +345,7 @@ namespace ELDENIA.Arena.Logic
          {
              EditorWindow activeEw = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
 
-             string sPath = GetRootPath(); ;
+             ActionHistoryPath sPath = GetRootPath(); ;
              bool retval =
                 History.DoAction(
                     delegate(ActionState s)
@@ -430,7 +424,7 @@ namespace ELDENIA.Arena.Logic
             }
             EditorWindow activeEw = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
 
-            string sPath = GetRootPath();
+            ActionHistoryPath sPath = GetRootPath();
 
             bool retval =
                History.DoAction(
@@ -616,7 +610,7 @@ namespace ELDENIA.Arena.Logic
         /// </summary>
         public override bool Delete(DeleteInfo info)
         {
-            string sPath = GetRootPath();
+            ActionHistoryPath sPath = GetRootPath();
             SuggestedSolution old_data = null;
             History.DoAction(
                         delegate(ActionState s)

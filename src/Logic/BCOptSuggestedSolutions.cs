@@ -6,17 +6,11 @@ using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.BusinessClasses;
 using ELDENIA.ADK.UI.Editors;
 using ELDENIA.DataStore.Engine;
-using ELDENIA.DataStore.Schema;
-using ApplicationCore;
-using ELDENIA.ADK.UI.Editors.StateEditor;
-using ELDENIA.ADK.UI.Editors.Tools;
-using ELDENIA.ADK.UI.SearchControl;
 using System.Windows.Forms;
 using ELDENIA.ADK.UI.Registration;
 using ELDENIA.Arena.UI;
 using ELDENIA.Arena.UI.Visualization;
 
-using ELDENIA.Arena.UI.Visualization.Commands;
 
 using ELDENIA.Arena.UI.Visualization.Visualization;
 
@@ -105,7 +99,7 @@ namespace ELDENIA.Arena.Logic
                 bcObj = new BCOptSuggestedSolution(ss);
                 bcObj.PGWObject = new PGWOptSuggestedSolution(bcObj, this.ProblemDefinitionData, true);
                 bco = bcObj as BCOptObjectBase;
-                bco.AddName(this.Data.Name, bco.Name);
+                bco.AddName(new string[] { this.Data.Name, bco.Name });
                 this.OptObjManager.AddObject(bcObj);
 
                 bcchildren.Add(bcObj);
@@ -157,7 +151,7 @@ namespace ELDENIA.Arena.Logic
         {
             EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
 
-            string rootPath = GetRootPath();
+            ActionHistoryPath rootPath = GetRootPath();
 
             // The objects are copied into a list of their own, so the do and undo delegates keep
             // working on the same set across repeated redo/undo.
@@ -184,7 +178,7 @@ namespace ELDENIA.Arena.Logic
                         appobj.IgnoreSender(this);
                         CStateServiceProvider.Instance.SetState(appobj);
 
-                        ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                        ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                         CStateServiceProvider.Instance.SetState(objData);
 
                         // Selecting the folder after a delete keeps a valid selection once the
@@ -208,7 +202,7 @@ namespace ELDENIA.Arena.Logic
 
                     if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                     {
-                        ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                        ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                         CStateServiceProvider.Instance.SetState(objData);
                     }
 
@@ -288,7 +282,7 @@ namespace ELDENIA.Arena.Logic
                                 OptObject_Control control = items[0].Data as OptObject_Control;
                                 if (control.AddSugRecord != null)
                                 {
-                                    string rootPath = GetRootPath();
+                                    ActionHistoryPath rootPath = GetRootPath();
 
                                     SuggestedSolution old_data = null;
                                     History.DoAction
@@ -309,7 +303,7 @@ namespace ELDENIA.Arena.Logic
                                             EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                                             if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                                             {
-                                                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.MODIFY, false);
+                                                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                                                 CStateServiceProvider.Instance.SetState(objData);
                                                 ELDENIA.ADK.UI.States.ToolbarItem_Refresh refreshstate = new ELDENIA.ADK.UI.States.ToolbarItem_Refresh(old_data.ID);
                                                 CStateServiceProvider.Instance.SetState(refreshstate);
@@ -328,7 +322,7 @@ namespace ELDENIA.Arena.Logic
                                                 EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                                                 if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                                                 {
-                                                    ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.MODIFY, false);
+                                                    ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                                                     CStateServiceProvider.Instance.SetState(objData);
 
                                                     this.Selected = true; 
@@ -350,7 +344,7 @@ namespace ELDENIA.Arena.Logic
                                         MessageBox.Show(resourceManager.GetString("STR_SAMENAME"), resourceManager.GetString("STR_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         return;
                                     }
-                                    string rootPath = GetRootPath();
+                                    ActionHistoryPath rootPath = GetRootPath();
 
                                     SuggestedSolution old_data = null;
                                     History.DoAction
@@ -379,7 +373,7 @@ namespace ELDENIA.Arena.Logic
                                             EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                                             if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                                             {
-                                                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.MODIFY, false);
+                                                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                                                 CStateServiceProvider.Instance.SetState(objData);
 
                                                 ELDENIA.ADK.UI.States.ToolbarItem_Refresh refreshstate = new ELDENIA.ADK.UI.States.ToolbarItem_Refresh(old_data.ID);
@@ -410,7 +404,7 @@ namespace ELDENIA.Arena.Logic
                                                 EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                                                 if (ew != null && ew.DataObject.Type.Equals("Optimization"))
                                                 {
-                                                    ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.MODIFY, false);
+                                                    ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                                                     CStateServiceProvider.Instance.SetState(objData);
 
                                                     this.Selected = true; 
@@ -476,7 +470,7 @@ namespace ELDENIA.Arena.Logic
         }
         public void Add(object sender, EventArgs e)
         {
-            string rootPath = GetRootPath();
+            ActionHistoryPath rootPath = GetRootPath();
 
             SuggestedSolution sg = null;
             string sNewName = "";
@@ -520,7 +514,7 @@ namespace ELDENIA.Arena.Logic
                     sg.Name = sNewName;
                     sg.Included = true;
 
-                    ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.ADD, false);
+                    ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Add, false);
                     CStateServiceProvider.Instance.SetState(objData);
 
                     ELDENIA.ADK.UI.States.ToolbarItem_Refresh refreshstate = new ELDENIA.ADK.UI.States.ToolbarItem_Refresh(sg.ID);
@@ -541,7 +535,7 @@ namespace ELDENIA.Arena.Logic
                         ((OptimizationEditor)ew).OptObjManager.RemoveObject(sg.ID);
                         ((OptimizationEditor)ew).OptProblem.SuggestedSolutions.Remove(sg);
 
-                        ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.MODIFY, false);
+                        ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, ew.DataObject.ID, ModificationType.Modify, false);
                         CStateServiceProvider.Instance.SetState(objData);
 
                         this.Selected = true;
@@ -560,7 +554,7 @@ namespace ELDENIA.Arena.Logic
         }
         public void SelectAll(object sender, EventArgs e)
         {
-            string rootPath = GetRootPath();
+            ActionHistoryPath rootPath = GetRootPath();
             // This list holds the solutions that were already included before Select All. Undo
             // clears only the rest, which are the ones this action switched on. A redo appends
             // them again, but the identity check in IsSSolutionVarIn gives the same result with
@@ -581,7 +575,7 @@ namespace ELDENIA.Arena.Logic
                         varOldData.Add(va);
                     }
                 }
-                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                 CStateServiceProvider.Instance.SetState(objData);
 
                 this.Selected = true;
@@ -597,7 +591,7 @@ namespace ELDENIA.Arena.Logic
                         va.Included = false;
                     }
                 }
-                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                 CStateServiceProvider.Instance.SetState(objData);
 
                 this.Selected = true;
@@ -607,7 +601,7 @@ namespace ELDENIA.Arena.Logic
         }
         public void ClearAll(object sender, EventArgs e)
         {
-            string rootPath = GetRootPath();
+            ActionHistoryPath rootPath = GetRootPath();
             // This list holds the solutions that were already excluded before Clear All. Undo
             // re-includes only the others, so the earlier mix of marks comes back. For example,
             // with three solutions where only the second was excluded, undo marks the first and
@@ -628,7 +622,7 @@ namespace ELDENIA.Arena.Logic
                         varOldData.Add(va);
                     }
                 }
-                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                 CStateServiceProvider.Instance.SetState(objData);
 
                 this.Selected = true;
@@ -644,7 +638,7 @@ namespace ELDENIA.Arena.Logic
                         va.Included = true;
                     }
                 }
-                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                 CStateServiceProvider.Instance.SetState(objData);
 
                 this.Selected = true;
@@ -760,7 +754,7 @@ namespace ELDENIA.Arena.Logic
                 return false;
             }
 
-            string rootPath = GetRootPath();
+            ActionHistoryPath rootPath = GetRootPath();
             // The snapshot of included solutions is taken once, before the action runs, and every
             // undo is measured against it. Undo clears anything not in the snapshot. It never
             // re-includes, because marking only turns Included on.
@@ -782,7 +776,7 @@ namespace ELDENIA.Arena.Logic
                 {
                     va.Included = true;
                 }
-                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                 CStateServiceProvider.Instance.SetState(objData);
 
                 this.Selected = true;
@@ -798,7 +792,7 @@ namespace ELDENIA.Arena.Logic
                         va.Included = false;
                     }
                 }
-                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.MODIFY, false);
+                ELDENIA.ADK.UI.States.OptData_ObjectModify objData = new ELDENIA.ADK.UI.States.OptData_ObjectModify(this, this.ID, ModificationType.Modify, false);
                 CStateServiceProvider.Instance.SetState(objData);
 
                 this.Selected = true;

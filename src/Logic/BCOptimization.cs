@@ -141,6 +141,11 @@ namespace ELDENIA.Arena.Logic {
          }
       }
 
+      //Path of an .opt file the editor imports on open; "" loads from the model
+      public string strFileName { get; set; } = "";
+
+      public bool bImport { get; set; }
+
       public OptObjectManager OptObjManager {
          get {
             return m_OptObjMan;

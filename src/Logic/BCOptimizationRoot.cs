@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Arena;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.DataVisualization;
 using ELDENIA.ADK.UI.Registration;
 using ELDENIA.ADK.UI.ToolWindows;
 using System.Windows;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Arena;
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.DataVisualization;
 using ELDENIA.ADK.UI.Registration;
 using ELDENIA.ADK.UI;
 using System.Windows.Forms;
@@ -88,13 +87,13 @@ namespace ELDENIA.Arena.Logic
         {
             get
             {
-                if (OptRunModeType == OptRunMode.OPTNORMAL || OptRunModeType == OptRunMode.OPTNO)
+                if (OptRunModeType == OptRunMode.OPTRUN || OptRunModeType == OptRunMode.OPTNO)
                     m_OptType = OptObjectType.OPTOPTIMIZATIONS;
                 if (OptRunModeType == OptRunMode.OPTREFINE)
                 {
                     // Assigning through the setter stores into the same field that is returned
                     // below.
-                    if (ProblemDefinitionData.RefineSolutions.RefineType == RefineAdvancedOpt.DONOTRUNREFINE)
+                    if (ProblemDefinitionData.RefineSolutions.RefineType == RefineAdvancedOpt.NO_ADVANCEDOPT)
                         GetType = OptObjectType.OPTOPTIMIZATIONS;
                     if (ProblemDefinitionData.RefineSolutions.RefineType == RefineAdvancedOpt.RUNMOREREPILICATIOS)
                         GetType = OptObjectType.OPTREPLICATIONS;

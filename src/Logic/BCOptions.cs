@@ -3,8 +3,8 @@ using System.Windows;
 using Arena;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.DataVisualization;
 using ELDENIA.ADK.UI.Registration;
+using ELDENIA.Arena.UI.Visualization;
 using System.Windows.Forms;
 using System.Drawing.Design;
 

@@ -3,7 +3,6 @@ using System.Windows;
 using Arena;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.DataVisualization;
 using ELDENIA.ADK.UI.Registration;
 using System.Windows.Forms;
 using System.Drawing.Design;

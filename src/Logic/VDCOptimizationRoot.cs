@@ -1,9 +1,7 @@
 using ELDENIA.ADK.UI.VirtualDataClasses;
 using ELDENIA.Arena3D.Design;
-using ELDENIA.ADK.Resources;
 using ELDENIA.Arena.UI.Visualization;
 using ELDENIA.ADK.UI.ToolWindows;
-using ELDENIA.ADK.UI.NodeStructure;
 using ELDENIA.ADK.UI;
 
 namespace ELDENIA.Arena.Logic

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using ELDENIA.ADK.UI.Editors;
 using ELDENIA.Arena.Logic;
-using ELDENIA.ADK.Resources;
 
 
 namespace ELDENIA.Arena.UI.Visualization 

@@ -727,7 +727,7 @@ namespace ELDENIA.Arena.UI.Visualization
 				
 				//Find the one active objective for the solution and display its value
 				OQDouble aVal = null;
-				ObjectiveDef anObjective = m_problem.ActiveObjective();
+				Objective anObjective = m_problem.ActiveObjective();
 				aVal = new OQDouble(nthSol.GetObjectiveValue());
 				row[ObjectiveValueColumn] = aVal.ToString();
 				

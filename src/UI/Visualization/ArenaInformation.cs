@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Xml;
-using ELDENIA.Arena.UI.Session;
 
 namespace ELDENIA.Arena.UI.Visualization
 {
@@ -94,8 +93,8 @@ namespace ELDENIA.Arena.UI.Visualization
                   // which is kept as it is.
                   if (sv.Category == "") sv.Category = "None";
                   sv.ControlName = r[ATTR_NAME];
-                  sv.ControlType = Visualization.SimulationVariable.SimulationVariableType.RESOURCE;
-                  sv.ArrayType = Visualization.SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
+                  sv.ControlType = SimulationVariable.SimulationVariableType.RESOURCE;
+                  sv.ArrayType = SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
                   // A missing or non-numeric number attribute throws here and ends the whole read.
                   sv.SymbolNumber = int.Parse(r[ATTR_NUMBER]);
 
@@ -120,7 +119,7 @@ namespace ELDENIA.Arena.UI.Visualization
                   sv.Category = r[ATTR_CATEGORY];
                   if (sv.Category == "") sv.Category = "None";
                   sv.ControlName = r[ATTR_NAME];
-                  sv.ControlType = Visualization.SimulationVariable.SimulationVariableType.VARIABLE;
+                  sv.ControlType = SimulationVariable.SimulationVariableType.VARIABLE;
                   // An empty number attribute is stored as -1. A missing attribute gives null, and
                   // reading its Length throws, which ends the read.
                   val = r[ATTR_NUMBER];
@@ -152,11 +151,11 @@ namespace ELDENIA.Arena.UI.Visualization
                   // with startingvariableindex="12" and numdimensions="0" gives symbol 12.
                   if (sv.NumDimensions > 0)
                   {
-                    sv.ArrayType = Visualization.SimulationVariable.ArenaVarElementType.ARRAY;
+                    sv.ArrayType = SimulationVariable.ArenaVarElementType.ARRAY;
                   }
                   else
                   {
-                    sv.ArrayType = Visualization.SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
+                    sv.ArrayType = SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
                     sv.SymbolNumber = sv.StartIndex;
                   }
                   SimulationVariables.Add(sv);
@@ -171,7 +170,7 @@ namespace ELDENIA.Arena.UI.Visualization
                   so.Category = r[ATTR_CATEGORY];
                   if (so.Category == "") so.Category = "None";
                   so.ResponseName = r[ATTR_NAME];
-                  so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.VARIABLE;
+                  so.ResponseType = SimulationOutput.SimulationOutputType.VARIABLE;
                   so.DataType = "Variable";
                   // Same rule as for controls: an empty value gives -1 and a missing attribute
                   // throws.
@@ -192,11 +191,11 @@ namespace ELDENIA.Arena.UI.Visualization
                   // index.
                   if (so.NumDimensions > 0)
                   {
-                    so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.ARRAY;
+                    so.ArrayType = SimulationOutput.ArenaOutElementType.ARRAY;
                   }
                   else
                   {
-                    so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                    so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                     so.SymbolNumber = so.StartIndex;
                   }
                   SimulationOutputs.Add(so);
@@ -213,8 +212,8 @@ namespace ELDENIA.Arena.UI.Visualization
                   so.Category = r[ATTR_CATEGORY];
                   if (so.Category == "") so.Category = "None";
                   so.ResponseName = r[ATTR_NAME];
-                  so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.DSTAT;
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                  so.ResponseType = SimulationOutput.SimulationOutputType.DSTAT;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                   so.SymbolNumber = int.Parse(r[ATTR_NUMBER]);
                   so.DataType = r[ATTR_DATATYPE];
                   so.ProcessID = r[ATTR_PROCESSID];
@@ -228,8 +227,8 @@ namespace ELDENIA.Arena.UI.Visualization
                   so.Category = r[ATTR_CATEGORY];
                   if (so.Category == "") so.Category = "None";
                   so.ResponseName = r[ATTR_NAME];
-                  so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.CSTAT;
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                  so.ResponseType = SimulationOutput.SimulationOutputType.CSTAT;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                   so.SymbolNumber = int.Parse(r[ATTR_NUMBER]);
                   so.DataType = r[ATTR_DATATYPE];
                   so.ProcessID = r[ATTR_PROCESSID];
@@ -243,8 +242,8 @@ namespace ELDENIA.Arena.UI.Visualization
                   so.Category = r[ATTR_CATEGORY];
                   if (so.Category == "") so.Category = "None";
                   so.ResponseName = r[ATTR_NAME];
-                  so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.TALLY;
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                  so.ResponseType = SimulationOutput.SimulationOutputType.TALLY;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                   so.SymbolNumber = int.Parse(r[ATTR_NUMBER]);
                   so.DataType = r[ATTR_DATATYPE];
                   so.ProcessID = r[ATTR_PROCESSID];
@@ -258,8 +257,8 @@ namespace ELDENIA.Arena.UI.Visualization
                   so.Category = r[ATTR_CATEGORY];
                   if (so.Category == "") so.Category = "None";
                   so.ResponseName = r[ATTR_NAME];
-                  so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.COUNTER;
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                  so.ResponseType = SimulationOutput.SimulationOutputType.COUNTER;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                   so.SymbolNumber = int.Parse(r[ATTR_NUMBER]);
                   so.DataType = r[ATTR_DATATYPE];
                   so.ProcessID = r[ATTR_PROCESSID];
@@ -274,8 +273,8 @@ namespace ELDENIA.Arena.UI.Visualization
                   so.Category = r[ATTR_CATEGORY];
                   if (so.Category == "") so.Category = "None";
                   so.ResponseName = r[ATTR_NAME];
-                  so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.OUTPUT;
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                  so.ResponseType = SimulationOutput.SimulationOutputType.OUTPUT;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                   so.SymbolNumber = int.Parse(r[ATTR_NUMBER]);
                   so.DataType = r[ATTR_DATATYPE];
                   so.ProcessID = r[ATTR_PROCESSID];
@@ -317,8 +316,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 // An empty category becomes "None", as in ReadXML. A null category is kept.
                 if (sv.Category == "") sv.Category = "None";
                 sv.ControlName = i.Name;
-                sv.ControlType = Visualization.SimulationVariable.SimulationVariableType.RESOURCE;
-                sv.ArrayType = Visualization.SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
+                sv.ControlType = SimulationVariable.SimulationVariableType.RESOURCE;
+                sv.ArrayType = SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
                 // The initial value is taken as given, so no "Infinite" text handling applies
                 // here.
                 sv.CurrentValue = i.InitialValue;
@@ -330,7 +329,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 sv.Category = i.Category;
                 if (sv.Category == "") sv.Category = "None";
                 sv.ControlName = i.Name;
-                sv.ControlType = Visualization.SimulationVariable.SimulationVariableType.VARIABLE;
+                sv.ControlType = SimulationVariable.SimulationVariableType.VARIABLE;
                 sv.CurrentValue = i.InitialValue;
                 sv.NumDimensions = i.NumDimensions;
                 sv.Dim1LowerLimit = i.Dim1LowerLimit;
@@ -341,11 +340,11 @@ namespace ELDENIA.Arena.UI.Visualization
                 // Zero or negative dimensions are treated as a scalar, the same rule ReadXML uses.
                 if (sv.NumDimensions > 0)
                 {
-                  sv.ArrayType = Visualization.SimulationVariable.ArenaVarElementType.ARRAY;
+                  sv.ArrayType = SimulationVariable.ArenaVarElementType.ARRAY;
                 }
                 else
                 {
-                  sv.ArrayType = Visualization.SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
+                  sv.ArrayType = SimulationVariable.ArenaVarElementType.SINGLEELEMENT;
                   // StartIndex is not assigned from the item in this method, so the symbol number
                   // here is whatever StartIndex already holds.
                   sv.SymbolNumber = sv.StartIndex;
@@ -358,7 +357,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 so.Category = i.Category;
                 if (so.Category == "") so.Category = "None";
                 so.ResponseName = i.Name;
-                so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.VARIABLE;
+                so.ResponseType = SimulationOutput.SimulationOutputType.VARIABLE;
                 // Variable responses get the fixed data type "Variable", matching ReadXML.
                 so.DataType = "Variable";
                 so.NumDimensions = i.NumDimensions;
@@ -369,11 +368,11 @@ namespace ELDENIA.Arena.UI.Visualization
 
                 if (so.NumDimensions > 0)
                 {
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.ARRAY;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.ARRAY;
                 }
                 else
                 {
-                  so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                  so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                   so.SymbolNumber = so.StartIndex;
                 }
                 SimulationOutputs.Add(so);
@@ -386,8 +385,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 so.Category = i.Category;
                 if (so.Category == "") so.Category = "None";
                 so.ResponseName = i.Name;
-                so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.DSTAT;
-                so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                so.ResponseType = SimulationOutput.SimulationOutputType.DSTAT;
+                so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                 so.DataType = i.DataType;
                 so.ProcessID = i.ProcessID;
                 SimulationOutputs.Add(so);
@@ -398,8 +397,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 so.Category = i.Category;
                 if (so.Category == "") so.Category = "None";
                 so.ResponseName = i.Name;
-                so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.CSTAT;
-                so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                so.ResponseType = SimulationOutput.SimulationOutputType.CSTAT;
+                so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                 so.DataType = i.DataType;
                 so.ProcessID = i.ProcessID;
                 SimulationOutputs.Add(so);
@@ -410,8 +409,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 so.Category = i.Category;
                 if (so.Category == "") so.Category = "None";
                 so.ResponseName = i.Name;
-                so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.TALLY;
-                so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                so.ResponseType = SimulationOutput.SimulationOutputType.TALLY;
+                so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                 so.DataType = i.DataType;
                 so.ProcessID = i.ProcessID;
                 SimulationOutputs.Add(so);
@@ -422,8 +421,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 so.Category = i.Category;
                 if (so.Category == "") so.Category = "None";
                 so.ResponseName = i.Name;
-                so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.COUNTER;
-                so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                so.ResponseType = SimulationOutput.SimulationOutputType.COUNTER;
+                so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                 so.DataType = i.DataType;
                 so.ProcessID = i.ProcessID;
                 SimulationOutputs.Add(so);
@@ -433,8 +432,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 so.Category = i.Category;
                 if (so.Category == "") so.Category = "None";
                 so.ResponseName = i.Name;
-                so.ResponseType = Visualization.SimulationOutput.SimulationOutputType.OUTPUT;
-                so.ArrayType = Visualization.SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
+                so.ResponseType = SimulationOutput.SimulationOutputType.OUTPUT;
+                so.ArrayType = SimulationOutput.ArenaOutElementType.SINGLEELEMENT;
                 so.DataType = i.DataType;
                 so.ProcessID = i.ProcessID;
                 SimulationOutputs.Add(so);

@@ -8,7 +8,6 @@ using ELDENIA.ADK.UI.BusinessClasses;
 using System.Resources;
 using ELDENIA.Arena.Logic;
 using System.Collections.Generic;
-using ELDENIA.ADK.UI.Controls;
 namespace ELDENIA.Arena.UI.Visualization
 {
     public class ArenaOutputVariableListControl : OutputVariableListControl

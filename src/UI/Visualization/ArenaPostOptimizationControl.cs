@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Forms;
-using ELDENIA.Core;
 using ELDENIA.ADK.UI;
 
 namespace ELDENIA.Arena.UI.Visualization

@@ -7,7 +7,6 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using ELDENIA.Arena.UI.Services.Visualization;
 using ELDENIA.ADK.UI.Editors;
-using ELDENIA.Arena.SimanDataProvider.OptQuest;
 using System.Linq;
 using com.opttek.optquest;
 

@@ -6,17 +6,12 @@ using System.Drawing;
 using System.Resources;
 using System.Diagnostics;
 using System.Data;
-using System.Windows.Forms.DataVisualization;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Serialization;
-using com.fenleviosoftware.visoptquest;
 using com.opttek.optquest;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.Editors;
 using ELDENIA.ADK.UI.Services;
-using ELDENIA.ADK.Resources;
-using ELDENIA.ArenaDataStore.Common;
-using ELDENIA.ADK;
 
 namespace ELDENIA.Arena.UI.Visualization
 {
@@ -77,7 +72,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
         #region  Protected Variables
         protected Optimization m_opt;
 
-        private com.fenleviosoftware.visoptquest.ProblemDefinition _problem;
+        private ProblemDefinition _problem;
 
         private Series _feasibleSeries;
         private Series _infeasibleSeries;
@@ -1099,7 +1094,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
                     // Replication progress is shown only when an error-control method is active.
                     // While the current replication is within the minimum it reads "n of minimum",
                     // and after that just "n".
-                    if ((int)_problem.Options.ErrorControl != (int)ELDENIA.Arena.UI.Visualization.ErrorControl.ErrorControlMethod.NONE)
+                    if ((int)_problem.Options.ErrorControl != (int)Options.ErrorControlType.NONE)
                     {
                         if (replication <= minimumReplication)
                         {
@@ -1451,7 +1446,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
         #endregion
 
         #region Public Accessors
-        public com.fenleviosoftware.visoptquest.ProblemDefinition Problem
+        public ProblemDefinition Problem
         {
             get
             {
@@ -1981,6 +1976,8 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
                ObjectiveGrid.CurrentCell = null;
                }
         }
+
+        protected enum GridLines { None, MinorGrid, MajorGrid, Both }
 
         protected void SetAxisGridLines(Chart chart, GridLines value)
         {

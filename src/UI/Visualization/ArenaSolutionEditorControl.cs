@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Resources;
 
-using ELDENIA.ADK;
 using ELDENIA.ADK.UI;
 
 namespace ELDENIA.Arena.UI.Visualization

@@ -8,12 +8,11 @@ using System.Resources;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.Editors;
-using ELDENIA.ADK.DataTypes;
 using ELDENIA.Arena.UI.Services.Visualization;
 
 namespace ELDENIA.Arena.UI.Visualization
 {
-    public class ArenaSuggestedSolutionsControl : ArenaOptControlBase, ELDENIA.ADK.UI.ControlForm, ELDENIA.ADK.UI.ISuggestedSolutionsForm, ELDENIA.ADK.UI.IResizableForm, ELDENIA.ADK.UI.IPrintable, ELDENIA.ADK.UI.IIncludes, ELDENIA.ADK.UI.IProblem
+    public class ArenaSuggestedSolutionsControl : ArenaOptControlBase, ControlForm, ISuggestedSolutionsForm, IResizableForm, IPrintable, IIncludes, IProblem
     {
         private ProblemDefinition m_problem;
         protected string m_MyStrings = null;

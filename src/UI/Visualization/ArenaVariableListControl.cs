@@ -8,11 +8,8 @@ using System.Windows.Forms;
 using System.Resources;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
-using VisOpt.Logic;  
-using ELDENIA.Arena.UI.BusinessClasses;
 using ELDENIA.Arena.Logic;
 using ELDENIA.Arena.UI;
-using ELDENIA.Arena.UI.Localization;
 
 namespace ELDENIA.Arena.UI.Visualization
 {
@@ -252,7 +249,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 row[CategoryColumn] = Var.SimulationVar.Category;
                 row[NameColumn] = Var.Name;
                 row[ArenaControlType] = Var.SimulationVar.ControlTypeAsText;
-                if (Var.SimulationVar.ArrayType == DecisionVariable.ArrayValues.ArrayElement)
+                if (Var.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                 {
                     row[TypeColumn] = rm.GetString("STR_ARRAY");
                 }
@@ -292,7 +289,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (VarListGrid.SelectedRows.Count == 1)
                 {
                     Var = (DecisionVariable)VarListGrid.SelectedRows[0].Cells[TagColumn].Value;
-                    if (Var.SimulationVar.ArrayType == DecisionVariable.ArrayValues.ArrayElement)
+                    if (Var.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                     {
                         BtnAddArray.Enabled = true;
                         ModifyBtn.Enabled = false;
@@ -312,7 +309,7 @@ namespace ELDENIA.Arena.UI.Visualization
                     for (i = 0; i <= VarListGrid.SelectedRows.Count - 1; i++)
                     {
                         Var = (DecisionVariable)VarListGrid.SelectedRows[i].Cells[TagColumn].Value;
-                        if (Var.SimulationVar.ArrayType == DecisionVariable.ArrayValues.ArrayElement)
+                        if (Var.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                         {
                             ModifyBtn.Enabled = false;
                             return;
@@ -512,7 +509,7 @@ namespace ELDENIA.Arena.UI.Visualization
             {
                 e.Cancel = true;
             }
-            if (v.SimulationVar.ArrayType == DecisionVariable.ArrayValues.ArrayElement)
+            if (v.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
             {
                 e.Cancel = true;
             }
@@ -543,7 +540,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (e.RowIndex > -1)
                 {
                     DecisionVariable v = ((DecisionVariable)VarListGrid.Rows[e.RowIndex].Cells[TagColumn].Value);
-                    if (v.SimulationVar.ArrayType == DecisionVariable.ArrayValues.ArrayElement)
+                    if (v.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                     {
                         if (e.ColumnIndex == this.IncludeColumn)
                         {
@@ -583,7 +580,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 // With no selection, SelectedRows[0] throws, and the exception is caught and shown
                 // below.
                 Var = (DecisionVariable)VarListGrid.SelectedRows[0].Cells[TagColumn].Value;
-                if (Var.SimulationVar.ArrayType != DecisionVariable.ArrayValues.ArrayElement)
+                if (Var.SimulationVar.ArrayType != SimulationVariable.ArenaVarElementType.ARRAY)
                 {
                     this.BtnAddArray.Enabled = false;
                     return;

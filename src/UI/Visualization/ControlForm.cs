@@ -2,7 +2,6 @@ using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.Editors;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.PropertyGridWindows;
 using ELDENIA.ADK.UI.Registration;
 using ELDENIA.ADK.UI.ToolWindows;
 using ELDENIA.ADK.UI.VirtualDataClasses;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using com.opttek.optquest;
 using ELDENIA.DataStore.Engine;
 using ELDENIA.ADK.UI;
-using ELDENIA.ADK.ADKManifest;
 using System.Windows.Forms;
 
 namespace ELDENIA.Arena.UI.Visualization
@@ -224,7 +223,7 @@ namespace ELDENIA.Arena.UI.Visualization
         }
 
         /// <summary>
-        /// Array elements report STR_ARRAY whatever m_Type is. SimulationVar must be non-null here.
+        /// Whole arrays report STR_ARRAY whatever m_Type is. SimulationVar must be non-null here.
         /// </summary>
         public string TypeAsString
         {
@@ -232,7 +231,7 @@ namespace ELDENIA.Arena.UI.Visualization
             {
                 ResourceManager dataRM = new ResourceManager(MyStrings, CServiceManager.Instance.ApplicationResourceAssembly);
 
-                if (SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY_ELEMENT)
+                if (SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                 {
                     return dataRM.GetString("STR_ARRAY");
                 }

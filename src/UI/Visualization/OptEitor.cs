@@ -130,7 +130,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 // this method.
                                 element.DataObject.LinearExpression = ((OptExpression)dlg).bLinearExpression;
                                 if (propEditor != null)
-                                    ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor);
+                                    ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
                             return true;
                         },
@@ -146,7 +146,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 element.DataObject.Expression = (string)returnValue;
                                 element.DataObject.LinearExpression = LinearExpression;
                                 if (propEditor != null)
-                                    ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor);
+                                    ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
                             return true;
                         });
@@ -216,7 +216,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 // GetUITypeEditorDlgInstance.
                                 element.DataObject.LinearExpression = ((OptObjectiveExpression)dlg).bLinearExpression;
                                 if (propEditor != null)
-                                    ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor);
+                                    ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
                             return true;
                         },
@@ -232,7 +232,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 element.DataObject.Expression = (string)returnValue;
                                 element.DataObject.LinearExpression = LinearExpression;
                                 if (propEditor != null)
-                                    ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor);
+                                    ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
                             return true;
                         });
@@ -301,7 +301,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                         {
                                             problem.Options.SolutionLogFilePath = saveDlg.FileName;
                                             if (propEditor != null)
-                                                ((PGWOptimization)propEditor).UpdatePropertyChanged(context.PropertyDescriptor);
+                                                ((PGWOptimization)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                                         }
                                         return true;
                                     },
@@ -311,7 +311,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                         {
                                             problem.Options.SolutionLogFilePath = previousValue.ToString();
                                             if (propEditor != null)
-                                                ((PGWOptimization)propEditor).UpdatePropertyChanged(context.PropertyDescriptor);
+                                                ((PGWOptimization)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                                         }
                                         return true;
                                     });

@@ -12,7 +12,6 @@ using ELDENIA.Arena.UI.Visualization;
 using ELDENIA.Arena.Logic;
 using System.ComponentModel;
 using ELDENIA.Arena.UI.Services.Visualization;
-using ELDENIA.SimulationLogic;
 using ELDENIA.Arena.UI.Visualization.ToolWindows;
 using ELDENIA.ADK.UI.Logging;
 using ELDENIA.ADK.UI.Services.DependencyProviders;
@@ -978,8 +977,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 {
                     DecisionVariable var = obj as DecisionVariable;
                     // Array elements can only be created from a variable whose ArrayType is
-                    // NOTARRAY. For any other type the method returns null and nothing is added.
-                    if (var.SimulationVar.ArrayType != SimulationVariable.ArenaVarElementType.NOTARRAY)
+                    // ARRAY (a whole array). For any other type the method returns null and nothing is added.
+                    if (var.SimulationVar.ArrayType != SimulationVariable.ArenaVarElementType.ARRAY)
                     {
                         return null;
                     }
@@ -994,7 +993,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (obj is OutputVariable)
                 {
                     OutputVariable var = obj as OutputVariable;
-                    if (var.SimulationOutput.ArrayType != SimulationOutput.ArenaOutElementType.NOTARRAY)
+                    if (var.SimulationOutput.ArrayType != SimulationOutput.ArenaOutElementType.ARRAY)
                     {
                         return null;
                     }

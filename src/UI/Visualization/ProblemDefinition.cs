@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using ELDENIA.Arena.UI.Visualization;
-using ELDENIA.Arena.IDE;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.Logging;
 using ELDENIA.ADK.UI.Navigation;

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using com.opttek.optquest;
 using System.Collections.Specialized;
 using ELDENIA.Arena.SimanDataProvider;
+using Arena;
 
 using ELDENIA.Arena.UI.Services.Visualization;
 using ELDENIA.ADK.UI.Logging;
@@ -1017,7 +1018,7 @@ namespace ELDENIA.Arena.UI.Visualization
             {
                 foreach (DecisionVariable currVar in model.DecisionVars)
                 {
-                    if (currVar.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.WHOLEARRAY && currVar.SimulationVar.ControlName == arrayElement.ControlName && currVar.SimulationVar.ControlType == arrayElement.ControlType)
+                    if (currVar.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY && currVar.SimulationVar.ControlName == arrayElement.ControlName && currVar.SimulationVar.ControlType == arrayElement.ControlType)
                     {
                         // Side effect: an element with an empty category takes the category of its
                         // whole array when a match is found.
@@ -1133,7 +1134,7 @@ namespace ELDENIA.Arena.UI.Visualization
             {
                 foreach (OutputVariable currVar in model.OutputVars)
                 {
-                    if (currVar.SimulationOutput.ArrayType == SimulationOutput.ArenaOutElementType.WHOLEARRAY && currVar.SimulationOutput.ResponseName == arrayElement.ResponseName && currVar.SimulationOutput.ResponseType == arrayElement.ResponseType)
+                    if (currVar.SimulationOutput.ArrayType == SimulationOutput.ArenaOutElementType.ARRAY && currVar.SimulationOutput.ResponseName == arrayElement.ResponseName && currVar.SimulationOutput.ResponseType == arrayElement.ResponseType)
                     {
                         // As in the control overload, an empty category is filled from the
                         // matching whole array.

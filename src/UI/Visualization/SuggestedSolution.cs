@@ -7,19 +7,12 @@ using System.Windows.Forms;
 
 using System.Net.Security;
 
-using ELDENIA.Foundation.Diagnostics;
 
-using ELDENIA.DataStore.Common;
 using ELDENIA.DataStore.Engine;
-using ELDENIA.DataStore.Provider;
 
-using ELDENIA.Foundation.Text;
-using ELDENIA.Foundation.Utilities;
 
-using ELDENIA.OptQuestNET;
 
 using ELDENIA.ADK.UI;
-using ELDENIA.ADK.Runtime;
 
 /// <summary>
 /// This class is used to manage and store solutions

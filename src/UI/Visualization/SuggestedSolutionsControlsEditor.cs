@@ -27,11 +27,11 @@ namespace ELDENIA.Arena.UI.Visualization
             //
             // Localization code
             //
-            BtnCancel.Text = UICulture.Instance.ApplicationResourceReader.GetString("General.Cancel");
-            BtnOK.Text = UICulture.Instance.ApplicationResourceReader.GetString("General.Ok");
-            BtnCheck.Text = UICulture.Instance.ApplicationResourceReader.GetString("SuggestedSolutionControlsEditor.BtnCheck.Text");
-            LabelSolution.Text = UICulture.Instance.ApplicationResourceReader.GetString("SuggestedSolutionControlsEditor.LabelSolution.Text");
-            this.Text = UICulture.Instance.ApplicationResourceReader.GetString("SuggestedSolutionControlsEditor.Text");
+            BtnCancel.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "General.Cancel");
+            BtnOK.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "General.Ok");
+            BtnCheck.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.BtnCheck.Text");
+            LabelSolution.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.LabelSolution.Text");
+            this.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.Text");
 
             m_context = context;
             m_Solution = solution;

@@ -1025,6 +1025,8 @@ namespace ELDENIA.Arena.UI.Visualization
         private void cmb_Temp_SelectedIndexChanged(object sender, EventArgs e)
         {
             ResourceManager oResMgr = null;
+            // Binding the combo box when the panel is first shown raises this with no current row.
+            if (VarListGrid.CurrentRow == null) return;
 
             oResMgr = new ResourceManager(this.MyStrings, CServiceManager.Instance.ApplicationResourceAssembly);
             DecisionVariable oVar = null;
@@ -1232,7 +1234,7 @@ namespace ELDENIA.Arena.UI.Visualization
       
         /// <summary>
         /// This returns true only for a row whose ID matches and whose variable is not included,
-        /// allows inclusion and is an array. An unknown ID, or a failure inside the loop, gives
+        /// allows inclusion and is not a whole array. An unknown ID, or a failure inside the loop, gives
         /// false.
         /// </summary>
         private bool IsControlInList(string strID)
@@ -1256,8 +1258,8 @@ namespace ELDENIA.Arena.UI.Visualization
                     //Get the ID
                     if (string.Equals(strID, oVar.ID))
                     {
-                        //Test for currently included or doesn't allow included or is not an array
-                        if ((oVar.Included == true) || (oVar.AllowInclude == false) || ((oVar.SimulationVar.ArrayType == eArrayType.None)))
+                        //Test for currently included or doesn't allow included or is a whole array
+                        if ((oVar.Included == true) || (oVar.AllowInclude == false) || ((oVar.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)))
                         {
                             return false;
                         }
@@ -1468,8 +1470,8 @@ namespace ELDENIA.Arena.UI.Visualization
                     return;
                 }
 
-                //Don't do this for non-arrays
-                if (oVar.SimulationVar.ArrayType == eArrayType.None)
+                //Don't do this for whole arrays
+                if (oVar.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                 {
                     return;
                 }
@@ -1556,8 +1558,8 @@ namespace ELDENIA.Arena.UI.Visualization
                     return;
                 }
 
-                //Don't do this for non-arrays
-                if (oVar.SimulationVar.ArrayType == eArrayType.None)
+                //Don't do this for whole arrays
+                if (oVar.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                 {
                     return;
                 }
@@ -2030,7 +2032,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 return;
             }
             // With no whole rows selected, space toggles only the current include cell. With rows
-            // selected, only rows that are unchecked and hold array variables are sent to
+            // selected, only rows that are unchecked and are not whole arrays are sent to
             // MarkincludedColumns, so that path can include but never exclude.
             if (e.KeyCode == Keys.Space)
             {
@@ -2076,7 +2078,7 @@ namespace ELDENIA.Arena.UI.Visualization
                         object curobj = oVar;
 
                         bool bInclude = Convert.ToBoolean(VarListGrid.SelectedRows[i].Cells[0].EditedFormattedValue);
-                        if (bInclude == false && oVar.SimulationVar.ArrayType != eArrayType.None)
+                        if (bInclude == false && oVar.SimulationVar.ArrayType != SimulationVariable.ArenaVarElementType.ARRAY)
                         {
                             selectdRows.Add(curobj);
                         }

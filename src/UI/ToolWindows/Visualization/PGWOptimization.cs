@@ -1,5 +1,4 @@
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.PropertyGridWindows;
 using System;
 using System.ComponentModel;
 using System.Resources;
@@ -514,14 +513,14 @@ namespace ELDENIA.Arena.UI.ToolWindows.Visualization
                         // drift apart.
                         DataObject.ErrorControl = value ?
                             Options.ErrorControlType.FIXEDREPLICATIONS :
-                            Options.ErrorControlType.VARIABLEREPLICATIONS;
+                            Options.ErrorControlType.VARYREPLICATIONS;
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_OPT_FIXED));
                         return true; },
                     s => {
                         DataObject.Fix = oldVal;
                         DataObject.ErrorControl = oldVal ?
                             Options.ErrorControlType.FIXEDREPLICATIONS :
-                            Options.ErrorControlType.VARIABLEREPLICATIONS;
+                            Options.ErrorControlType.VARYREPLICATIONS;
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_OPT_FIXED));
                         return true; });
             }

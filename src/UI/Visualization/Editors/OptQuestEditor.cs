@@ -7,10 +7,8 @@ using ELDENIA.ADK.UI.Editors;
 using ELDENIA.ADK.UI;
 using ELDENIA.Arena.UI.Visualization;
 using ELDENIA.ADK.UI.BusinessClasses;
-using ELDENIA.ADK.UI.NodeStructure;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.States;
-using ELDENIA.ADK.Resources;
 
 namespace ELDENIA.Arena.UI.Visualization.Editors
 {

@@ -1,3 +1,4 @@
+using Arena;
 namespace ELDENIA.Arena.UI.Visualization.Services
 {
     using System;
@@ -275,7 +276,7 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                     OptQuestInfoList.Add(item);
                 }
 
-                // Tally
+                // Output
                 foreach (string[] listTally in listSimanObjInfo[4])
                 {
                     string category = Utility.XMLToData(listTally[2]);
@@ -288,11 +289,11 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                     item.DataType = Utility.XMLToData(listTally[1]);
                     item.Category = category;
                     item.ProcessID = Utility.XMLToData(listTally[3]);
-                    item.Type = "Tally";
+                    item.Type = "Output";
                     OptQuestInfoList.Add(item);
                 }
 
-                // Counter
+                // Tally
                 foreach (string[] listCounter in listSimanObjInfo[5])
                 {
                     string category = Utility.XMLToData(listCounter[2]);
@@ -305,11 +306,11 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                     item.DataType = Utility.XMLToData(listCounter[1]);
                     item.Category = category;
                     item.ProcessID = Utility.XMLToData(listCounter[3]);
-                    item.Type = "Counter";
+                    item.Type = "Tally";
                     OptQuestInfoList.Add(item);
                 }
 
-                // Levels
+                // Counter
                 foreach (string[] listLevel in listSimanObjInfo[6])
                 {
                     string category = Utility.XMLToData(listLevel[3]);
@@ -322,7 +323,7 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                     item.DataType = Utility.XMLToData(listLevel[2]);
                     item.Category = category;
                     item.ProcessID = Utility.XMLToData(listLevel[4]);
-                    item.Type = "Output";
+                    item.Type = "Counter";
                     OptQuestInfoList.Add(item);
                 }
 
@@ -495,7 +496,7 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                     }
                     else if (vdcOpt.bRunComplete &&
                             problemdefData != null && 
-                            problemdefData.RefineSolutions.RefineType != RefineNsVariable.NONE)
+                            problemdefData.RefineSolutions.RefineType != RefineAdvancedOpt.NO_ADVANCEDOPT)
                     {
                         Application_DisabledMenuItems.Set(new String[] {
                                                                         "Run/FastForward", 
@@ -538,7 +539,7 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                 if (vdcOpt != null &&
                     vdcOpt.bRunComplete &&
                     problemdefData != null &&
-                    problemdefData.RefineSolutions.RefineType != RefineNsVariable.NONE)
+                    problemdefData.RefineSolutions.RefineType != RefineAdvancedOpt.NO_ADVANCEDOPT)
                 {
                     return true;
                 }

@@ -3,12 +3,10 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing.Design;
 
-using ELDENIA.ADK;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
 using ELDENIA.ADK.UI.Editors;
 using ELDENIA.ADK.UI.ToolWindows;
-using ELDENIA.ADK.UI.Properties;
 using ELDENIA.ADK.UI.States;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.Registration;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using ELDENIA.ADK;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
 using ELDENIA.ADK.UI.Editors;
@@ -9,8 +8,6 @@ using ELDENIA.ADK.UI.States;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.ToolWindows;
 using ELDENIA.ADK.UI.Registration;
-using ELDENIA.ADK.UI.Documents;
-using ELDENIA.ADK.UI.Web.Serialization;
 using ELDENIA.Arena.Logic;
 
 

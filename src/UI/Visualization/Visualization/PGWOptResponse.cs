@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
-using ELDENIA.ADK;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
 using ELDENIA.ADK.UI.Editors;
@@ -11,8 +10,6 @@ using ELDENIA.ADK.UI.States;
 using ELDENIA.ADK.UI.Services;
 using ELDENIA.ADK.UI.ToolWindows;
 using ELDENIA.ADK.UI.Registration;
-using ELDENIA.ADK.UI.Documents;
-using ELDENIA.ADK.UI.Web.Serialization;
 using ELDENIA.Arena.Logic;
 
 namespace ELDENIA.Arena.UI.Visualization.Visualization
