@@ -401,7 +401,7 @@ namespace ELDENIA.Arena.UI.Visualization
         /// </summary>
         private void ConstraintListGrid_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            if (e.RowIndex < 0 || e.ColumnIndex == IncludeColumn)
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || e.ColumnIndex == IncludeColumn)
                 return;
             Constraint cons = RowConstraint(e.RowIndex);
             if (cons != null && !cons.ValidExpression)

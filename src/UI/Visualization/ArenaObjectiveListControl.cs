@@ -86,7 +86,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 ObjectiveListGrid.Columns.Add(new DataGridViewCheckBoxColumn() { DataPropertyName = "Included", HeaderText = Str("STR_INCLUDED"), FillWeight = 40 });
                 ObjectiveListGrid.Columns.Add(new DataGridViewTextBoxColumn() { DataPropertyName = "Name", HeaderText = Str("STR_NAME") });
                 ObjectiveListGrid.Columns.Add(new DataGridViewTextBoxColumn() { DataPropertyName = "Expression", HeaderText = CServiceManager.Instance.ApplicationResourceReader.GetString("", "General.Expression"), FillWeight = 200 });
-                DataGridViewComboBoxColumn goal = new DataGridViewComboBoxColumn() { DataPropertyName = "Goal", HeaderText = m_strMaximize + "/" + m_strMinimize, FillWeight = 80, FlatStyle = FlatStyle.Flat };
+                DataGridViewComboBoxColumn goal = new DataGridViewComboBoxColumn() { DataPropertyName = "Goal", HeaderText = Str("STR_TYPE"), FillWeight = 80, FlatStyle = FlatStyle.Flat };
                 goal.Items.AddRange(m_strMaximize, m_strMinimize);
                 ObjectiveListGrid.Columns.Add(goal);
                 ObjectiveListGrid.Columns.Add(new DataGridViewTextBoxColumn() { DataPropertyName = "Description", HeaderText = Str("STR_DESCR"), FillWeight = 150 });
@@ -410,7 +410,7 @@ namespace ELDENIA.Arena.UI.Visualization
         /// </summary>
         private void ObjectiveListGrid_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            if (e.RowIndex < 0 || e.ColumnIndex == IncludeColumn)
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || e.ColumnIndex == IncludeColumn)
                 return;
             Objective obj = RowObjective(e.RowIndex);
             if (obj != null && !obj.ValidExpression)
