@@ -106,9 +106,15 @@ namespace ELDENIA.Arena.UI.Visualization
                 m_problem = ((OptimizationEditor)ew).OptProblem;
         }
 
+        /// <summary>
+        /// Undo and redo change the constraints behind the grid, so the rows are refilled after them.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            OptimizationEditor Opteditor = this.ParentForm as OptimizationEditor;
+            if (Opteditor != null && Opteditor.History != null)
+                Opteditor.History.Updated += (history, type) => LoadGrid();
             LoadGrid();
         }
 

@@ -114,8 +114,24 @@ namespace ELDENIA.Arena.UI.Visualization
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            OptimizationEditor Opteditor = this.ParentForm as OptimizationEditor;
+            if (Opteditor != null && Opteditor.History != null)
+                Opteditor.History.Updated += History_Updated;
             InitForm();
             LoadGrid();
+        }
+
+        /// <summary>
+        /// Undo and redo change the include flags behind the grid, so the boxes are refilled.
+        /// </summary>
+        private void History_Updated(ActionHistory history, ActionHistoryUpdateType type)
+        {
+            foreach (DataRow row in m_GridData.Rows)
+            {
+                bool bInc = ((OutputVariable)row[TagColumn]).Included;
+                if (!object.Equals(row[IncludeColumn], bInc))
+                    row[IncludeColumn] = bInc;
+            }
         }
 
         protected virtual void InitForm()

@@ -1429,6 +1429,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 // EditedFormattedValue is the checkbox state the user just produced, before it is
                 // committed to the bound DataTable. Value would still hold the previous state.
                 bool bInclude = Convert.ToBoolean(dtCell.EditedFormattedValue);
+                // The toggle goes through the editor, which reloads the grid; the pending cell edit must not be committed into it.
+                VarListGrid.CancelEdit();
                 //Get the variable
                 DecisionVariable oVar = (DecisionVariable)VarListGrid.CurrentRow.Cells[TagColumn].Value;
                 OptimizationEditor oCtl = (OptimizationEditor)this.ParentForm;
