@@ -366,7 +366,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 v = new OQDouble((dValue * 1000 - varItem.LowerBound * 1000) % (varItem.DiscreteStepSize * 1000));
                             else
                                 v = new OQDouble(((dValue - varItem.LowerBound) % varItem.DiscreteStepSize));
-                            if (!(v.EQ(0)))
+                            if (!(v.EQ(0) || v.EQ(varItem.DiscreteStepSize < 1.0 ? varItem.DiscreteStepSize * 1000 : varItem.DiscreteStepSize)))
                             {
                                 e.CellStyle.BackColor = System.Drawing.Color.Yellow;
                                 e.CellStyle.ForeColor = System.Drawing.Color.Black;

@@ -311,11 +311,11 @@ namespace ELDENIA.Arena.UI.Visualization
                         return false;
                     case VariableType.VARDISCRETE:
                         //if any of these are non-integral, it can't be a disctere value
-                        if (Math.IEEERemainder(m_LowerBound, 1) > 0)
+                        if (Math.IEEERemainder(m_LowerBound, 1) != 0)
                         {
                             return false;
                         }
-                        if (Math.IEEERemainder(m_StepSize, 1) > 0)
+                        if (Math.IEEERemainder(m_StepSize, 1) != 0)
                         {
                             return false;
                         }
@@ -627,10 +627,11 @@ namespace ELDENIA.Arena.UI.Visualization
             if ( TypeAsText == dataRM.GetString("STR_DISCRETE") )
             {
                 // The offset from the lower bound must be a whole number of steps. For example,
-                // lower 0, step 5 and value 15 pass, while value 12 fails.
+                // lower 0, step 5 and value 15 pass, while value 12 fails. A remainder just below
+                // the step is floating-point residue too (3.3 % 1.1 = 1.0999999999999996).
                 OQDouble dblNumber = new OQDouble( (sVal - lbound) % discstep);
 
-                if (dblNumber.EQ(0))
+                if (dblNumber.EQ(0) || dblNumber.EQ(discstep))
                 {
                     return true;
                 } else

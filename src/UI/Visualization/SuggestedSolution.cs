@@ -395,7 +395,8 @@ namespace ELDENIA.Arena.UI.Visualization
 							    // Value 4 gives 3 % 2 = 1, which is invalid.
 							    independentValue = new OQDouble((val.Value - dicVar.LowerBound) % dicVar.DiscreteStepSize);
 							}
-                            if (independentValue.EQ(0))
+                            // A remainder just below the step is residue as well (3.3 % 1.1).
+                            if (independentValue.EQ(0) || independentValue.EQ(dicVar.DiscreteStepSize < 1 ? dicVar.DiscreteStepSize * 1000 : dicVar.DiscreteStepSize))
                             {
                                 // A discrete or integer value that passes skips the binary check
                                 // and moves to the next value.

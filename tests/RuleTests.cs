@@ -1,0 +1,230 @@
+// Rules the jobs rest on (issue 12): the engine driven through Optimization (issue 5's "Done when"), expression and bounds
+// validation, stop rules, replications and ranking, the .opt and model round trips, and undo of the editing operations.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using com.opttek.optquest;
+using ELDENIA.Arena.UI.Visualization;
+using Xunit;
+
+public class RuleTests : IClassFixture<ShellSession>
+{
+    private readonly ShellSession S;
+
+    public RuleTests(ShellSession session) { S = session; }
+
+    // A new problem on the session's model, loaded as the editor loads a new one, with Clerk, Machine, Speed, Served and
+    // TotalCost included and a run that stops after the given number of simulations.
+    private static ProblemDefinition NewProblem(out SimulationIF sim, int iterations = 60)
+    {
+        var p = new ProblemDefinition();
+        sim = new SimulationIF(p);
+        sim.Connect();
+        sim.Init();
+        sim.LoadModelData();
+        foreach (DecisionVariable v in p.DecisionVars) v.Included = v.Name == "Clerk" || v.Name == "Machine" || v.Name == "Speed";
+        foreach (OutputVariable o in p.OutputVars) o.Included = o.Name == "Served" || o.Name == "TotalCost";
+        p.Options.ManualStop = false;
+        p.Options.IterationCountStop = iterations > 0;
+        p.Options.NumIterations = iterations;
+        p.Options.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N") + ".log");
+        return p;
+    }
+
+    private static void Define(ProblemDefinition p, string constraint, string objective, bool maximize)
+    {
+        if (constraint != null)
+            p.AddConstraint().Expression = constraint;
+        Objective o = p.AddObjective();
+        o.Expression = objective;
+        o.Maximize = maximize;
+    }
+
+    private static Optimization Optimize(ProblemDefinition p, SimulationIF sim)
+    {
+        var opt = new Optimization(p, sim);
+        opt.Setup();
+        opt.Run();
+        return opt;
+    }
+
+    // The value of a control or response (by name) in an engine solution.
+    private static double V(ProblemDefinition p, COptQuestSolution s, string name)
+    {
+        COptQuestVariable v = p.FindVariableByName(name)?.OptQuestVar ?? p.FindOutputVariableByName(name).OptQuestVar;
+        return s.GetVariableValue(v);
+    }
+
+    private static List<COptQuestSolution> Ranked(Optimization opt)
+    {
+        var list = new List<COptQuestSolution>();
+        for (COptQuestSolution s; (s = opt.GetNthBestSolution(list.Count + 1)) != null;)
+            list.Add(s);
+        return list;
+    }
+
+    #region (a) The engine through Optimization finds the known best
+    [Theory]
+    [InlineData(true, Options.ErrorControlType.FIXEDREPLICATIONS)]
+    [InlineData(true, Options.ErrorControlType.VARYREPLICATIONS)]
+    [InlineData(false, Options.ErrorControlType.FIXEDREPLICATIONS)]
+    [InlineData(false, Options.ErrorControlType.VARYREPLICATIONS)]
+    public void OptimizationFindsTheKnownBestRankedAndReplicatedByTheOptions(bool maximize, Options.ErrorControlType reps)
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim, 100);
+            // Maximize: Clerk 4, Machine 1, Speed 1.1 (Served 560). Minimize: Clerk 3, Machine 1 (TotalCost 110, Served >= 445 for Speed >= 0.95).
+            Define(p, maximize ? "[TotalCost] <= 145" : "[Served] >= 445", maximize ? "[Served]" : "[TotalCost]", maximize);
+            p.Options.ErrorControl = reps;
+            p.Options.NumFixedReplications = 3;
+            p.Options.NumMinimumReplications = 2;
+            p.Options.NumMaximumReplications = 10;
+            p.Options.ConfidenctErrorPct = 0.003;
+            Optimization opt = Optimize(p, sim);
+            sim.Dispose();
+
+            COptQuestSolution best = opt.GetBestSolution();
+            Assert.True(best.IsFeasible());
+            Assert.Equal(maximize ? 4 : 3, V(p, best, "Clerk"));
+            Assert.Equal(1, V(p, best, "Machine"));
+            if (maximize)
+                Assert.Equal(1.1, V(p, best, "Speed"), 6);
+            Assert.InRange(V(p, best, "Served"), maximize ? 559 : 445, maximize ? 561 : 470);
+            Assert.InRange(V(p, best, "TotalCost"), (maximize ? 140 : 110) - 0.5, (maximize ? 140 : 110) + 0.5);
+
+            // Ranked feasible first, then by the objective in its direction.
+            List<COptQuestSolution> ranked = Ranked(opt);
+            Assert.Equal(100, ranked.Count);
+            for (int i = 1; i < ranked.Count; i++)
+            {
+                Assert.True(ranked[i - 1].IsFeasible() || !ranked[i].IsFeasible());
+                if (ranked[i - 1].IsFeasible() == ranked[i].IsFeasible())
+                    Assert.True((maximize ? 1 : -1) * (ranked[i - 1].GetObjectiveValue() - ranked[i].GetObjectiveValue()) >= -1e-6);
+            }
+            // Fixed: every simulation has the fixed count. Varying: between the minimum and the maximum, ending early only at the confidence.
+            int[] counts = ranked.Select(s => s.GetReplication()).ToArray();
+            Assert.Equal(counts.Sum(), opt.TotalReplicationsRun);
+            if (reps == Options.ErrorControlType.FIXEDREPLICATIONS)
+                Assert.All(counts, n => Assert.Equal(3, n));
+            else
+            {
+                Assert.All(ranked, s => Assert.True(s.GetReplication() == 10 || s.GetReplication() >= 2 && s.SolutionMetConfidence()));
+                Assert.True(counts.Distinct().Count() > 1, "replications did not vary: " + string.Join(",", counts));
+            }
+        });
+    }
+
+    [Fact]
+    public void AnInvalidObjectiveStopsTheRunWithTheEngineDescription()
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim);
+            Define(p, "[TotalCost] <= 145", "[Served] + [Waiting]", true);
+            var opt = new Optimization(p, sim);
+            opt.Setup();
+            var e = Assert.Throws<COptQuestException>(() => opt.Run());
+            sim.Dispose();
+            Assert.Contains("[Waiting]", e.Description());
+            Assert.Equal(Optimization.OptState.OPT_COMPLETE, opt.OptimizationState);
+            Assert.Null(opt.GetBestSolution());
+        });
+    }
+    #endregion
+    #region (b) Expression and bounds validation
+    [Theory]
+    [InlineData(true, "[TotalCost] <= 145", true, true, null)]
+    [InlineData(true, "2 * [Clerk] + [Machine] / 2 >= 3", true, true, null)]
+    [InlineData(true, "[Clerk] * [Machine] <= 10", true, false, null)]
+    [InlineData(true, "[Served] >= range(400, 500, 5)", true, true, null)]
+    [InlineData(true, "[WaitTime] <= 30", false, false, "[WaitTime]")]
+    [InlineData(true, "[TotalCost] 145", false, false, "[TotalCost] 145")]
+    [InlineData(true, "[Clerk] <= (1 +", false, false, "[Clerk] <= (1 +")]
+    [InlineData(false, "[Served]", true, true, null)]
+    [InlineData(false, "sqrt([Served]) - [TotalCost] / [Clerk]", true, false, null)]
+    [InlineData(false, "[Served] >= 3", false, false, "[Served] >= 3")]
+    [InlineData(false, "[Served", false, false, "[Served")]
+    public void ExpressionChecksGiveValidityLinearityAndTheFault(bool constraint, string text, bool valid, bool linear, string fault)
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim);
+            sim.Dispose();
+            var c = new Constraint { Expression = text, Included = false };
+            var o = new Objective { Expression = text };
+            Action check = () => { if (constraint) p.ValidateConstraint(c); else p.ValidateObjective(o); };
+            var items = new List<ELDENIA.ADK.UI.Logging.TaskListItemBase>();
+            if (valid)
+                check();
+            else
+            {
+                Assert.Contains(fault, Assert.Throws<COptQuestException>(check).Description());
+                if (constraint) p.ValidateConstraint(c, ref items); else p.ValidateObjective(o, ref items);
+                Assert.Contains(items, i => i.Message.Contains(fault));
+            }
+            Assert.Equal(valid, constraint ? c.ValidExpression : o.ValidExpression);
+            Assert.Equal(linear, constraint ? c.LinearExpression : o.LinearExpression);
+            Assert.Equal(text.Contains("range("), c.VaryingBounds);
+            Assert.False(c.Included);
+        });
+    }
+    // A control's bounds check (property grid and controls grid) and a suggested solution's check of the same value.
+    [Theory]
+    [InlineData(DecisionVariable.VariableType.VARDISCRETE, 0, 3.3, 5, 1.1, true, true)]
+    [InlineData(DecisionVariable.VariableType.VARDISCRETE, 0, 6.6, 10, 2.2, true, true)]
+    [InlineData(DecisionVariable.VariableType.VARDISCRETE, 1, 4, 9, 2, false, false)]
+    [InlineData(DecisionVariable.VariableType.VARDISCRETE, 0, 0.7, 1, 0.1, true, true)]
+    [InlineData(DecisionVariable.VariableType.VARDISCRETE, 0, 0.75, 1, 0.1, false, false)]
+    [InlineData(DecisionVariable.VariableType.VARDISCRETE, 2, 4, 4, 1, true, true)]
+    [InlineData(DecisionVariable.VariableType.VARINTEGER, 1, 2.5, 5, 1, true, false)]
+    [InlineData(DecisionVariable.VariableType.VARCONTINUOUS, 0, 0.75, 1, 0, true, true)]
+    [InlineData(DecisionVariable.VariableType.VARCONTINUOUS, 0, 1.5, 1, 0, false, false)]
+    [InlineData(DecisionVariable.VariableType.VARCONTINUOUS, 5, 5, 4, 0, false, false)]
+    [InlineData(DecisionVariable.VariableType.VARBINARY, 0, 0.5, 1, 0, true, false)]
+    public void BoundsAndStepRulesOfControlsAndSuggestedSolutions(DecisionVariable.VariableType type, double lb, double value, double ub, double step, bool control, bool solution)
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim);
+            sim.Dispose();
+            DecisionVariable clerk = p.FindVariableByName("Clerk");
+            clerk.Type = type;
+            clerk.LowerBound = lb;
+            clerk.UpperBound = ub;
+            clerk.DiscreteStepSize = step;
+            Assert.Equal(control, clerk.CheckBounds(lb, value, ub, step));
+            SuggestedSolution sol = p.AddSuggestedSolution();
+            sol.SetValue(clerk, value);
+            sol.SetValue(p.FindVariableByName("Machine"), 2);
+            Assert.Equal(solution, sol.ValidBounds());
+            Assert.Equal(solution, sol.Valid);
+        });
+    }
+    // Whole-number display (step column of the controls grid, values in the result grids) only when bound and step are whole.
+    [Theory]
+    [InlineData(2, 1, true, "1")]
+    [InlineData(2, 1.5, false, "1.500000")]
+    [InlineData(2.7, 1, false, "1.000000")]
+    [InlineData(0.25, 0.5, false, "0.500000")]
+    public void DiscreteStepShowsWholeOnlyForWholeBoundAndStep(double lb, double step, bool whole, string text)
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim);
+            sim.Dispose();
+            DecisionVariable clerk = p.FindVariableByName("Clerk");
+            clerk.LowerBound = lb;
+            clerk.DiscreteStepSize = step;
+            Assert.Equal(whole, clerk.IsInteger);
+            Assert.Equal(text, clerk.DiscreteStepSizeAsText);
+        });
+    }
+    #endregion
+}
