@@ -56,6 +56,16 @@ public class RuleTests : IClassFixture<ShellSession>
         return s.GetVariableValue(v);
     }
 
+    private void WaitFor(Func<bool> done)
+    {
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!S.Run(done))
+        {
+            Assert.True(watch.Elapsed.TotalSeconds < 60, "timed out");
+            System.Threading.Thread.Sleep(50);
+        }
+    }
+
     private static List<COptQuestSolution> Ranked(Optimization opt)
     {
         var list = new List<COptQuestSolution>();
@@ -224,6 +234,130 @@ public class RuleTests : IClassFixture<ShellSession>
             clerk.DiscreteStepSize = step;
             Assert.Equal(whole, clerk.IsInteger);
             Assert.Equal(text, clerk.DiscreteStepSizeAsText);
+        });
+    }
+    #endregion
+    #region (c) Stop rules
+    // count: the simulation count; auto: no improvement; space: every point of a finite space tried; suggested: only the included suggested solutions.
+    [Theory]
+    [InlineData("count", 12, 1)]
+    [InlineData("auto", 0, 4)]
+    [InlineData("space", 500, 3)]
+    [InlineData("suggested", 0, 1)]
+    public void StopRulesEndTheRunWithTheirReason(string rule, int iterations, int reason)
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim, iterations);
+            Define(p, "[TotalCost] <= 145", "[Served]", true);
+            p.Options.AutoStop = rule == "auto";
+            if (rule == "space")
+                p.FindVariableByName("Speed").Included = false;
+            var sols = new List<double[]> { new double[] { 2, 3 }, new double[] { 4, 2 }, new double[] { 3, 1 } };
+            if (rule == "suggested")
+            {
+                p.Options.RunSuggestedSolutions = true;
+                foreach (double[] v in sols)
+                {
+                    SuggestedSolution sol = p.AddSuggestedSolution();
+                    sol.SetValue(p.FindVariableByName("Clerk"), v[0]);
+                    sol.SetValue(p.FindVariableByName("Machine"), v[1]);
+                    sol.SetValue(p.FindVariableByName("Speed"), 1);
+                }
+                p.SuggestedSolutions[1].Included = false;
+                sols.RemoveAt(1);
+            }
+            Optimization opt = Optimize(p, sim);
+            sim.Dispose();
+            string[] tried = Ranked(opt).Select(s => V(p, s, "Clerk") + "," + V(p, s, "Machine")).OrderBy(t => t).ToArray();
+            Assert.Equal(reason, opt.GetTerminationReason());
+            Assert.Equal(rule == "auto", opt.OptimizationAutoStopped);
+            Assert.Equal(rule == "space", opt.OptimalSolutionFound);
+            Assert.Equal(rule == "auto" ? new System.Resources.ResourceManager("ELDENIA.Arena.UI.Localization.VisOptQuest.OptimizationStrings",
+                typeof(Optimization).Assembly).GetString("STR_AUTOSTOP") : "", opt.TerminationText);
+            if (rule == "count")
+                Assert.Equal(12, opt.GetNumberofCompletedIterations());
+            if (rule == "auto")
+                Assert.InRange(opt.GetNumberofCompletedIterations(), 101, 1000);
+            if (rule == "space")
+                Assert.Equal(9, tried.Distinct().Count());
+            if (rule == "suggested")
+                Assert.Equal(sols.Select(v => v[0] + "," + v[1]).OrderBy(t => t), tried);
+        });
+    }
+    // More replications of the n best, rank and select, then more simulations: replication counts, re-ranking and the run's settings kept.
+    [Fact]
+    public void RefinementReplicatesAndRanksTheBestThenTheSearchGoesOn()
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim, 30);
+            Define(p, "[TotalCost] <= 145", "[Served]", true);
+            p.Options.NumFixedReplications = 2;
+            Optimization opt = Optimize(p, sim);
+            List<COptQuestSolution> before = Ranked(opt);
+            int messages = S.Messages.Count;
+
+            opt.RunMoreReplications(3, 4);
+            Assert.True(opt.RefinedSolutions);
+            Assert.Equal(60 + 12, opt.TotalReplicationsRun);
+            Assert.All(before.Take(4), s => Assert.Equal(5, s.GetReplication()));
+            Assert.All(before.Skip(4), s => Assert.Equal(2, s.GetReplication()));
+            List<COptQuestSolution> ranked = Ranked(opt);
+            for (int i = 1; i < ranked.Count; i++)
+                Assert.True(!ranked[i].IsFeasible() || ranked[i - 1].IsFeasible() && ranked[i - 1].GetObjectiveValue() >= ranked[i].GetObjectiveValue() - 1e-6);
+
+            opt.RunRankAndSelect(0.5, 0.95, 8, 5);
+            int[] reasons = ranked.Take(5).Select(s => opt.GetSolutionReplicationTerminationReason(s.GetIteration())).ToArray();
+            Assert.All(reasons, r => Assert.Contains(r, new[] { 4, 5 }));
+            COptQuestSolution best = opt.GetBestSolution();
+            Assert.Equal(5, opt.GetSolutionReplicationTerminationReason(best.GetIteration()));
+            Assert.Equal(new double[] { 4, 1 }, new[] { V(p, best, "Clerk"), V(p, best, "Machine") });
+            Assert.InRange(V(p, best, "Speed"), 1.05, 1.1);
+            Assert.Equal(2, opt.GetMaximumReplications());
+
+            opt.RunMoreIterations(10);
+            sim.Dispose();
+            Assert.Equal(40, opt.GetNumberofCompletedIterations());
+            Assert.Equal(40, Ranked(opt).Select(s => s.GetIteration()).Distinct().Count());
+            Assert.Equal(Optimization.OptState.OPT_COMPLETE, opt.OptimizationState);
+            Assert.Equal(messages, S.Messages.Count);
+        });
+    }
+    // Run/End during a run started by Run/Go: the run ends after the simulation in progress, keeping the completed ones.
+    [Fact]
+    public void UserStopEndsTheRunAfterTheCurrentSimulation()
+    {
+        bool ran = false;
+        OptimizationEditor ed = S.Run(() =>
+        {
+            var e = (OptimizationEditor)S.Form.OpenEditor("Optimization 1");
+            ProblemDefinition p = e.OptProblem;
+            foreach (DecisionVariable v in p.DecisionVars) v.Included = v.Name == "Clerk" || v.Name == "Machine" || v.Name == "Speed";
+            foreach (OutputVariable o in p.OutputVars) o.Included = o.Name == "Served" || o.Name == "TotalCost";
+            if (p.ActiveObjective() == null)
+                Define(p, "[TotalCost] <= 145", "[Served]", true);
+            p.Options.IterationCountStop = true;
+            p.Options.NumIterations = 1000;
+            p.Options.NumFixedReplications = 3;
+            p.Options.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-stop.log");
+            S.Form.BeginInvoke((Action)(() => ran = S.Form.InvokeMenu("Run/Go")));
+            return e;
+        });
+        WaitFor(() => ed.Opt != null && ed.Opt.GetNumberofCompletedIterations() >= 3);
+        Assert.True(S.Run(() => S.Form.InvokeMenu("Run/End")));
+        WaitFor(() => ran);
+        S.Run(() =>
+        {
+            Optimization opt = ed.Opt;
+            Assert.Equal(2, opt.GetTerminationReason());
+            Assert.InRange(opt.GetNumberofCompletedIterations(), 3, 999);
+            Assert.False(opt.UserStoppedOpt);
+            Assert.Equal("", opt.TerminationText);
+            Assert.Equal(opt.GetNumberofCompletedIterations(), ed.OptProblem.BestSolutions.Count);
+            Assert.All(Ranked(opt), s => Assert.Equal(3, s.GetReplication()));
         });
     }
     #endregion
