@@ -56,6 +56,49 @@ public class RuleTests : IClassFixture<ShellSession>
         return s.GetVariableValue(v);
     }
 
+    // Sets every kind of item a user defines: control settings, constraints, objectives, suggested solutions, options.
+    internal static void Fill(ProblemDefinition p)
+    {
+        foreach (DecisionVariable v in p.DecisionVars) v.Included = v.Name == "Clerk" || v.Name == "Speed";
+        foreach (OutputVariable r in p.OutputVars) r.Included = r.Name == "Served" || r.Name == "TotalCost";
+        DecisionVariable clerk = p.FindVariableByName("Clerk"), speed = p.FindVariableByName("Speed");
+        clerk.LowerBound = 1; clerk.UpperBound = 7; clerk.DiscreteStepSize = 2; clerk.SuggestedValue = 5; clerk.Description = "staff";
+        speed.Type = DecisionVariable.VariableType.VARCONTINUOUS; speed.LowerBound = 0.8; speed.UpperBound = 1.25; speed.SuggestedValue = 0.95;
+        Constraint c = p.AddConstraint(); c.Name = "Budget"; c.Expression = "[TotalCost] <= 145"; c.Description = "cost cap";
+        c = p.AddConstraint(); c.Name = "Floor"; c.Expression = "[Served] >= range(400, 500, 3)"; c.Included = false;
+        Objective o = p.AddObjective(); o.Name = "Throughput"; o.Expression = "[Served]"; o.Maximize = true; o.Description = "more";
+        o = p.AddObjective(); o.Name = "Cost"; o.Expression = "[TotalCost]"; o.Maximize = false; o.Active = false;
+        SuggestedSolution s = p.AddSuggestedSolution(); s.Name = "Big"; s.SetValue(clerk, 7); s.SetValue(speed, 1.2);
+        s = p.AddSuggestedSolution(); s.Name = "Small"; s.SetValue(clerk, 1); s.SetValue(speed, 0.85); s.Included = false;
+        Options op = p.Options;
+        op.ManualStop = false; op.AutoStop = true; op.IterationCountStop = true; op.NumIterations = 77; op.Tolerance = 0.25;
+        op.ErrorControl = Options.ErrorControlType.VARYREPLICATIONS; op.NumFixedReplications = 4; op.NumMinimumReplications = 3;
+        op.NumMaximumReplications = 9; op.ConfidenceLevelPercent = Options.ConfidenceLevelType.PCT99; op.ConfidenctErrorPct = 0.07;
+        op.RunSuggestedSolutions = true; op.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-fill.log");
+    }
+
+    // What a user defined in a problem, one line per item (suggested values by control name).
+    internal static string Describe(ProblemDefinition p)
+    {
+        var lines = new List<string>();
+        foreach (DecisionVariable v in p.DecisionVars.OrderBy(v => v.Name))
+            lines.Add(string.Join("|", "control", v.Name, v.Type, v.LowerBound, v.UpperBound, v.DiscreteStepSize, v.SuggestedValue, v.Included, v.Description));
+        foreach (OutputVariable o in p.OutputVars.OrderBy(o => o.Name))
+            lines.Add(string.Join("|", "response", o.Name, o.Included));
+        foreach (Constraint c in p.Constraints.OrderBy(c => c.Name))
+            lines.Add(string.Join("|", "constraint", c.Name, c.Expression, c.Description, c.Included));
+        foreach (Objective o in p.Objectives.OrderBy(o => o.Name))
+            lines.Add(string.Join("|", "objective", o.Name, o.Expression, o.Description, o.Maximize, o.Active));
+        foreach (SuggestedSolution s in p.SuggestedSolutions.OrderBy(s => s.Name))
+            lines.Add(string.Join("|", "solution", s.Name, s.Included, string.Join(";", s.SuggestedValues
+                .Select(v => p.DecisionVars.FirstOrDefault(d => d.VarID == v.VarID)?.Name + "=" + v.Value).OrderBy(t => t))));
+        Options op = p.Options;
+        lines.Add(string.Join("|", "options", op.ManualStop, op.AutoStop, op.IterationCountStop, op.NumIterations, op.Tolerance, op.ErrorControl,
+            op.NumFixedReplications, op.NumMinimumReplications, op.NumMaximumReplications, op.ConfidenceLevelPercent, op.ConfidenctErrorPct,
+            op.RunSuggestedSolutions, op.SolutionLogFilePath));
+        return string.Join("\n", lines);
+    }
+
     private void WaitFor(Func<bool> done)
     {
         var watch = System.Diagnostics.Stopwatch.StartNew();
@@ -361,4 +404,106 @@ public class RuleTests : IClassFixture<ShellSession>
         });
     }
     #endregion
+    #region (d) The .opt and model round trips
+    // An .opt file (as export writes it) and the model's stored text read back to the same problem.
+    [Fact]
+    public void OptFileAndStoredTextKeepTheProblem()
+    {
+        S.Run(() =>
+        {
+            SimulationIF sim;
+            ProblemDefinition p = NewProblem(out sim);
+            sim.Dispose();
+            Fill(p);
+            string file = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N") + ".opt");
+            OptFile.WriteOptFile(file, p);
+            ProblemDefinition fromFile = null, fromText = null;
+            OptFile.ReadOptString(file, ref fromFile);
+            File.Delete(file);
+            OptFile.ReadStrOptToProblem(OptFile.ModifyStringToProblem(OptFile.ModifyStringFromProblem(p)), ref fromText);
+            Assert.Equal(Describe(p), Describe(fromFile));
+            Assert.Equal(Describe(p), Describe(fromText));
+        });
+    }
+    #endregion
+    #region (e) Undo of the editing operations
+    // A run of different operations (property edits of a control, a response, a constraint, the options; adds and a delete
+    // from the tree) is undone step by step back to the start and redone to the end, problem and tree alike.
+    [Fact]
+    public void EditingOperationsUndoAndRedoStepByStep()
+    {
+        S.Run(() =>
+        {
+            Shell.MainForm f = S.Form;
+            var ed = (OptimizationEditor)f.OpenEditor("Optimization 1");
+            Func<string> state = () => Describe(ed.OptProblem) + "\n" + string.Join(",", new[] { "Constraints", "Objectives", "Suggested Solutions" }
+                .SelectMany(n => { System.Windows.Forms.TreeNode t = f.EditorNode(n); t.Expand(); return t.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(x => x.Text); }));
+            var steps = new List<Action>
+            {
+                () => { f.SelectNode(f.EditorNode("Controls", "Staff", "Clerk (Resource)")); f.SetProperty("Included", true); },
+                () => f.SetProperty("UpperBound", 6.0),
+                () => { f.SelectNode(f.EditorNode("Responses", "Cost", "Real", "TotalCost (Output)")); f.SetProperty("Included", true); },
+                () => Assert.True(f.InvokeContextMenu(f.EditorNode("Constraints"), "Add")),
+                () => { f.SelectNode(f.EditorNode("Constraints").Nodes[0]); f.SetProperty("Description", "cap"); },
+                () => Assert.True(f.InvokeContextMenu(f.EditorNode("Objectives"), "Add")),
+                () => Assert.True(f.InvokeContextMenu(f.EditorNode("Suggested Solutions"), "Add")),
+                () => Assert.True(f.DeleteNode(f.EditorNode("Objectives").Nodes[0])),
+                () => { f.SelectNode(f.EditorNode()); f.SetProperty("AutomaticStop", true); },
+            };
+            var states = new List<string> { state() };
+            foreach (Action step in steps)
+            {
+                step();
+                states.Add(state());
+                Assert.NotEqual(states[states.Count - 2], states[states.Count - 1]);
+            }
+            for (int i = steps.Count - 1; i >= 0; i--)
+            {
+                Assert.True(f.InvokeMenu("Edit/Undo"));
+                Assert.True(states[i] == state(), "undo " + i + "\n" + states[i] + "\n----\n" + state());
+            }
+            for (int i = 1; i <= steps.Count; i++)
+            {
+                Assert.True(f.InvokeMenu("Edit/Redo"));
+                Assert.True(states[i] == state(), "redo " + i + "\n" + states[i] + "\n----\n" + state());
+            }
+        });
+    }
+    #endregion
+}
+
+// The model file round trip: saved, closed and reopened as a new start does, the optimization keeps its problem.
+public class RuleModelRoundTripTests : IClassFixture<ShellSession>
+{
+    private readonly ShellSession S;
+
+    public RuleModelRoundTripTests(ShellSession session) { S = session; }
+
+    [Fact]
+    public void ModelSaveAndReopenKeepTheOptimizationsProblem()
+    {
+        string saved = S.Run(() =>
+        {
+            var ed = (OptimizationEditor)S.Form.OpenEditor("Optimization 1");
+            RuleTests.Fill(ed.OptProblem);
+            string d = RuleTests.Describe(ed.OptProblem);
+            Assert.True(S.Form.InvokeMenu("File/Save"));
+            Assert.True(S.Form.InvokeMenu("File/Close"));
+            return d;
+        });
+        S.Run(() =>
+        {
+            Shell.MainForm reopened = Shell.Starter.Start(S.ModelPath);
+            try
+            {
+                reopened.Show();
+                var ed = (OptimizationEditor)reopened.OpenEditor("Optimization 1");
+                Assert.Equal(saved, RuleTests.Describe(ed.OptProblem));
+            }
+            finally
+            {
+                reopened.Close();
+            }
+        });
+    }
 }

@@ -403,9 +403,10 @@ namespace ELDENIA.Arena.Logic
                      ProblemDefinitionData.Constraints.Add(ct);
                    }
 
-                   // The name is set from GetUniqueName on each run, so a redo can assign a
-                   // different "Constraint" name.
-                   sNewName = ProblemDefinitionData.GetUniqueName("Constraint", 1, "Constraint");
+                   // The name is chosen on the first run; a redo keeps it (asking again would find
+                   // the re-added constraint's own name taken).
+                   if (sNewName == "")
+                     sNewName = ProblemDefinitionData.GetUniqueName("Constraint", 1, "Constraint");
 
                    ct.NewConstraint = false;
                    ct.Name = sNewName;

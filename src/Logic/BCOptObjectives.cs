@@ -359,7 +359,9 @@ namespace ELDENIA.Arena.Logic
                         }
                         // Names are made unique against the editor's problem, e.g. a new
                         // "Objective" entry that does not clash with existing objective names.
-                        sNewName = ( ( OptimizationEditor ) ew ).OptProblem.GetUniqueName( "Objective", 1, "Objective" );
+                        // The name is chosen on the first run; a redo keeps it.
+                        if (sNewName == "")
+                            sNewName = ( ( OptimizationEditor ) ew ).OptProblem.GetUniqueName( "Objective", 1, "Objective" );
                         ob.NewObjective = false;
                         ob.Name = sNewName;
                         ob.Active = false;

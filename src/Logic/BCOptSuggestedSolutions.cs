@@ -505,9 +505,10 @@ namespace ELDENIA.Arena.Logic
                         ProblemDefinitionData.SuggestedSolutions.Add(sg);
                     }
 
-                    // The name is worked out again on each do, so a redo picks a name that is free
-                    // at that moment.
-                    sNewName = ((OptimizationEditor)ew).OptProblem.GetUniqueName("Suggested Solution", 1, "Suggested Solution");
+                    // The name is chosen on the first run; a redo keeps it (asking again would find
+                    // the re-added solution's own name taken).
+                    if (sNewName == "")
+                        sNewName = ((OptimizationEditor)ew).OptProblem.GetUniqueName("Suggested Solution", 1, "Suggested Solution");
                     // A solution added by hand counts as no longer new, and it is included in the
                     // run straight away.
                     sg.NewSolution = false;
