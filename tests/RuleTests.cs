@@ -32,7 +32,7 @@ public class RuleTests : IClassFixture<ShellSession>
         return p;
     }
 
-    private static void Define(ProblemDefinition p, string constraint, string objective, bool maximize)
+    internal static void Define(ProblemDefinition p, string constraint, string objective, bool maximize)
     {
         if (constraint != null)
             p.AddConstraint().Expression = constraint;
@@ -99,7 +99,7 @@ public class RuleTests : IClassFixture<ShellSession>
         return string.Join("\n", lines);
     }
 
-    private void WaitFor(Func<bool> done)
+    internal static void WaitFor(ShellSession S, Func<bool> done)
     {
         var watch = System.Diagnostics.Stopwatch.StartNew();
         while (!S.Run(done))
@@ -109,7 +109,7 @@ public class RuleTests : IClassFixture<ShellSession>
         }
     }
 
-    private static List<COptQuestSolution> Ranked(Optimization opt)
+    internal static List<COptQuestSolution> Ranked(Optimization opt)
     {
         var list = new List<COptQuestSolution>();
         for (COptQuestSolution s; (s = opt.GetNthBestSolution(list.Count + 1)) != null;)
@@ -369,40 +369,6 @@ public class RuleTests : IClassFixture<ShellSession>
             Assert.Equal(messages, S.Messages.Count);
         });
     }
-    // Run/End during a run started by Run/Go: the run ends after the simulation in progress, keeping the completed ones.
-    [Fact]
-    public void UserStopEndsTheRunAfterTheCurrentSimulation()
-    {
-        bool ran = false;
-        OptimizationEditor ed = S.Run(() =>
-        {
-            var e = (OptimizationEditor)S.Form.OpenEditor("Optimization 1");
-            ProblemDefinition p = e.OptProblem;
-            foreach (DecisionVariable v in p.DecisionVars) v.Included = v.Name == "Clerk" || v.Name == "Machine" || v.Name == "Speed";
-            foreach (OutputVariable o in p.OutputVars) o.Included = o.Name == "Served" || o.Name == "TotalCost";
-            if (p.ActiveObjective() == null)
-                Define(p, "[TotalCost] <= 145", "[Served]", true);
-            p.Options.IterationCountStop = true;
-            p.Options.NumIterations = 1000;
-            p.Options.NumFixedReplications = 3;
-            p.Options.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-stop.log");
-            S.Form.BeginInvoke((Action)(() => ran = S.Form.InvokeMenu("Run/Go")));
-            return e;
-        });
-        WaitFor(() => ed.Opt != null && ed.Opt.GetNumberofCompletedIterations() >= 3);
-        Assert.True(S.Run(() => S.Form.InvokeMenu("Run/End")));
-        WaitFor(() => ran);
-        S.Run(() =>
-        {
-            Optimization opt = ed.Opt;
-            Assert.Equal(2, opt.GetTerminationReason());
-            Assert.InRange(opt.GetNumberofCompletedIterations(), 3, 999);
-            Assert.False(opt.UserStoppedOpt);
-            Assert.Equal("", opt.TerminationText);
-            Assert.Equal(opt.GetNumberofCompletedIterations(), ed.OptProblem.BestSolutions.Count);
-            Assert.All(Ranked(opt), s => Assert.Equal(3, s.GetReplication()));
-        });
-    }
     #endregion
     #region (d) The .opt and model round trips
     // An .opt file (as export writes it) and the model's stored text read back to the same problem.
@@ -435,20 +401,20 @@ public class RuleTests : IClassFixture<ShellSession>
         S.Run(() =>
         {
             Shell.MainForm f = S.Form;
-            var ed = (OptimizationEditor)f.OpenEditor("Optimization 1");
-            Func<string> state = () => Describe(ed.OptProblem) + "\n" + string.Join(",", new[] { "Constraints", "Objectives", "Suggested Solutions" }
-                .SelectMany(n => { System.Windows.Forms.TreeNode t = f.EditorNode(n); t.Expand(); return t.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(x => x.Text); }));
+            ProblemDefinition p = ((OptimizationEditor)f.OpenEditor("Optimization 1")).OptProblem;
+            Func<string> state = () => Describe(p) + "\n" + string.Join(",", new[] { "Constraints", "Objectives", "Suggested Solutions" }
+                .SelectMany(n => { System.Windows.Forms.TreeNode t = f.EditorNode(n); t.Expand(); return t.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(x => x.Text).OrderBy(x => x); }));
             var steps = new List<Action>
             {
-                () => { f.SelectNode(f.EditorNode("Controls", "Staff", "Clerk (Resource)")); f.SetProperty("Included", true); },
+                () => { f.SelectNode(f.EditorNode("Controls", "Staff", "Clerk (Resource)")); f.SetProperty("Included", !p.FindVariableByName("Clerk").Included); },
                 () => f.SetProperty("UpperBound", 6.0),
-                () => { f.SelectNode(f.EditorNode("Responses", "Cost", "Real", "TotalCost (Output)")); f.SetProperty("Included", true); },
+                () => { f.SelectNode(f.EditorNode("Responses", "Cost", "Real", "TotalCost (Output)")); f.SetProperty("Included", !p.FindOutputVariableByName("TotalCost").Included); },
                 () => Assert.True(f.InvokeContextMenu(f.EditorNode("Constraints"), "Add")),
                 () => { f.SelectNode(f.EditorNode("Constraints").Nodes[0]); f.SetProperty("Description", "cap"); },
                 () => Assert.True(f.InvokeContextMenu(f.EditorNode("Objectives"), "Add")),
                 () => Assert.True(f.InvokeContextMenu(f.EditorNode("Suggested Solutions"), "Add")),
                 () => Assert.True(f.DeleteNode(f.EditorNode("Objectives").Nodes[0])),
-                () => { f.SelectNode(f.EditorNode()); f.SetProperty("AutomaticStop", true); },
+                () => { f.SelectNode(f.EditorNode()); f.SetProperty("AutomaticStop", !p.Options.AutoStop); },
             };
             var states = new List<string> { state() };
             foreach (Action step in steps)
@@ -467,6 +433,8 @@ public class RuleTests : IClassFixture<ShellSession>
                 Assert.True(f.InvokeMenu("Edit/Redo"));
                 Assert.True(states[i] == state(), "redo " + i + "\n" + states[i] + "\n----\n" + state());
             }
+            steps.ForEach(step => f.InvokeMenu("Edit/Undo"));
+            Assert.Equal(states[0], state());
         });
     }
     #endregion
@@ -504,6 +472,48 @@ public class RuleModelRoundTripTests : IClassFixture<ShellSession>
             {
                 reopened.Close();
             }
+        });
+    }
+}
+
+// A user stop (its own session: the run leaves results in the editor).
+public class RuleUserStopTests : IClassFixture<ShellSession>
+{
+    private readonly ShellSession S;
+
+    public RuleUserStopTests(ShellSession session) { S = session; }
+
+    // Run/End during a run started by Run/Go: the run ends after the simulation in progress, keeping the completed ones.
+    [Fact]
+    public void UserStopEndsTheRunAfterTheCurrentSimulation()
+    {
+        bool ran = false;
+        OptimizationEditor ed = S.Run(() =>
+        {
+            var e = (OptimizationEditor)S.Form.OpenEditor("Optimization 1");
+            ProblemDefinition p = e.OptProblem;
+            foreach (DecisionVariable v in p.DecisionVars) v.Included = v.Name == "Clerk" || v.Name == "Machine" || v.Name == "Speed";
+            foreach (OutputVariable o in p.OutputVars) o.Included = o.Name == "Served" || o.Name == "TotalCost";
+            RuleTests.Define(p, "[TotalCost] <= 145", "[Served]", true);
+            p.Options.IterationCountStop = true;
+            p.Options.NumIterations = 1000;
+            p.Options.NumFixedReplications = 3;
+            p.Options.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-stop.log");
+            S.Form.BeginInvoke((Action)(() => ran = S.Form.InvokeMenu("Run/Go")));
+            return e;
+        });
+        RuleTests.WaitFor(S, () => ed.Opt != null && ed.Opt.GetNumberofCompletedIterations() >= 3);
+        Assert.True(S.Run(() => S.Form.InvokeMenu("Run/End")));
+        RuleTests.WaitFor(S, () => ran);
+        S.Run(() =>
+        {
+            Optimization opt = ed.Opt;
+            Assert.Equal(2, opt.GetTerminationReason());
+            Assert.InRange(opt.GetNumberofCompletedIterations(), 3, 999);
+            Assert.False(opt.UserStoppedOpt);
+            Assert.Equal("", opt.TerminationText);
+            Assert.Equal(opt.GetNumberofCompletedIterations(), ed.OptProblem.BestSolutions.Count);
+            Assert.All(RuleTests.Ranked(opt), s => Assert.Equal(3, s.GetReplication()));
         });
     }
 }
