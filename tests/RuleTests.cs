@@ -28,7 +28,7 @@ public class RuleTests : IClassFixture<ShellSession>
         p.Options.ManualStop = false;
         p.Options.IterationCountStop = iterations > 0;
         p.Options.NumIterations = iterations;
-        p.Options.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N") + ".log");
+        p.Options.SolutionLogFilePath = Path.Combine(Path.GetTempPath(), "rules-run.log");
         return p;
     }
 
