@@ -90,13 +90,14 @@ namespace ELDENIA.Arena.UI.Visualization
         {
             object returnValue = previousValue;
 
-            // The linear flag is read before the dialog opens, so undo can put back the flag that
+            // The flags are read before the dialog opens, so undo can put back the flags that
             // matched the old text.
-            bool LinearExpression = false;
+            bool LinearExpression = false, ValidExpression = false;
             if (context.Instance is PGWOptConstraint)
             {
                 PGWOptConstraint new_element = context.Instance as PGWOptConstraint;
                 LinearExpression = new_element.DataObject.LinearExpression;
+                ValidExpression = new_element.DataObject.ValidExpression;
             }
             if (dialogResult == DialogResult.OK)
             {
@@ -125,10 +126,9 @@ namespace ELDENIA.Arena.UI.Visualization
                                 // UpdatePropertyChanged then refreshes the property that was
                                 // edited.
                                 element.DataObject.Expression = (string)dlg.Value;
-                                // The cast needs the dialog made by GetUITypeEditorDlgInstance. A
-                                // subclass that supplies another dialog type must also override
-                                // this method.
-                                element.DataObject.LinearExpression = ((OptExpression)dlg).bLinearExpression;
+                                // OK also closes on an invalid text (the dialog has shown the error),
+                                // so the stored text is validated: this sets its valid and linear flags.
+                                try { element.problem.ValidateConstraint(element.DataObject); } catch (Exception) { }
                                 if (propEditor != null)
                                     ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
@@ -136,8 +136,7 @@ namespace ELDENIA.Arena.UI.Visualization
                         },
                         s =>
                         {
-                            // Undo puts back both the old text and the old linear flag, so the
-                            // pair stays matched.
+                            // Undo puts back the old text and its flags, so they stay matched.
                             returnValue = previousValue;
 
                             if (context.Instance is PGWOptConstraint)
@@ -145,6 +144,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 PGWOptConstraint element = context.Instance as PGWOptConstraint;
                                 element.DataObject.Expression = (string)returnValue;
                                 element.DataObject.LinearExpression = LinearExpression;
+                                element.DataObject.ValidExpression = ValidExpression;
                                 if (propEditor != null)
                                     ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
@@ -189,11 +189,12 @@ namespace ELDENIA.Arena.UI.Visualization
         {
             object returnValue = previousValue;
 
-            bool LinearExpression = false;
+            bool LinearExpression = false, ValidExpression = false;
             if (context.Instance is PGWOptObjective)
             {
                 PGWOptObjective new_element = context.Instance as PGWOptObjective;
                 LinearExpression = new_element.DataObject.LinearExpression;
+                ValidExpression = new_element.DataObject.ValidExpression;
             }
             if (dialogResult == DialogResult.OK)
             {
@@ -212,9 +213,8 @@ namespace ELDENIA.Arena.UI.Visualization
                             {
                                 PGWOptObjective element = context.Instance as PGWOptObjective;
                                 element.DataObject.Expression = (string)dlg.Value;
-                                // The cast needs the OptObjectiveExpression made by this class's
-                                // GetUITypeEditorDlgInstance.
-                                element.DataObject.LinearExpression = ((OptObjectiveExpression)dlg).bLinearExpression;
+                                // As for constraints: the stored text sets its own valid and linear flags.
+                                try { element.problem.ValidateObjective(element.DataObject); } catch (Exception) { }
                                 if (propEditor != null)
                                     ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
@@ -222,7 +222,7 @@ namespace ELDENIA.Arena.UI.Visualization
                         },
                         s =>
                         {
-                            // Undo restores the text and the flag that were saved before the
+                            // Undo restores the text and the flags that were saved before the
                             // dialog, whatever the dialog left in them.
                             returnValue = previousValue;
 
@@ -231,6 +231,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 PGWOptObjective element = context.Instance as PGWOptObjective;
                                 element.DataObject.Expression = (string)returnValue;
                                 element.DataObject.LinearExpression = LinearExpression;
+                                element.DataObject.ValidExpression = ValidExpression;
                                 if (propEditor != null)
                                     ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
