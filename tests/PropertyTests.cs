@@ -471,19 +471,12 @@ public class RunPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
 {
     public RunPropertyTests(ShellSession s) : base(s) { }
 
-    private void EnsureRun()
-    {
-        Problem();
-        if (Editor.Opt == null)
-            RunOptimization(10);
-    }
-
     [Fact]
     public void BestSolutionRowShowsItsResultAndIsIncluded()
     {
         S.Run(() =>
         {
-            EnsureRun();
+            RunOptimization(5);
             F.SelectNode(BestSolutions()[0]);
             Assert.Equal("Feasible", Val("Status"));
             Assert.InRange(double.Parse((string)Val("ObjectiveValue")), 300, 570);
@@ -520,7 +513,7 @@ public class RunPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
     {
         S.Run(() =>
         {
-            EnsureRun();
+            RunOptimization(5);
             Sel("Best Solutions");
             Set("ViewLimited", "4");
             Assert.Equal(4, BestSolutions().Length);
@@ -543,7 +536,7 @@ public class RunPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
     {
         S.Run(() =>
         {
-            EnsureRun();
+            RunOptimization(3);
             Sel("Optimization");
             string[] rows = { "AdditionalReplications", "NumberOfBestSolutions", "MaximumReplications", "IndifferenceZone", "Probability" };
             Func<bool> refine = () => F.ContextMenuFor(F.EditorNode("Optimization")).Items["OptRefine"].Enabled;
@@ -568,7 +561,7 @@ public class RunPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
     {
         S.Run(() =>
         {
-            EnsureRun();
+            RunOptimization(10);
             Sel("Optimization");
             Set("Type", "RunRankAndSelect");
             Set("NumberOfBestSolutions", "5");
