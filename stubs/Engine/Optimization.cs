@@ -358,7 +358,7 @@ namespace com.opttek.optquest
                 COptQuestSolution s = new COptQuestSolution(this);
                 if (center == null || _rnd.NextDouble() < 0.3) RandomPoint(s);
                 else Neighbour(s, center);
-                if (finite && _seen.Contains(Key(s))) continue;
+                if (_seen.Contains(Key(s))) continue;
                 if (PreFeasible(s)) return s;
                 if (any == null) any = s;
             }
