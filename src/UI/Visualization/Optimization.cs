@@ -347,6 +347,7 @@ namespace ELDENIA.Arena.UI.Visualization
             if (_logWriter != null)
             {
                 _logWriter.Close();
+                _logWriter = null;
             }
         }
 
@@ -2384,6 +2385,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 // Record the start time
                 m_OptSummary.SetOptStartTime();
 
+                // New candidates start from the run's first stream, whatever offset a refine left.
+                _simIF.InitforMoreReplications(0);
                 // Perform the optimization
                 OptimizeAdditional();
                 OptimizeComplete();

@@ -622,7 +622,18 @@ namespace ELDENIA.Arena.UI.Visualization
         {
             try
             {
+                // The progress panel gets back the callbacks a refine cleared; after the run the
+                // best solutions are listed again, as after a run or a refine.
+                foreach (Control ctrl in Controls)
+                    if (ctrl is ArenaSolutionControl)
+                        ((ArenaSolutionControl)ctrl).Opt = m_opt;
                 m_opt.RunMoreIterations(numIterations);
+                foreach (Control ctrl in Controls)
+                    if (ctrl is ArenaSolutionControl)
+                    {
+                        OptObjManager.RemoveBestSolutionFromManager();
+                        ((ArenaSolutionControl)ctrl).SetBestSolutionsValue();
+                    }
             }
             catch (Exception error)
             {
@@ -2043,7 +2054,8 @@ namespace ELDENIA.Arena.UI.Visualization
             foreach (System.Diagnostics.Process p in System.Diagnostics.Process.GetProcesses())
             {
                 String processname = p.ProcessName;
-                if (processname.Equals("Arena"))
+                // The simulation runs in the process named Arena or, as here, inside this one.
+                if (processname.Equals("Arena") || p.Id == System.Diagnostics.Process.GetCurrentProcess().Id)
                 {
                     return true;
                 }

@@ -47,7 +47,7 @@ namespace ELDENIA.Arena.UI.Visualization
 			// This assignment replaces the temp-folder path built on the line above, so the log
 			// file defaults to the user's Personal folder joined with the localized STR_LOGFILE
 			// name.
-			strSolutionsLogFile       = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + rm.GetString("STR_LOGFILE");
+			strSolutionsLogFile       = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), rm.GetString("STR_LOGFILE"));
 			_SolutionsLogFile          = strSolutionsLogFile;
 			// Defaults to one fixed replication; the varying bounds of 2 to 10 apply only when
 			// ErrorControl is VARYREPLICATIONS.
