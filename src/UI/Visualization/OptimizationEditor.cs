@@ -2306,7 +2306,11 @@ namespace ELDENIA.Arena.UI.Visualization
                             foreach (BCExplorerBase bcex in bClass)
                             {
                                 BCOptimization bcOpt = bcex as BCOptimization;
-                                prDefList.Add(bcOpt.ProblemdefData);
+                                ProblemDefinition pd = bcOpt.ProblemdefData;
+                                // An optimization whose editor was not opened has only its stored text.
+                                if (pd == null && !string.IsNullOrWhiteSpace(bcOpt.Data.OptQuestData))
+                                    OptFile.ReadStrOptToProblem(bcOpt.Data.OptQuestData, ref pd);
+                                prDefList.Add(pd);
                             }
                             OptFile.WriteXmlFile(sFileName, prDefList.ToArray());
                             prDefList.Clear();
