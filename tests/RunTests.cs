@@ -412,6 +412,40 @@ public class RunTests : RunTestBase
         NoErrors();
     }
 
+    // Stop rule "run only suggested solutions": each included suggested solution is evaluated, and nothing else is searched.
+    [Fact]
+    public void RunOnlySuggestedSolutionsEvaluatesEachOfThem()
+    {
+        Go(10);
+        List<string> points = BestGrid().Take(2).Select(r => r["Clerk"] + "/" + r["Machine"] + "/" + r["Speed"]).ToList();
+        string[] best = Children("Best Solutions");
+        Ui(() =>
+        {
+            Assert.True(F.DragNode(F.EditorNode("Best Solutions", best[0]), F.EditorNode("Suggested Solutions")));
+            Assert.True(F.DragNode(F.EditorNode("Best Solutions", best[1]), F.EditorNode("Suggested Solutions")));
+        });
+        string[] suggested = Children("Suggested Solutions");
+        Action<bool> include = on => Ui(() =>
+        {
+            foreach (string n in suggested) { F.SelectNode(F.EditorNode("Suggested Solutions", n)); F.SetProperty("Included", on); }
+            F.SelectNode(F.EditorNode());
+            F.SetProperty("RunOnlySuggestedSolutions", on);
+        });
+        include(true);
+        try
+        {
+            Assert.True(Ui(() => F.InvokeMenu("Run/Go")));
+            Ui(() => F.SelectNode(F.EditorNode("Optimization")));
+            Assert.Equal("Simulations run: 3", Label("StatusLbl"));
+            List<string> run = BestGrid().Select(r => r["Clerk"] + "/" + r["Machine"] + "/" + r["Speed"]).ToList();
+            Assert.Equal(3, run.Count);
+            Assert.Contains("3/2/1.000000", run);
+            Assert.All(points, p => Assert.Contains(p, run));
+        }
+        finally { include(false); }
+        NoErrors();
+    }
+
     // Run-time checks: an invalid problem or option set refuses the run and drops the earlier results.
     [Theory]
     [InlineData("objective", "No objective is included.")]

@@ -1507,8 +1507,8 @@ namespace ELDENIA.Arena.UI.Visualization
 
         /// <summary>
         /// Running only the suggested solutions overrides every other stop rule. The iteration
-        /// limit becomes the number of user solutions, and the method returns before auto or manual
-        /// stop can be set.
+        /// limit becomes the number of suggested solutions, and the method returns before auto or
+        /// manual stop can be set.
         /// </summary>
         protected void SetStopOptions()
         {
@@ -1519,7 +1519,8 @@ namespace ELDENIA.Arena.UI.Visualization
 
                 if (_problem.Options.RunSuggestedSolutions)
                 {
-                    SetMaximumIterations(_problem.NumUserSolutions);
+                    // SuggestSolution queues the controls' suggested values before the user's solutions.
+                    SetMaximumIterations(_problem.NumUserSolutions + 1);
                     return;
                 }
 
