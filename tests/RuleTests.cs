@@ -326,7 +326,7 @@ public class RuleTests : IClassFixture<ShellSession>
             if (rule == "space")
                 Assert.Equal(9, tried.Distinct().Count());
             if (rule == "suggested")
-                Assert.Equal(sols.Select(v => v[0] + "," + v[1]).OrderBy(t => t), tried);
+                Assert.Equal(sols.Select(v => v[0] + "," + v[1]).Concat(new[] { "3,2" }).OrderBy(t => t), tried); // with the controls' suggested values
         });
     }
     // More replications of the n best, rank and select, then more simulations: replication counts, re-ranking and the run's settings kept.

@@ -573,10 +573,9 @@ namespace ELDENIA.Arena.UI.Visualization
         }
 
         /// <summary>
-        /// The first suggested solution is built from each decision variable's SuggestedValue,
-        /// unless only the user's solutions run (their count is the iteration limit). The user's
-        /// included suggested solutions are added after it. Excluded or undefined variables are
-        /// left unset in the solution.
+        /// The first suggested solution is always built from each decision variable's
+        /// SuggestedValue. The user's included suggested solutions are added after it. Excluded or
+        /// undefined variables are left unset in the solution.
         /// </summary>
         private void SuggestSolution()
         {
@@ -590,8 +589,7 @@ namespace ELDENIA.Arena.UI.Visualization
                         oqSol.SetVariableValue(var.OptQuestVar, var.SuggestedValue);
                     }
                 }
-                if (!_problem.Options.RunSuggestedSolutions)
-                    this.AddSuggestedSolution(oqSol);
+                this.AddSuggestedSolution(oqSol);
 
                 foreach (SuggestedSolution sol in _problem.SuggestedSolutions)
                 {
