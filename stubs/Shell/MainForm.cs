@@ -299,7 +299,7 @@ namespace Shell
         {
             foreach (EditorWindow ew in m_ewsp.EditorWindows.ToList())
                 ew.ApplyChanges();
-            m_ssp.SetState(new StateOptList { bcList = m_ewsp.EditorWindows.OfType<OptimizationEditor>().Select(w => (BCExplorerBase)w.DataObject).ToList() });
+            m_ssp.SetState(new StateOptList { bcList = m_ewsp.bcList.ToList() });
             ArenaServiceProvider.Instance.SaveModel();
             m_dirty = false;
             UpdateTitle();

@@ -90,14 +90,6 @@ namespace ELDENIA.Arena.UI.Visualization
         {
             object returnValue = previousValue;
 
-            // The linear flag is read before the dialog opens, so undo can put back the flag that
-            // matched the old text.
-            bool LinearExpression = false;
-            if (context.Instance is PGWOptConstraint)
-            {
-                PGWOptConstraint new_element = context.Instance as PGWOptConstraint;
-                LinearExpression = new_element.DataObject.LinearExpression;
-            }
             if (dialogResult == DialogResult.OK)
             {
 
@@ -125,10 +117,9 @@ namespace ELDENIA.Arena.UI.Visualization
                                 // UpdatePropertyChanged then refreshes the property that was
                                 // edited.
                                 element.DataObject.Expression = (string)dlg.Value;
-                                // The cast needs the dialog made by GetUITypeEditorDlgInstance. A
-                                // subclass that supplies another dialog type must also override
-                                // this method.
-                                element.DataObject.LinearExpression = ((OptExpression)dlg).bLinearExpression;
+                                // The stored text is checked again for its valid and linear flags:
+                                // the dialog closes with OK on an invalid expression too.
+                                try { element.problem.ValidateConstraint(element.DataObject); } catch (Exception) { }
                                 if (propEditor != null)
                                     ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
@@ -136,15 +127,14 @@ namespace ELDENIA.Arena.UI.Visualization
                         },
                         s =>
                         {
-                            // Undo puts back both the old text and the old linear flag, so the
-                            // pair stays matched.
+                            // Undo puts back the old text and checks it again, so the flags match it.
                             returnValue = previousValue;
 
                             if (context.Instance is PGWOptConstraint)
                             {
                                 PGWOptConstraint element = context.Instance as PGWOptConstraint;
                                 element.DataObject.Expression = (string)returnValue;
-                                element.DataObject.LinearExpression = LinearExpression;
+                                try { element.problem.ValidateConstraint(element.DataObject); } catch (Exception) { }
                                 if (propEditor != null)
                                     ((PGWOptConstraint)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
@@ -189,12 +179,6 @@ namespace ELDENIA.Arena.UI.Visualization
         {
             object returnValue = previousValue;
 
-            bool LinearExpression = false;
-            if (context.Instance is PGWOptObjective)
-            {
-                PGWOptObjective new_element = context.Instance as PGWOptObjective;
-                LinearExpression = new_element.DataObject.LinearExpression;
-            }
             if (dialogResult == DialogResult.OK)
             {
 
@@ -212,9 +196,8 @@ namespace ELDENIA.Arena.UI.Visualization
                             {
                                 PGWOptObjective element = context.Instance as PGWOptObjective;
                                 element.DataObject.Expression = (string)dlg.Value;
-                                // The cast needs the OptObjectiveExpression made by this class's
-                                // GetUITypeEditorDlgInstance.
-                                element.DataObject.LinearExpression = ((OptObjectiveExpression)dlg).bLinearExpression;
+                                // As for constraints, the stored text is checked again for its flags.
+                                try { element.problem.ValidateObjective(element.DataObject); } catch (Exception) { }
                                 if (propEditor != null)
                                     ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }
@@ -222,15 +205,14 @@ namespace ELDENIA.Arena.UI.Visualization
                         },
                         s =>
                         {
-                            // Undo restores the text and the flag that were saved before the
-                            // dialog, whatever the dialog left in them.
+                            // Undo restores the text and checks it again.
                             returnValue = previousValue;
 
                             if (context.Instance is PGWOptObjective)
                             {
                                 PGWOptObjective element = context.Instance as PGWOptObjective;
                                 element.DataObject.Expression = (string)returnValue;
-                                element.DataObject.LinearExpression = LinearExpression;
+                                try { element.problem.ValidateObjective(element.DataObject); } catch (Exception) { }
                                 if (propEditor != null)
                                     ((PGWOptObjective)propEditor).UpdatePropertyChanged(context.PropertyDescriptor, null);
                             }

@@ -2382,8 +2382,9 @@ namespace ELDENIA.Arena.UI.Visualization
                 {
                     BCOptimization bcopt = bcex as BCOptimization;
                     // Only the cached string on each data object is refreshed here. Nothing is
-                    // written to disk.
-                    bcopt.Data.OptQuestData = OptFile.ModifyStringFromProblem(bcopt.ProblemdefData);
+                    // written to disk. An optimization whose editor was never opened keeps its string.
+                    if (bcopt != null && bcopt.ProblemdefData != null)
+                        bcopt.Data.OptQuestData = OptFile.ModifyStringFromProblem(bcopt.ProblemdefData);
                 }
             }
             catch (Exception error)
