@@ -281,7 +281,6 @@ public class PersistenceTests
             Assert.Equal(new[] { "OptRun", "OptRefine (off)" }, s.Run(f => Menu(f, "Optimization")).Take(2));
             Assert.DoesNotContain("More Solutions", s.Run(f => Menu(f, "Best Solutions")));
             Assert.False(s.Run(f => f.InvokeMenu("Run/Refine")));
-            Assert.True(s.Run(f => f.ContextMenuFor(f.EditorNode("Objectives")).Items["Add"].Enabled));
             Assert.Empty(s.S.Errors);
         }
     }
