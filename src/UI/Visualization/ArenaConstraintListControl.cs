@@ -311,6 +311,25 @@ namespace ELDENIA.Arena.UI.Visualization
             }
         }
 
+        /// <summary>
+        /// Mono commits a checkbox only when its cell is left, so the click itself goes to the editor
+        /// with the state the user produced; the pending cell edit is cancelled (and its edited state
+        /// dropped, which Mono keeps), not committed.
+        /// </summary>
+        private void ConstraintListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            Constraint item = RowConstraint(e.RowIndex);
+            if (item == null || e.ColumnIndex != IncludeColumn)
+                return;
+            DataGridViewCell cell = ConstraintListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            bool bInclude = Convert.ToBoolean(cell.EditedFormattedValue);
+            ConstraintListGrid.CancelEdit();
+            ((IDataGridViewEditingCell)cell).EditingCellValueChanged = false;
+            if (bInclude != item.Included)
+                ((OptimizationEditor)this.ParentForm).MarkincludedColumn(item, bInclude);
+            LoadGrid();
+        }
+
         private void ConstraintListGrid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             if (ConstraintListGrid.IsCurrentCellDirty && ConstraintListGrid.CurrentCell.ColumnIndex == IncludeColumn)
@@ -460,6 +479,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.ConstraintListGrid.TabStop = false;
             this.ConstraintListGrid.CellBeginEdit += new DataGridViewCellCancelEventHandler(this.ConstraintListGrid_CellBeginEdit);
             this.ConstraintListGrid.CellClick += new DataGridViewCellEventHandler(this.ConstraintListGrid_CellClick);
+            this.ConstraintListGrid.CellContentClick += new DataGridViewCellEventHandler(this.ConstraintListGrid_CellContentClick);
             this.ConstraintListGrid.CellPainting += new DataGridViewCellPaintingEventHandler(this.ConstraintListGrid_CellPainting);
             this.ConstraintListGrid.CellValueChanged += new DataGridViewCellEventHandler(this.ConstraintListGrid_CellValueChanged);
             this.ConstraintListGrid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.ConstraintListGrid_ColumnHeaderMouseClick);

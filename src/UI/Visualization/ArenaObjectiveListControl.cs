@@ -322,6 +322,25 @@ namespace ELDENIA.Arena.UI.Visualization
             }
         }
 
+        /// <summary>
+        /// Mono commits a checkbox only when its cell is left, so the click itself goes to the editor
+        /// with the state the user produced; the pending cell edit is cancelled (and its edited state
+        /// dropped, which Mono keeps), not committed.
+        /// </summary>
+        private void ObjectiveListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            Objective item = RowObjective(e.RowIndex);
+            if (item == null || e.ColumnIndex != IncludeColumn)
+                return;
+            DataGridViewCell cell = ObjectiveListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            bool bInclude = Convert.ToBoolean(cell.EditedFormattedValue);
+            ObjectiveListGrid.CancelEdit();
+            ((IDataGridViewEditingCell)cell).EditingCellValueChanged = false;
+            if (bInclude != item.Active)
+                ((OptimizationEditor)this.ParentForm).MarkincludedColumn(item, bInclude);
+            LoadGrid();
+        }
+
         private void ObjectiveListGrid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             if (ObjectiveListGrid.IsCurrentCellDirty && (ObjectiveListGrid.CurrentCell.ColumnIndex == IncludeColumn || ObjectiveListGrid.CurrentCell.ColumnIndex == GoalColumn))
@@ -469,6 +488,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.ObjectiveListGrid.TabStop = false;
             this.ObjectiveListGrid.CellBeginEdit += new DataGridViewCellCancelEventHandler(this.ObjectiveListGrid_CellBeginEdit);
             this.ObjectiveListGrid.CellClick += new DataGridViewCellEventHandler(this.ObjectiveListGrid_CellClick);
+            this.ObjectiveListGrid.CellContentClick += new DataGridViewCellEventHandler(this.ObjectiveListGrid_CellContentClick);
             this.ObjectiveListGrid.CellPainting += new DataGridViewCellPaintingEventHandler(this.ObjectiveListGrid_CellPainting);
             this.ObjectiveListGrid.CellValueChanged += new DataGridViewCellEventHandler(this.ObjectiveListGrid_CellValueChanged);
             this.ObjectiveListGrid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.ObjectiveListGrid_ColumnHeaderMouseClick);

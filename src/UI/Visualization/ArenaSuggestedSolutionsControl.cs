@@ -180,13 +180,16 @@ namespace ELDENIA.Arena.UI.Visualization
 
         /// <summary>
         /// ParentForm must be an OptimizationEditor, because its ChildSize sets this panel's size.
+        /// Undo and redo change the solutions behind the grid, so the rows are refilled after them.
         /// </summary>
-        protected void OnLoad(EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             InitForm();
             EnableButtons();
             OptimizationEditor Opteditor = (OptimizationEditor)(this.ParentForm);
             ResizeForm(Opteditor.ChildSize);
+            Opteditor.History.Updated += (history, type) => loadData(null);
         }
 
         protected virtual void InitForm()
@@ -912,6 +915,25 @@ namespace ELDENIA.Arena.UI.Visualization
         }
 
         /// <summary>
+        /// Mono commits a checkbox only when its cell is left, so the click itself goes to the editor
+        /// with the state the user produced; the pending cell edit is cancelled (and its edited state
+        /// dropped, which Mono keeps), not committed.
+        /// </summary>
+        private void SuggestionsListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            SuggestedSolution sol = e.RowIndex < 0 ? null : SuggestionsListGrid.Rows[e.RowIndex].Cells[TagColumn].Value as SuggestedSolution;
+            if (sol == null || e.ColumnIndex != IncludeColumn)
+                return;
+            DataGridViewCell cell = SuggestionsListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            bool bInclude = Convert.ToBoolean(cell.EditedFormattedValue);
+            SuggestionsListGrid.CancelEdit();
+            ((IDataGridViewEditingCell)cell).EditingCellValueChanged = false;
+            if (bInclude != sol.Included)
+                ((OptimizationEditor)this.ParentForm).MarkincludedColumn(sol, bInclude);
+            UpdateSolutionInList(sol);
+        }
+
+        /// <summary>
         /// A checkbox edit is committed as soon as it becomes dirty. CellValueChanged then fires on
         /// the click itself instead of waiting for the user to leave the cell. Other columns keep
         /// normal edit behaviour.
@@ -1505,6 +1527,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.SuggestionsListGrid.TabStop = false;
             this.SuggestionsListGrid.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.SuggestionsListGrid_CellBeginEdit);
             this.SuggestionsListGrid.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellClick);
+            this.SuggestionsListGrid.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellContentClick);
             this.SuggestionsListGrid.CellLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellLeave);
             this.SuggestionsListGrid.CellPainting += new System.Windows.Forms.DataGridViewCellPaintingEventHandler(this.SuggestionsListGrid_FetchCellStyle);
             this.SuggestionsListGrid.CellToolTipTextChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellToolTipTextChanged);

@@ -380,26 +380,20 @@ namespace ELDENIA.Arena.UI.Visualization
         }
 
         /// <summary>
-        /// A checkbox click is committed at once, so CellValueChanged reports it on the click.
+        /// A click on an include box goes to the editor with the state the user just produced; the
+        /// editor reloads the grid, so the pending cell edit is cancelled first, not committed into it.
         /// </summary>
-        private void OutputListGrid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
-        {
-            if (OutputListGrid.IsCurrentCellDirty && OutputListGrid.CurrentCell.ColumnIndex == IncludeColumn)
-                OutputListGrid.CommitEdit(DataGridViewDataErrorContexts.Commit);
-        }
-
-        /// <summary>
-        /// Only a value that differs from the output goes to the editor, so rows refilled from
-        /// the outputs themselves send nothing.
-        /// </summary>
-        private void OutputListGrid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        private void OutputListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             try
             {
                 if (e.RowIndex < 0 || e.ColumnIndex != IncludeColumn)
                     return;
                 OutputVariable outvar = OutputListGrid.Rows[e.RowIndex].Cells[TagColumn].Value as OutputVariable;
-                bool bInclude = Convert.ToBoolean(OutputListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
+                DataGridViewCell cell = OutputListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                bool bInclude = Convert.ToBoolean(cell.EditedFormattedValue);
+                OutputListGrid.CancelEdit();
+                ((IDataGridViewEditingCell)cell).EditingCellValueChanged = false;
                 if (outvar != null && outvar.Included != bInclude)
                     ((OptimizationEditor)this.ParentForm).MarkincludedColumn(outvar, bInclude);
             }
@@ -557,8 +551,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.OutputListGrid.TabStop = false;
             this.OutputListGrid.CellBeginEdit += new DataGridViewCellCancelEventHandler(OutputListGrid_CellBeginEdit);
             this.OutputListGrid.CellClick += new DataGridViewCellEventHandler(OutputListGrid_CellClick);
-            this.OutputListGrid.CellValueChanged += new DataGridViewCellEventHandler(OutputListGrid_CellValueChanged);
-            this.OutputListGrid.CurrentCellDirtyStateChanged += new EventHandler(OutputListGrid_CurrentCellDirtyStateChanged);
+            this.OutputListGrid.CellContentClick += new DataGridViewCellEventHandler(OutputListGrid_CellContentClick);
             this.OutputListGrid.CellPainting += new DataGridViewCellPaintingEventHandler((s, e) => CellStyle(e));
             this.OutputListGrid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(OutputListGrid_ColumnHeaderMouseClick);
             this.OutputListGrid.ColumnWidthChanged += new DataGridViewColumnEventHandler((s, e) => ResizeGridHeight());
