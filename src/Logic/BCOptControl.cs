@@ -112,7 +112,8 @@ namespace ELDENIA.Arena.Logic
         /// <summary>
         /// Applies a grid cell edit (LowerBound, SuggestedValue, UpperBound, StepSize, Description, or
         /// Type with the type name as text) as one undoable step. The first run comes from the grid
-        /// while it leaves the cell, so the grid is not rebuilt then; undo and redo rebuild it.
+        /// while it leaves the cell, so the grid is not rebuilt then; undo and redo rebuild it. A type
+        /// is picked in a drop-down over its cell, not typed into it, so its row is rebuilt at once.
         /// </summary>
         public override bool EditBCobjBaseProperty(string sID, object CellContent, string ValueName, bool LinearExpression = false)
         {
@@ -121,7 +122,7 @@ namespace ELDENIA.Arena.Logic
                 return false;
             bool bFirst = true;
             return History.DoAction(
-                (ActionState s) => { SetPropertyValue(ValueName, CellContent); RefreshViews(!bFirst); bFirst = false; return true; },
+                (ActionState s) => { SetPropertyValue(ValueName, CellContent); RefreshViews(!bFirst || ValueName == "Type"); bFirst = false; return true; },
                 (ActionState s) => { SetPropertyValue(ValueName, oldValue); RefreshViews(true); return true; });
         }
 

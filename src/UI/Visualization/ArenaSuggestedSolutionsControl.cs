@@ -1054,6 +1054,9 @@ namespace ELDENIA.Arena.UI.Visualization
                 SuggestionsListGrid.EndEdit();
                 OptimizationEditor Opteditor = (OptimizationEditor)(this.ParentForm);
                 SuggestedSolution sol = (SuggestedSolution)SuggestionsListGrid.CurrentRow.Cells[TagColumn].Value;
+                // A reload clearing the rows moves the current cell off a row that has lost its solution: nothing to send.
+                if (sol == null)
+                    return;
 
                 int index = SuggestionsListGrid.CurrentCell.ColumnIndex;
                 // The column is taken from CurrentCell, not e.ColumnIndex. The duplicate-name scan
@@ -1116,8 +1119,9 @@ namespace ELDENIA.Arena.UI.Visualization
                             }
                         }
                         // The solution is rechecked after the editor has applied the new value, so
-                        // its Valid flag and feasibility reflect the edit.
+                        // its Valid flag and feasibility reflect the edit, and its status text with them.
                         CheckSolution2(sol);
+                        UpdateSolutionInList(sol);
 
                     }
                 }

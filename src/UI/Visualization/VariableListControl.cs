@@ -1695,6 +1695,9 @@ namespace ELDENIA.Arena.UI.Visualization
                 OptimizationEditor oCtl = (OptimizationEditor)this.ParentForm;
 
                 DecisionVariable oVar = (DecisionVariable)VarListGrid.CurrentRow.Cells[TagColumn].Value;
+                // A reload clearing the rows moves the current cell off a row that has lost its variable: nothing to send.
+                if (oVar == null)
+                    return;
 
                 if (VarListGrid.CurrentCell.ColumnIndex == TypeColumn || VarListGrid.CurrentCell.ColumnIndex == IncludeColumn)
                 {
