@@ -182,7 +182,8 @@ namespace ELDENIA.Arena.Logic
                 }
                 return false;
             }));
-            return sID;
+            // The new constraint's ID goes back to the toolbox request, so the host can show it.
+            return ct == null ? sID : ct.ID;
         }
 
         /// <summary>

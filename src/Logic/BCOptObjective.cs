@@ -189,7 +189,8 @@ namespace ELDENIA.Arena.Logic
 
          }
          ); 
-      return sData;
+      // The new objective's ID goes back to the toolbox request, so the host can show it.
+      return newObj == null ? sData : newObj.ID;
     }
 
     /// <summary>
