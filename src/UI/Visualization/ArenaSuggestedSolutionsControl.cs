@@ -1358,6 +1358,8 @@ namespace ELDENIA.Arena.UI.Visualization
                                 strID = di[0].DataID;
                                 OptimizationEditor Opteditor = (OptimizationEditor)(this.ParentForm);
                                 Opteditor.OptimizationWindow_Dragdrop(sClass, strID);
+                                // The added solution is not among the rows yet, so they are refilled.
+                                loadData(null);
                             }
 
                         }

@@ -1,0 +1,492 @@
+// Document, editor and tree (jobs 1-9): the optimization node, opening the editor, its tree, selection, tree/grid sync,
+// grid row to current object, toolbox, F1 help and the close guard; the shared helpers of EditorTests and PanelTests.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ELDENIA.ADK.UI.BusinessClasses;
+using ELDENIA.ADK.UI.Services;
+using ELDENIA.ADK.UI.States;
+using ELDENIA.Arena.Logic;
+using ELDENIA.Arena.UI.Visualization;
+using Shell;
+using Xunit;
+
+/// <summary>The editor of "Optimization 1" in a shell session, driven as a user does (tree clicks, grid clicks, typing, menus).</summary>
+public abstract class EditorTestBase : IClassFixture<ShellSession>
+{
+    protected readonly ShellSession S;
+
+    protected EditorTestBase(ShellSession session) { S = session; }
+
+    protected MainForm F { get { return S.Form; } }
+    protected T Ui<T>(Func<T> f) { return S.Run(f); }
+    protected void Ui(Action a) { S.Run(a); }
+    protected OptimizationEditor Editor { get { return (OptimizationEditor)F.OpenEditor("Optimization 1"); } }
+    protected ProblemDefinition Problem { get { return Editor.OptProblem; } }
+    protected DecisionVariable Var(string name) { return Problem.DecisionVars.Single(v => v.Name == name); }
+    protected OutputVariable Output(string name) { return Problem.OutputVars.Single(v => v.Name == name); }
+
+    protected static IEnumerable<Control> All(Control c)
+    {
+        return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+    }
+
+    /// <summary>Clicks the node (expanding the path to it) and returns the grid of the panel it shows.</summary>
+    protected DataGridView Show(params string[] path)
+    {
+        OptimizationEditor ew = Editor;
+        F.SelectNode(F.EditorNode(path));
+        return All(ew.m_CurControl).OfType<DataGridView>().First(g => g.Visible);
+    }
+
+    /// <summary>Reopens the editor on a new problem from the model (its stored problem cleared).</summary>
+    protected void Fresh()
+    {
+        if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
+            Assert.True(F.InvokeMenu("File/Close"));
+        ((BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single()).Data.OptQuestData = "";
+        F.OpenEditor("Optimization 1");
+        S.Messages.Clear();
+        S.Errors.Clear();
+    }
+
+    /// <summary>The shown text of the visible cells of each row.</summary>
+    protected static string[] Rows(DataGridView g)
+    {
+        return g.Rows.Cast<DataGridViewRow>().Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>()
+            .Where(c => c.OwningColumn.Visible && !(c.Value is SuggestedSolution)).Select(c => Convert.ToString(c.Value)))).ToArray();
+    }
+
+    protected static int Row(DataGridView g, string name, int column)
+    {
+        return g.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[column].Value) == name).Index;
+    }
+
+    protected static int Col(DataGridView g, string header)
+    {
+        return g.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
+    }
+
+    private static void Mouse(Control c, string method, int x, int y)
+    {
+        c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
+            .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+    }
+
+    /// <summary>A left click in the middle of the cell, as the mouse does it.</summary>
+    protected static void Click(DataGridView g, int col, int row)
+    {
+        var r = g.GetCellDisplayRectangle(col, row, false);
+        foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+            Mouse(g, m, r.X + r.Width / 2, r.Y + r.Height / 2);
+        Application.DoEvents();
+    }
+
+    /// <summary>Types the text into the cell and leaves it for another cell of the same row.</summary>
+    protected static void Type(DataGridView g, int col, int row, string text)
+    {
+        int leaveTo = col == 1 ? 0 : 1;
+        g.CurrentCell = g[col, row];
+        if (!g.IsCurrentCellInEditMode)
+            g.BeginEdit(true);
+        g.EditingControl.Text = text;
+        g.CurrentCell = g[leaveTo, row];
+        Application.DoEvents();
+    }
+
+    protected static void Key(Control c, Keys key)
+    {
+        c.GetType().GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new KeyEventArgs(key) });
+        Application.DoEvents();
+    }
+
+    /// <summary>Drags the node over the control and drops it there when the control accepts it; the effect shown.</summary>
+    protected DragDropEffects DragOnto(Control target, params string[] node)
+    {
+        DragDropEffects allowed;
+        IDataObject data = F.DragData(F.EditorNode(node), out allowed);
+        if (data == null)
+            return DragDropEffects.None;
+        var e = new DragEventArgs(data, 0, 10, 10, allowed, DragDropEffects.None);
+        target.GetType().GetMethod("OnDragOver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
+        if (e.Effect != DragDropEffects.None)
+            target.GetType().GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
+        Application.DoEvents();
+        return e.Effect;
+    }
+
+    protected BCBase Current
+    {
+        get { return ((Application_CurrentObject)CStateServiceProvider.Instance.GetState(typeof(Application_CurrentObject))).Value; }
+    }
+
+    protected object Property(string name)
+    {
+        return System.ComponentModel.TypeDescriptor.GetProperties(F.Properties.SelectedObject)[name].GetValue(F.Properties.SelectedObject);
+    }
+
+    protected string[] Children(params string[] path)
+    {
+        TreeNode n = F.EditorNode(path);
+        n.Collapse();
+        n.Expand();
+        return n.Nodes.Cast<TreeNode>().Select(x => x.Text).ToArray();
+    }
+
+    protected bool Undo() { return F.InvokeMenu("Edit/Undo"); }
+
+    /// <summary>Adds an item to the folder by its context menu Add; returns it.</summary>
+    protected T Add<T>(string folder, Func<ProblemDefinition, List<T>> list)
+    {
+        Assert.True(F.InvokeContextMenu(F.EditorNode(folder), "Add"));
+        return list(Problem).Last();
+    }
+
+    // Types the expression into the expression dialog opened by the property grid's "..." button and presses OK.
+    protected void SetExpression(string text)
+    {
+        S.OnModal = f =>
+        {
+            if (!(f is OptExpression)) return false;
+            f.Controls.Find("ExprTxt", true)[0].Text = text;
+            f.BeginInvoke((Action)((Button)f.Controls.Find("BtnOK", true)[0]).PerformClick);
+            return true;
+        };
+        try { Ui(() => F.EditProperty("Expression")); }
+        finally { S.OnModal = null; }
+    }
+
+    /// <summary>Builds the sample problem when the editor has no active objective: controls and responses included,
+    /// maximize [Served] subject to [TotalCost] &lt;= 145, a stop after the given number of simulations.</summary>
+    protected void EnsureProblem(int simulations)
+    {
+        if (!Ui(() => Problem.Objectives.Any(o => o.Active && o.Expression == "[Served]")))
+        {
+            Ui(() =>
+            {
+                foreach (string[] p in new[] { new[] { "Controls", "Staff", "Clerk (Resource)" }, new[] { "Controls", "Equipment", "Machine (Resource)" },
+                    new[] { "Controls", "Controls", "Speed (Variable)" }, new[] { "Responses", "Throughput", "Real", "Served (Counter)" }, new[] { "Responses", "Cost", "Real", "TotalCost (Output)" } })
+                {
+                    F.SelectNode(F.EditorNode(p));
+                    F.SetProperty("Included", true);
+                }
+                Objective obj = Add("Objectives", p => p.Objectives);
+                F.SelectNode(F.EditorNode("Objectives", obj.Name));
+            });
+            SetExpression("[Served]");
+            Ui(() =>
+            {
+                F.SetProperty("Goal", "Maximize");
+                F.SetProperty("Included", true);
+                Constraint c = Add("Constraints", p => p.Constraints);
+                F.SelectNode(F.EditorNode("Constraints", c.Name));
+            });
+            SetExpression("[TotalCost] <= 145");
+        }
+        Ui(() =>
+        {
+            F.SelectNode(F.EditorNode());
+            F.SetProperty("UseNumberOfSimulations", true);
+            F.SetProperty("NumberOfSimulations", simulations);
+        });
+    }
+}
+
+public class EditorTests : EditorTestBase
+{
+    public EditorTests(ShellSession session) : base(session) { }
+
+    // Job 1: without the edition flag the node can be neither renamed, deleted nor dragged; its rename rule itself keeps
+    // a blank name out.
+    [Fact]
+    public void OptimizationNodeIsNotRenamedDeletedOrDraggedWithoutTheEdition()
+    {
+        Ui(() =>
+        {
+            TreeNode node = F.DocumentTree.Nodes[0];
+            ContextMenuStrip menu = F.ContextMenuFor(node);
+            Assert.False(menu.Items["Rename"].Enabled);
+            Assert.False(menu.Items["Delete"].Enabled);
+            Assert.False(F.DeleteNode(node));
+            DragDropEffects effects;
+            Assert.Null(F.DragData(node, out effects));
+            Assert.Equal(new[] { "Optimization 1" }, F.DocumentTree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+            var bc = (BCOptimization)node.Tag;
+            Assert.True(bc.Rename(new RenameInfo { NewName = "  " }));
+            Assert.Equal("Optimization 1", bc.Data.Name);
+        });
+    }
+
+    // Job 2: an optimization without a stored problem opens a new one from the model; once saved, the next opening
+    // reads the stored string.
+    [Fact]
+    public void EditorOpensANewProblemFromTheModelAndLaterTheStoredOne()
+    {
+        Ui(() =>
+        {
+            if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
+                Assert.True(F.InvokeMenu("File/Close"));
+            var bc = (BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single();
+            bc.Data.OptQuestData = "";
+            OptimizationEditor first = Editor;
+            Assert.Equal(new[] { "Clerk", "Machine", "Rate[1..3]", "Speed", "UnitCost[1..2,1..2]" }, Problem.DecisionVars.Select(v => v.Name));
+            Assert.Equal(new[] { 2.0, 3, 4 }, new[] { Var("Clerk").LowerBound, Var("Clerk").SuggestedValue, Var("Clerk").UpperBound });
+            Assert.Equal(8, Problem.OutputVars.Count);
+            Assert.False(Problem.DecisionVars.Any(v => v.Included));
+            Assert.NotEmpty(bc.Data.OptQuestData);
+
+            DataGridView g = Show("Controls");
+            Click(g, 0, Row(g, "Clerk", 2));
+            Assert.True(F.InvokeMenu("File/Save"));
+            Assert.True(F.InvokeMenu("File/Close"));
+            Assert.NotSame(first, Editor);
+            Assert.True(Var("Clerk").Included);
+            Assert.False(Var("Machine").Included);
+        });
+    }
+
+    // Job 3: the tree lists every folder; controls are grouped by category, responses by category and data type.
+    [Fact]
+    public void EditorTreeShowsEveryFolderWithItsItemsByCategory()
+    {
+        Ui(() =>
+        {
+            F.OpenEditor("Optimization 1");
+            Assert.Equal("Optimization 1", F.EditorNode().Text);
+            Assert.Equal(new[] { "Controls", "Responses", "Constraints", "Objectives", "Suggested Solutions", "Optimization", "Best Solutions" }, Children());
+            Assert.Equal(new[] { "Staff", "Equipment", "Data", "Controls" }, Children("Controls"));
+            Assert.Equal(new[] { "Rate[1..3] (Variable)", "UnitCost[1..2,1..2] (Variable)" }, Children("Controls", "Data"));
+            Assert.Equal(new[] { "Controls", "Cost", "Data", "Service", "Throughput" }, Children("Responses"));
+            Assert.Equal(new[] { "Real" }, Children("Responses", "Service"));
+            Assert.Equal(new[] { "QueueLength (Discrete-Change)", "Utilization (Continuous-Change)", "WaitTime (Tally)" }, Children("Responses", "Service", "Real"));
+            Constraint c = Add("Constraints", p => p.Constraints);
+            Assert.Contains(c.Name, Children("Constraints"));
+            Assert.True(Undo());
+            Assert.DoesNotContain(c.Name, Children("Constraints"));
+        });
+    }
+
+    // Job 4: a click on a folder or an item shows its panel (filtered to it) and its properties.
+    [Theory]
+    [InlineData("Controls", typeof(ArenaVariableListControl), 5, "")]
+    [InlineData("Controls/Staff", typeof(ArenaVariableListControl), 1, "")]
+    [InlineData("Controls/Equipment/Machine (Resource)", typeof(ArenaVariableListControl), 5, "Machine")]
+    [InlineData("Responses", typeof(ArenaOutputVariableListControl), 8, "")]
+    [InlineData("Responses/Service/Real/WaitTime (Tally)", typeof(ArenaOutputVariableListControl), 1, "WaitTime")]
+    [InlineData("Constraints", typeof(ArenaConstraintListControl), -1, "")]
+    [InlineData("Objectives", typeof(ArenaObjectiveListControl), -1, "")]
+    [InlineData("Suggested Solutions", typeof(ArenaSuggestedSolutionsControl), -1, "")]
+    [InlineData("Optimization", typeof(ArenaSolutionControl), -1, "")]
+    [InlineData("Best Solutions", typeof(ArenaPostOptimizationControl), -1, "")]
+    public void SelectingANodeShowsItsPanelAndProperties(string path, Type panel, int rows, string name)
+    {
+        Ui(() =>
+        {
+            F.OpenEditor("Optimization 1");
+            F.SelectNode(F.EditorNode(path.Split('/')));
+            Assert.IsType(panel, Editor.m_CurControl);
+            Assert.Same(Editor.m_CurControl, Editor.ActiveControl);
+            Assert.True(Editor.m_CurControl.Visible);
+            if (rows >= 0)
+                Assert.Equal(rows, All(Editor.m_CurControl).OfType<DataGridView>().First().Rows.Count);
+            Assert.Same(((BCExplorerRootBase)F.EditorNode(path.Split('/')).Tag).PropertyEditor, F.Properties.SelectedObject);
+            if (name != "")
+                Assert.Equal(name, Property("Name"));
+        });
+    }
+
+    // Job 4 for the item kinds that exist only once added: a constraint, an objective and a suggested solution.
+    [Fact]
+    public void SelectingAnAddedItemShowsItsFolderPanelAndItsProperties()
+    {
+        Ui(() =>
+        {
+            F.OpenEditor("Optimization 1");
+            Constraint c = Add("Constraints", p => p.Constraints);
+            Objective o = Add("Objectives", p => p.Objectives);
+            SuggestedSolution s = Add("Suggested Solutions", p => p.SuggestedSolutions);
+            foreach (var item in new[] { Tuple.Create("Constraints", c.Name, typeof(ArenaConstraintListControl)),
+                Tuple.Create("Objectives", o.Name, typeof(ArenaObjectiveListControl)), Tuple.Create("Suggested Solutions", s.Name, typeof(ArenaSuggestedSolutionsControl)) })
+            {
+                F.SelectNode(F.EditorNode(item.Item1, item.Item2));
+                Assert.IsType(item.Item3, Editor.m_CurControl);
+                Assert.Equal(item.Item2, Property("Name"));
+            }
+            for (int i = 0; i < 3; i++)
+                Assert.True(Undo());
+        });
+    }
+
+    // Job 5: the first root selection opens Controls; an item selected in the tree selects its row; a name changed in a
+    // grid is shown by the tree.
+    [Fact]
+    public void TreeAndGridFollowEachOther()
+    {
+        Ui(() =>
+        {
+            if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
+                Assert.True(F.InvokeMenu("File/Close"));
+            F.OpenEditor("Optimization 1");
+            Assert.IsType<ArenaVariableListControl>(Editor.m_CurControl);
+            Assert.Equal("Optimization 1", F.EditorTree.SelectedNode.Text);
+
+            F.SelectNode(F.EditorNode("Controls", "Equipment", "Machine (Resource)"));
+            DataGridView g = All(Editor.m_CurControl).OfType<DataGridView>().First();
+            Assert.Equal("Machine", g.CurrentRow.Cells[2].Value);
+
+            Constraint c = Add("Constraints", p => p.Constraints);
+            g = Show("Constraints");
+            Type(g, 1, Row(g, c.Name, 1), "Budget");
+            Assert.Equal("Budget", c.Name);
+            Assert.Contains("Budget", Children("Constraints"));
+            Assert.True(Undo());
+            Assert.Contains(c.Name, Children("Constraints"));
+            Assert.True(Undo());
+        });
+    }
+
+    // Job 6: a click on a grid row makes its object the current one: the property window and the tree follow.
+    [Fact]
+    public void ClickingAGridRowMakesItsObjectCurrent()
+    {
+        Ui(() =>
+        {
+            F.OpenEditor("Optimization 1");
+            F.EditorNode("Controls", "Staff", "Clerk (Resource)");
+            DataGridView g = Show("Controls");
+            Click(g, 2, Row(g, "Clerk", 2));
+            Assert.IsType<BCOptControl>(Current);
+            Assert.Equal("Clerk", Property("Name"));
+            Assert.Equal("Clerk (Resource)", F.EditorTree.SelectedNode.Text);
+
+            g = Show("Responses");
+            Click(g, 3, Row(g, "WaitTime", 3));
+            Assert.IsType<BCOptResponse>(Current);
+            Assert.Equal("WaitTime", Property("Name"));
+        });
+    }
+
+    // Job 7: the toolbox is empty without the edition flag; a toolbox request (as the host posts it) adds a uniquely
+    // named item, hands its ID back, and can be undone.
+    [Theory]
+    [InlineData("Constraint")]
+    [InlineData("Objective")]
+    [InlineData("Suggested Solution")]
+    public void ToolboxAddsAUniquelyNamedItemThatCanBeUndone(string item)
+    {
+        Ui(() =>
+        {
+            F.OpenEditor("Optimization 1");
+            Assert.Equal(0, F.Toolbox.Items.Count);
+            Func<List<string>> names = () => item == "Constraint" ? Problem.Constraints.Select(c => c.Name).ToList()
+                : item == "Objective" ? Problem.Objectives.Select(c => c.Name).ToList() : Problem.SuggestedSolutions.Select(c => c.Name).ToList();
+            string folder = item == "Constraint" ? "Constraints" : item == "Objective" ? "Objectives" : "Suggested Solutions";
+            string id1 = F.UseToolboxItem(item), id2 = F.UseToolboxItem(item);
+            List<string> after = names();
+            Assert.Equal(after.Count, after.Distinct().Count());
+            Assert.StartsWith(item + " ", after.Last());
+            Assert.Equal(id2, ((BCBase)F.EditorNode(folder, after.Last()).Tag).ID);
+            Assert.NotEqual(id1, id2);
+            Assert.True(Undo());
+            Assert.DoesNotContain(after.Last(), names());
+            Assert.DoesNotContain(after.Last(), Children(folder));
+            Assert.True(Undo());
+        });
+    }
+
+    // Job 8: F1 opens the help topic of the shown panel; with no panel active, the optimization's overview.
+    [Theory]
+    [InlineData("Controls", "Controls.htm")]
+    [InlineData("Responses", "Responses.htm")]
+    [InlineData("Constraints", "Constraints_window.htm")]
+    [InlineData("Objectives", "Objectives_Summary.htm")]
+    [InlineData("Suggested Solutions", "Suggested_solutions_window.htm")]
+    [InlineData("Optimization", "Optimization_Progress.htm")]
+    [InlineData("Best Solutions", "Best_Solutions.htm")]
+    public void F1OpensTheHelpTopicOfTheShownPanel(string folder, string topic)
+    {
+        Ui(() =>
+        {
+            F.OpenEditor("Optimization 1");
+            F.SelectNode(F.EditorNode(folder));
+            Assert.Equal("Help: " + topic, F1());
+        });
+    }
+
+    private string F1()
+    {
+        var e = new HelpEventArgs(System.Drawing.Point.Empty);
+        typeof(Control).GetMethod("OnHelpRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Editor, new object[] { e });
+        Assert.True(e.Handled);
+        return StatusBarServiceProvider.Instance.StatusPanel.Text;
+    }
+
+    // Job 8: a panel without a topic of its own (one best solution) falls back to the optimization's overview.
+    [Fact]
+    public void F1OnAPanelWithoutATopicOpensTheOverview()
+    {
+        EnsureProblem(2);
+        Ui(() =>
+        {
+            Assert.True(F.InvokeMenu("Run/Go"));
+            string best = Children("Best Solutions").First();
+            F.SelectNode(F.EditorNode("Best Solutions", best));
+            Assert.IsType<ArenaDisplayOneSolutionControl>(Editor.m_CurControl);
+            Assert.Equal("Help: Using_OptQuest_An_overview.htm", F1());
+        });
+    }
+
+    // Job 9: closing is refused while a run is in progress; otherwise the editor closes and writes its window settings.
+    [Fact]
+    public void ClosingIsRefusedDuringARunAndOtherwiseWritesTheSettings()
+    {
+        EnsureProblem(1000);
+        var tried = new List<bool>();
+        Ui(() =>
+        {
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                tried.Add(Editor.OptInProgress);
+                tried.Add(F.InvokeMenu("File/Close"));
+                tried.Add(EditorWindowsServiceProvider.Instance.EditorWindows.Contains(Editor));
+                F.InvokeMenu("Run/End");
+            };
+            timer.Start();
+            S.Messages.Clear();
+            Assert.True(F.InvokeMenu("Run/Go"));
+        });
+        Assert.Equal(new[] { true, true, true }, tried);
+        Assert.Contains("An optimization is running. Stop it before closing.", S.Messages);
+        string config = ConfigSettings.ConfigFilePath;
+        DateTime before = File.Exists(config) ? File.GetLastWriteTimeUtc(config) : DateTime.MinValue;
+        Ui(() => Assert.True(F.InvokeMenu("File/Close")));
+        Assert.Empty(EditorWindowsServiceProvider.Instance.EditorWindows);
+        Assert.True(File.GetLastWriteTimeUtc(config) > before);
+    }
+
+    // The load rules: a stored problem that cannot be read is reported and left as it was.
+    [Fact]
+    public void AStoredProblemThatCannotBeReadIsReportedAndKept()
+    {
+        Ui(() =>
+        {
+            if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
+                Assert.True(F.InvokeMenu("File/Close"));
+            var bc = (BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single();
+            bc.Data.OptQuestData = "<broken";
+            S.Messages.Clear();
+            F.OpenEditor("Optimization 1");
+            Assert.NotEmpty(S.Messages);
+            Assert.Equal("<broken", bc.Data.OptQuestData);
+            Assert.True(Problem.LoadFailed);
+            Assert.True(F.InvokeMenu("File/Close"));
+            bc.Data.OptQuestData = "";
+        });
+    }
+}
