@@ -475,7 +475,11 @@ namespace Shell
             m_pgw = pe as PGWBase;
             if (m_pgw != null)
                 m_pgw.ContentRefreshed += OnPropertiesRefreshed;
-            Properties.SelectedObject = pe;
+            // The same object made current again (after an edit in a grid) shows its new values.
+            if (Properties.SelectedObject == pe)
+                Properties.Refresh();
+            else
+                Properties.SelectedObject = pe;
             if (!cur.IsNone && cur.Sender != EditorTree && cur.Sender != DocumentTree)
                 Highlight(cur.Value.ID, cur.Value);
             UpdateMenus();
