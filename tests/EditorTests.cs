@@ -370,6 +370,34 @@ public class EditorTests : EditorTestBase
         });
     }
 
+    // Job 6 with the keyboard: Up and Down make the neighbouring row's object current in the order shown, also after
+    // a header sort.
+    [Fact]
+    public void UpAndDownFollowTheRowsAsShownAfterASort()
+    {
+        Ui(() =>
+        {
+            Fresh();
+            DataGridView g = Show("Controls");
+            Click(g, 0, Row(g, "Speed", 2));
+            g.Sort(g.Columns[0], System.ComponentModel.ListSortDirection.Descending);
+            g.CurrentCell = g[2, 0];
+            Key(g, Keys.Down);
+            Assert.Equal(g[2, 1].Value, Property("Name"));
+            g.CurrentCell = g[2, 2];
+            Key(g, Keys.Up);
+            Assert.Equal(g[2, 1].Value, Property("Name"));
+
+            Add("Suggested Solutions", p => p.SuggestedSolutions);
+            Add("Suggested Solutions", p => p.SuggestedSolutions);
+            g = Show("Suggested Solutions");
+            g.Sort(g.Columns[1], System.ComponentModel.ListSortDirection.Descending);
+            g.CurrentCell = g[1, 0];
+            Key(g, Keys.Down);
+            Assert.Equal(g[1, 1].Value, Property("Name"));
+        });
+    }
+
     // Job 7: the toolbox is empty without the edition flag; a toolbox request (as the host posts it) adds a uniquely
     // named item, hands its ID back, and can be undone.
     [Theory]

@@ -263,6 +263,7 @@ public class PanelTests : EditorTestBase
                 Assert.True(Undo());
             Assert.Equal(new object[] { name, true, 3.0 }, new object[] { sol.Name, sol.Included, sol.GetValue(Var("Clerk").VarID) });
             Assert.True(Undo());
+            Assert.DoesNotContain(S.Messages, m => m.Contains("Exception"));
         });
     }
 
