@@ -270,54 +270,76 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 4: a click on a folder or an item shows its panel (filtered to it) and its properties.
-    [Theory]
-    [InlineData("Controls", typeof(ArenaVariableListControl), 5, "")]
-    [InlineData("Controls/Staff", typeof(ArenaVariableListControl), 1, "")]
-    [InlineData("Controls/Equipment/Machine (Resource)", typeof(ArenaVariableListControl), 5, "Machine")]
-    [InlineData("Responses", typeof(ArenaOutputVariableListControl), 8, "")]
-    [InlineData("Responses/Service/Real/WaitTime (Tally)", typeof(ArenaOutputVariableListControl), 1, "WaitTime")]
-    [InlineData("Constraints", typeof(ArenaConstraintListControl), -1, "")]
-    [InlineData("Objectives", typeof(ArenaObjectiveListControl), -1, "")]
-    [InlineData("Suggested Solutions", typeof(ArenaSuggestedSolutionsControl), -1, "")]
-    [InlineData("Optimization", typeof(ArenaSolutionControl), -1, "")]
-    [InlineData("Best Solutions", typeof(ArenaPostOptimizationControl), -1, "")]
-    public void SelectingANodeShowsItsPanelAndProperties(string path, Type panel, int rows, string name)
+    // Job 4: every folder and item of the tree, once clicked, shows the panel of its kind and its own properties (an
+    // item its name), without errors; the root shows its properties (its first click opened Controls, job 5).
+    [Fact]
+    public void EveryNodeOfTheTreeShowsItsPanelAndProperties()
     {
+        var panels = new Dictionary<Type, Type>
+        {
+            { typeof(BCOptControls), typeof(ArenaVariableListControl) },
+            { typeof(BCOptControl), typeof(ArenaVariableListControl) }, { typeof(BCOptResponses), typeof(ArenaOutputVariableListControl) },
+            { typeof(BCOptSubTreeListGroup), typeof(ArenaOutputVariableListControl) }, { typeof(BCOptResponse), typeof(ArenaOutputVariableListControl) },
+            { typeof(BCOptConstraints), typeof(ArenaConstraintListControl) }, { typeof(BCOptConstraint), typeof(ArenaConstraintListControl) },
+            { typeof(BCOptObjectives), typeof(ArenaObjectiveListControl) }, { typeof(BCOptObjective), typeof(ArenaObjectiveListControl) },
+            { typeof(BCOptSuggestedSolutions), typeof(ArenaSuggestedSolutionsControl) }, { typeof(BCOptSuggestedSolution), typeof(ArenaSuggestedSolutionsControl) },
+            { typeof(BCOptimizations), typeof(ArenaSolutionControl) }, { typeof(BCBestSolutions), typeof(ArenaPostOptimizationControl) },
+            { typeof(BCBestSolution), typeof(ArenaDisplayOneSolutionControl) },
+        };
         Ui(() =>
         {
             F.OpenEditor("Optimization 1");
-            F.SelectNode(F.EditorNode(path.Split('/')));
-            Assert.IsType(panel, Editor.m_CurControl);
-            Assert.Same(Editor.m_CurControl, Editor.ActiveControl);
-            Assert.True(Editor.m_CurControl.Visible);
-            if (rows >= 0)
-                Assert.Equal(rows, All(Editor.m_CurControl).OfType<DataGridView>().First().Rows.Count);
-            Assert.Same(((BCExplorerRootBase)F.EditorNode(path.Split('/')).Tag).PropertyEditor, F.Properties.SelectedObject);
-            if (name != "")
-                Assert.Equal(name, Property("Name"));
+            int added = new[] { "Constraints", "Objectives", "Suggested Solutions" }.Count(f => F.InvokeContextMenu(F.EditorNode(f), "Add"));
+            S.Messages.Clear();
+            S.Errors.Clear();
+            F.SelectNode(F.EditorNode());
+            Assert.Same(((BCExplorerRootBase)F.EditorNode().Tag).PropertyEditor, F.Properties.SelectedObject);
+            var pending = new Stack<TreeNode>(F.EditorNode().Nodes.Cast<TreeNode>());
+            var shown = new List<string>();
+            while (pending.Count > 0)
+            {
+                TreeNode node = pending.Pop();
+                F.SelectNode(node);
+                var bc = (BCExplorerRootBase)node.Tag;
+                Type panel = bc is BCOptSubTreeList ? (node.FullPath.Contains("Responses") ? typeof(ArenaOutputVariableListControl) : typeof(ArenaVariableListControl)) : panels[bc.GetType()];
+                Assert.IsType(panel, Editor.m_CurControl);
+                Assert.True(Editor.m_CurControl.Visible, node.FullPath);
+                Assert.Same(bc.PropertyEditor, F.Properties.SelectedObject);
+                if (node.Parent.Parent != null && bc.GetChildren() == null && !(bc is BCBestSolution))
+                    Assert.Equal(node.Text.Split(new[] { " (" }, StringSplitOptions.None)[0], Property("Name"));
+                shown.Add(node.Text);
+                node.Expand();
+                foreach (TreeNode child in node.Nodes)
+                    pending.Push(child);
+            }
+            Assert.Subset(new HashSet<string>(shown), new HashSet<string> { "Constraints", "Staff", "Clerk (Resource)", "Service", "Real", "WaitTime (Tally)", "Best Solutions" });
+            Assert.True(shown.Count >= 37, shown.Count.ToString());
+            Assert.True(S.Messages.Count == 0, string.Join("\n", S.Messages));
+            Assert.Empty(S.Errors);
+            for (int i = 0; i < added; i++)
+                Assert.True(Undo());
         });
     }
 
-    // Job 4 for the item kinds that exist only once added: a constraint, an objective and a suggested solution.
+    // Job 4 after a run: a constraint added since still lets a best solution show its detail, listing the run's
+    // constraints only.
     [Fact]
-    public void SelectingAnAddedItemShowsItsFolderPanelAndItsProperties()
+    public void ABestSolutionShowsItsDetailAfterAConstraintWasAdded()
     {
+        EnsureProblem(2);
         Ui(() =>
         {
-            F.OpenEditor("Optimization 1");
-            Constraint c = Add("Constraints", p => p.Constraints);
-            Objective o = Add("Objectives", p => p.Objectives);
-            SuggestedSolution s = Add("Suggested Solutions", p => p.SuggestedSolutions);
-            foreach (var item in new[] { Tuple.Create("Constraints", c.Name, typeof(ArenaConstraintListControl)),
-                Tuple.Create("Objectives", o.Name, typeof(ArenaObjectiveListControl)), Tuple.Create("Suggested Solutions", s.Name, typeof(ArenaSuggestedSolutionsControl)) })
-            {
-                F.SelectNode(F.EditorNode(item.Item1, item.Item2));
-                Assert.IsType(item.Item3, Editor.m_CurControl);
-                Assert.Equal(item.Item2, Property("Name"));
-            }
-            for (int i = 0; i < 3; i++)
-                Assert.True(Undo());
+            Assert.True(F.InvokeMenu("Run/Go"));
+            Constraint added = Add("Constraints", p => p.Constraints);
+            S.Messages.Clear();
+            F.SelectNode(F.EditorNode("Best Solutions", Children("Best Solutions").First()));
+            Assert.IsType<ArenaDisplayOneSolutionControl>(Editor.m_CurControl);
+            Assert.Empty(S.Messages);
+            DataGridView constraints = All(Editor.m_CurControl).OfType<DataGridView>().Single(g => g.Name == "ConstraintListGrid");
+            string[] names = constraints.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)).ToArray();
+            Assert.NotEmpty(names);
+            Assert.DoesNotContain(added.Name, names);
+            Assert.True(Undo());
         });
     }
 

@@ -529,7 +529,8 @@ namespace ELDENIA.Arena.UI.Visualization
 				foreach( Constraint nthConstraint in m_problem.Constraints )
 				{
 					nthCon = nthConstraint;
-					if ( nthCon.Included == true )
+					// A constraint added after the run has no engine handle and no part in its solutions.
+					if ( nthCon.Included == true && nthCon.OptQuestConstraint != null )
 					{
 						DataRow row = null;
 						row = m_ConstraintGridData.NewRow();

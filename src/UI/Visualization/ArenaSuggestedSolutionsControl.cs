@@ -1249,10 +1249,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 int currentIndex = SuggestionsListGrid.CurrentCell.RowIndex;
                 if (currentIndex + 1 < SuggestionsListGrid.RowCount)
                 {
-                    // The grid row index is used directly as an index into
-                    // m_problem.SuggestedSolutions. This relies on the grid rows being in the same
-                    // order as that collection.
-                    SuggestedSolution sol = m_problem.SuggestedSolutions[currentIndex + 1];
+                    // The solution of the next row as shown, which a header sort reorders.
+                    SuggestedSolution sol = (SuggestedSolution)SuggestionsListGrid.Rows[currentIndex + 1].Cells[TagColumn].Value;
                     Opteditor.SelectObjectInRow(sol);
                 }
                 else
@@ -1268,7 +1266,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 // grid's default handling.
                 if (currentIndex - 1 >= 0)
                 {
-                    SuggestedSolution sol = m_problem.SuggestedSolutions[currentIndex - 1];
+                    SuggestedSolution sol = (SuggestedSolution)SuggestionsListGrid.Rows[currentIndex - 1].Cells[TagColumn].Value;
                     Opteditor.SelectObjectInRow(sol);
                 }
             }

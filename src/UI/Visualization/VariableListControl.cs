@@ -2104,11 +2104,11 @@ namespace ELDENIA.Arena.UI.Visualization
                 OptimizationEditor oCtl = (OptimizationEditor)this.ParentForm;
 
                 int row = VarListGrid.CurrentCell.RowIndex;
-                // This relies on grid row i showing m_Vars[i]. For example, current row 3 of 5
-                // selects m_Vars[4], and on the last row nothing happens.
+                // The variable of the next row as shown (a header sort reorders the rows, not
+                // m_Vars); on the last row nothing happens.
                 if (row + 1 < VarListGrid.RowCount)
                 {
-                    DecisionVariable oVar = m_Vars[row + 1];
+                    DecisionVariable oVar = (DecisionVariable)VarListGrid.Rows[row + 1].Cells[TagColumn].Value;
                     oCtl.SelectObjectInRow(oVar);
                 }
                 else { return; }
@@ -2121,7 +2121,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 int row = VarListGrid.CurrentCell.RowIndex;
                 if (row - 1 >= 0)
                 {
-                    DecisionVariable oVar = m_Vars[row - 1];
+                    DecisionVariable oVar = (DecisionVariable)VarListGrid.Rows[row - 1].Cells[TagColumn].Value;
                     oCtl.SelectObjectInRow(oVar);
                 }
                 else { return; }
