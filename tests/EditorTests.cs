@@ -42,12 +42,19 @@ public abstract class EditorTestBase : IClassFixture<ShellSession>
         return All(ew.m_CurControl).OfType<DataGridView>().First(g => g.Visible);
     }
 
-    /// <summary>Reopens the editor on a new problem from the model (its stored problem cleared).</summary>
-    protected void Fresh()
+    protected BCOptimization Document { get { return (BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single(); } }
+
+    protected void CloseEditor()
     {
         if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
             Assert.True(F.InvokeMenu("File/Close"));
-        ((BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single()).Data.OptQuestData = "";
+    }
+
+    /// <summary>Reopens the editor on a new problem from the model (its stored problem cleared).</summary>
+    protected void Fresh()
+    {
+        CloseEditor();
+        Document.Data.OptQuestData = "";
         F.OpenEditor("Optimization 1");
         S.Messages.Clear();
         S.Errors.Clear();
@@ -228,16 +235,13 @@ public class EditorTests : EditorTestBase
     {
         Ui(() =>
         {
-            if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
-                Assert.True(F.InvokeMenu("File/Close"));
-            var bc = (BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single();
-            bc.Data.OptQuestData = "";
+            Fresh();
             OptimizationEditor first = Editor;
             Assert.Equal(new[] { "Clerk", "Machine", "Rate[1..3]", "Speed", "UnitCost[1..2,1..2]" }, Problem.DecisionVars.Select(v => v.Name));
             Assert.Equal(new[] { 2.0, 3, 4 }, new[] { Var("Clerk").LowerBound, Var("Clerk").SuggestedValue, Var("Clerk").UpperBound });
             Assert.Equal(8, Problem.OutputVars.Count);
             Assert.False(Problem.DecisionVars.Any(v => v.Included));
-            Assert.NotEmpty(bc.Data.OptQuestData);
+            Assert.NotEmpty(Document.Data.OptQuestData);
 
             DataGridView g = Show("Controls");
             Click(g, 0, Row(g, "Clerk", 2));
@@ -284,11 +288,10 @@ public class EditorTests : EditorTestBase
             { typeof(BCOptObjectives), typeof(ArenaObjectiveListControl) }, { typeof(BCOptObjective), typeof(ArenaObjectiveListControl) },
             { typeof(BCOptSuggestedSolutions), typeof(ArenaSuggestedSolutionsControl) }, { typeof(BCOptSuggestedSolution), typeof(ArenaSuggestedSolutionsControl) },
             { typeof(BCOptimizations), typeof(ArenaSolutionControl) }, { typeof(BCBestSolutions), typeof(ArenaPostOptimizationControl) },
-            { typeof(BCBestSolution), typeof(ArenaDisplayOneSolutionControl) },
         };
         Ui(() =>
         {
-            F.OpenEditor("Optimization 1");
+            Fresh();
             int added = new[] { "Constraints", "Objectives", "Suggested Solutions" }.Count(f => F.InvokeContextMenu(F.EditorNode(f), "Add"));
             S.Messages.Clear();
             S.Errors.Clear();
@@ -305,8 +308,9 @@ public class EditorTests : EditorTestBase
                 Assert.IsType(panel, Editor.m_CurControl);
                 Assert.True(Editor.m_CurControl.Visible, node.FullPath);
                 Assert.Same(bc.PropertyEditor, F.Properties.SelectedObject);
-                if (node.Parent.Parent != null && bc.GetChildren() == null && !(bc is BCBestSolution))
+                if (node.Parent.Parent != null && bc.GetChildren() == null)
                     Assert.Equal(node.Text.Split(new[] { " (" }, StringSplitOptions.None)[0], Property("Name"));
+                Assert.True(S.Messages.Count == 0, node.FullPath + ": " + string.Join("\n", S.Messages));
                 shown.Add(node.Text);
                 node.Expand();
                 foreach (TreeNode child in node.Nodes)
@@ -350,8 +354,7 @@ public class EditorTests : EditorTestBase
     {
         Ui(() =>
         {
-            if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
-                Assert.True(F.InvokeMenu("File/Close"));
+            CloseEditor();
             F.OpenEditor("Optimization 1");
             Assert.IsType<ArenaVariableListControl>(Editor.m_CurControl);
             Assert.Equal("Optimization 1", F.EditorTree.SelectedNode.Text);
@@ -520,19 +523,18 @@ public class EditorTests : EditorTestBase
         Assert.True(File.GetLastWriteTimeUtc(config) > before);
     }
 
-    // The load rules: a stored problem that cannot be read is reported and left as it was.
+    // Job 2's load rule: a stored problem that cannot be read is reported and left as it was in the model.
     [Fact]
     public void AStoredProblemThatCannotBeReadIsReportedAndKept()
     {
         Ui(() =>
         {
-            if (EditorWindowsServiceProvider.Instance.EditorWindows.Count > 0)
-                Assert.True(F.InvokeMenu("File/Close"));
-            var bc = (BCOptimization)EditorWindowsServiceProvider.Instance.bcList.Single();
+            CloseEditor();
+            BCOptimization bc = Document;
             bc.Data.OptQuestData = "<broken";
             S.Messages.Clear();
             F.OpenEditor("Optimization 1");
-            Assert.NotEmpty(S.Messages);
+            Assert.Contains("The optimization file could not be read.", S.Messages);
             Assert.Equal("<broken", bc.Data.OptQuestData);
             Assert.True(Problem.LoadFailed);
             Assert.True(F.InvokeMenu("File/Close"));
