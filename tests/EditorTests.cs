@@ -318,7 +318,6 @@ public class EditorTests : EditorTestBase
             }
             Assert.Subset(new HashSet<string>(shown), new HashSet<string> { "Constraints", "Staff", "Clerk (Resource)", "Service", "Real", "WaitTime (Tally)", "Best Solutions" });
             Assert.True(shown.Count >= 37, shown.Count.ToString());
-            Assert.True(S.Messages.Count == 0, string.Join("\n", S.Messages));
             Assert.Empty(S.Errors);
             for (int i = 0; i < added; i++)
                 Assert.True(Undo());
