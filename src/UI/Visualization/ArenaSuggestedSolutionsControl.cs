@@ -180,13 +180,16 @@ namespace ELDENIA.Arena.UI.Visualization
 
         /// <summary>
         /// ParentForm must be an OptimizationEditor, because its ChildSize sets this panel's size.
+        /// Undo and redo change the solutions behind the grid, so the rows are refilled after them.
         /// </summary>
-        protected void OnLoad(EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             InitForm();
             EnableButtons();
             OptimizationEditor Opteditor = (OptimizationEditor)(this.ParentForm);
             ResizeForm(Opteditor.ChildSize);
+            Opteditor.History.Updated += (history, type) => loadData(null);
         }
 
         protected virtual void InitForm()
@@ -912,6 +915,25 @@ namespace ELDENIA.Arena.UI.Visualization
         }
 
         /// <summary>
+        /// Mono commits a checkbox only when its cell is left, so the click itself goes to the editor
+        /// with the state the user produced; the pending cell edit is cancelled (and its edited state
+        /// dropped, which Mono keeps), not committed.
+        /// </summary>
+        private void SuggestionsListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            SuggestedSolution sol = e.RowIndex < 0 ? null : SuggestionsListGrid.Rows[e.RowIndex].Cells[TagColumn].Value as SuggestedSolution;
+            if (sol == null || e.ColumnIndex != IncludeColumn)
+                return;
+            DataGridViewCell cell = SuggestionsListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            bool bInclude = Convert.ToBoolean(cell.EditedFormattedValue);
+            SuggestionsListGrid.CancelEdit();
+            ((IDataGridViewEditingCell)cell).EditingCellValueChanged = false;
+            if (bInclude != sol.Included)
+                ((OptimizationEditor)this.ParentForm).MarkincludedColumn(sol, bInclude);
+            UpdateSolutionInList(sol);
+        }
+
+        /// <summary>
         /// A checkbox edit is committed as soon as it becomes dirty. CellValueChanged then fires on
         /// the click itself instead of waiting for the user to leave the cell. Other columns keep
         /// normal edit behaviour.
@@ -1032,6 +1054,9 @@ namespace ELDENIA.Arena.UI.Visualization
                 SuggestionsListGrid.EndEdit();
                 OptimizationEditor Opteditor = (OptimizationEditor)(this.ParentForm);
                 SuggestedSolution sol = (SuggestedSolution)SuggestionsListGrid.CurrentRow.Cells[TagColumn].Value;
+                // A reload clearing the rows moves the current cell off a row that has lost its solution: nothing to send.
+                if (sol == null)
+                    return;
 
                 int index = SuggestionsListGrid.CurrentCell.ColumnIndex;
                 // The column is taken from CurrentCell, not e.ColumnIndex. The duplicate-name scan
@@ -1094,8 +1119,9 @@ namespace ELDENIA.Arena.UI.Visualization
                             }
                         }
                         // The solution is rechecked after the editor has applied the new value, so
-                        // its Valid flag and feasibility reflect the edit.
+                        // its Valid flag and feasibility reflect the edit, and its status text with them.
                         CheckSolution2(sol);
+                        UpdateSolutionInList(sol);
 
                     }
                 }
@@ -1223,10 +1249,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 int currentIndex = SuggestionsListGrid.CurrentCell.RowIndex;
                 if (currentIndex + 1 < SuggestionsListGrid.RowCount)
                 {
-                    // The grid row index is used directly as an index into
-                    // m_problem.SuggestedSolutions. This relies on the grid rows being in the same
-                    // order as that collection.
-                    SuggestedSolution sol = m_problem.SuggestedSolutions[currentIndex + 1];
+                    // The solution of the next row as shown, which a header sort reorders.
+                    SuggestedSolution sol = (SuggestedSolution)SuggestionsListGrid.Rows[currentIndex + 1].Cells[TagColumn].Value;
                     Opteditor.SelectObjectInRow(sol);
                 }
                 else
@@ -1242,7 +1266,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 // grid's default handling.
                 if (currentIndex - 1 >= 0)
                 {
-                    SuggestedSolution sol = m_problem.SuggestedSolutions[currentIndex - 1];
+                    SuggestedSolution sol = (SuggestedSolution)SuggestionsListGrid.Rows[currentIndex - 1].Cells[TagColumn].Value;
                     Opteditor.SelectObjectInRow(sol);
                 }
             }
@@ -1332,6 +1356,8 @@ namespace ELDENIA.Arena.UI.Visualization
                                 strID = di[0].DataID;
                                 OptimizationEditor Opteditor = (OptimizationEditor)(this.ParentForm);
                                 Opteditor.OptimizationWindow_Dragdrop(sClass, strID);
+                                // The added solution is not among the rows yet, so they are refilled.
+                                loadData(null);
                             }
 
                         }
@@ -1505,6 +1531,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.SuggestionsListGrid.TabStop = false;
             this.SuggestionsListGrid.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.SuggestionsListGrid_CellBeginEdit);
             this.SuggestionsListGrid.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellClick);
+            this.SuggestionsListGrid.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellContentClick);
             this.SuggestionsListGrid.CellLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellLeave);
             this.SuggestionsListGrid.CellPainting += new System.Windows.Forms.DataGridViewCellPaintingEventHandler(this.SuggestionsListGrid_FetchCellStyle);
             this.SuggestionsListGrid.CellToolTipTextChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellToolTipTextChanged);

@@ -1695,6 +1695,9 @@ namespace ELDENIA.Arena.UI.Visualization
                 OptimizationEditor oCtl = (OptimizationEditor)this.ParentForm;
 
                 DecisionVariable oVar = (DecisionVariable)VarListGrid.CurrentRow.Cells[TagColumn].Value;
+                // A reload clearing the rows moves the current cell off a row that has lost its variable: nothing to send.
+                if (oVar == null)
+                    return;
 
                 if (VarListGrid.CurrentCell.ColumnIndex == TypeColumn || VarListGrid.CurrentCell.ColumnIndex == IncludeColumn)
                 {
@@ -2101,11 +2104,11 @@ namespace ELDENIA.Arena.UI.Visualization
                 OptimizationEditor oCtl = (OptimizationEditor)this.ParentForm;
 
                 int row = VarListGrid.CurrentCell.RowIndex;
-                // This relies on grid row i showing m_Vars[i]. For example, current row 3 of 5
-                // selects m_Vars[4], and on the last row nothing happens.
+                // The variable of the next row as shown (a header sort reorders the rows, not
+                // m_Vars); on the last row nothing happens.
                 if (row + 1 < VarListGrid.RowCount)
                 {
-                    DecisionVariable oVar = m_Vars[row + 1];
+                    DecisionVariable oVar = (DecisionVariable)VarListGrid.Rows[row + 1].Cells[TagColumn].Value;
                     oCtl.SelectObjectInRow(oVar);
                 }
                 else { return; }
@@ -2118,7 +2121,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 int row = VarListGrid.CurrentCell.RowIndex;
                 if (row - 1 >= 0)
                 {
-                    DecisionVariable oVar = m_Vars[row - 1];
+                    DecisionVariable oVar = (DecisionVariable)VarListGrid.Rows[row - 1].Cells[TagColumn].Value;
                     oCtl.SelectObjectInRow(oVar);
                 }
                 else { return; }
