@@ -78,7 +78,7 @@ public class RuleTests : IClassFixture<ShellSession>
     }
 
     // What a user defined in a problem, one line per item (suggested values by control name).
-    internal static string Describe(ProblemDefinition p)
+    internal static string Describe(ProblemDefinition p, bool solutionValues = true)
     {
         var lines = new List<string>();
         foreach (DecisionVariable v in p.DecisionVars.OrderBy(v => v.Name))
@@ -90,7 +90,7 @@ public class RuleTests : IClassFixture<ShellSession>
         foreach (Objective o in p.Objectives.OrderBy(o => o.Name))
             lines.Add(string.Join("|", "objective", o.Name, o.Expression, o.Description, o.Maximize, o.Active));
         foreach (SuggestedSolution s in p.SuggestedSolutions.OrderBy(s => s.Name))
-            lines.Add(string.Join("|", "solution", s.Name, s.Included, string.Join(";", s.SuggestedValues
+            lines.Add(string.Join("|", "solution", s.Name, s.Included, string.Join(";", s.SuggestedValues.Where(v => solutionValues)
                 .Select(v => p.DecisionVars.FirstOrDefault(d => d.VarID == v.VarID)?.Name + "=" + v.Value).OrderBy(t => t))));
         Options op = p.Options;
         lines.Add(string.Join("|", "options", op.ManualStop, op.AutoStop, op.IterationCountStop, op.NumIterations, op.Tolerance, op.ErrorControl,
@@ -402,7 +402,8 @@ public class RuleTests : IClassFixture<ShellSession>
         {
             Shell.MainForm f = S.Form;
             ProblemDefinition p = ((OptimizationEditor)f.OpenEditor("Optimization 1")).OptProblem;
-            Func<string> state = () => Describe(p) + "\n" + string.Join(",", new[] { "Constraints", "Objectives", "Suggested Solutions" }
+            // Showing a solution in its grid fills its values from the controls, so they are left out here.
+            Func<string> state = () => Describe(p, false) + "\n" + string.Join(",", new[] { "Constraints", "Objectives", "Suggested Solutions" }
                 .SelectMany(n => { System.Windows.Forms.TreeNode t = f.EditorNode(n); t.Expand(); return t.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(x => x.Text).OrderBy(x => x); }));
             var steps = new List<Action>
             {
