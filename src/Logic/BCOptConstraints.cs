@@ -203,12 +203,9 @@ namespace ELDENIA.Arena.Logic
                 History.DoAction(s =>
                     {
                       ELDENIA.Arena.UI.Visualization.Constraint bc = dataCtl.AddConRecord;
-                      // The clone is the object remembered for undo, so undo deletes the clone by
-                      // its ID. The dragged record itself is the one renamed on the next line.
+                      // The clone (named uniquely by CloneConstraint) is the object remembered for
+                      // undo; the dragged record keeps its name.
                       ELDENIA.Arena.UI.Visualization.Constraint bc2 = ProblemDefinitionData.CloneConstraint(bc);
-                      // GetUniqueName is asked again on every redo, so a redone paste can get a
-                      // different name than the first time.
-                      bc.Name = ProblemDefinitionData.GetUniqueName("Constraint", 1, "Constraint");
                       old_data = bc2;
 
                       EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
@@ -403,9 +400,10 @@ namespace ELDENIA.Arena.Logic
                      ProblemDefinitionData.Constraints.Add(ct);
                    }
 
-                   // The name is set from GetUniqueName on each run, so a redo can assign a
-                   // different "Constraint" name.
-                   sNewName = ProblemDefinitionData.GetUniqueName("Constraint", 1, "Constraint");
+                   // The name is worked out on the first run only; a redo keeps it (the re-added
+                   // constraint would otherwise find its own name taken).
+                   if (sNewName.Length == 0)
+                     sNewName = ProblemDefinitionData.GetUniqueName("Constraint", 1, "Constraint");
 
                    ct.NewConstraint = false;
                    ct.Name = sNewName;

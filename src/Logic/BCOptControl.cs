@@ -193,7 +193,8 @@ namespace ELDENIA.Arena.Logic
 
         /// <summary>
         /// Context menu "Add Control From Array" on a whole array: asks for the element indices, adds
-        /// the element (or finds the one already there) and shows it in the Controls folder.
+        /// the element (or finds the one already there) and shows it in the Controls folder. A new
+        /// element is added as one undoable step.
         /// </summary>
         public void AddControlFromArray(object sender, EventArgs e)
         {
@@ -201,13 +202,24 @@ namespace ELDENIA.Arena.Logic
             int iIndex1, iIndex2;
             if (oe == null || !oe.OutputArenaSelectArrayElementFormValue(Data, out iIndex1, out iIndex2))
                 return;
+            List<DecisionVariable> vars = oe.OptProblem.DecisionVars;
+            int nOld = vars.Count;
             DecisionVariable dvNew = oe.AddArrayElement(Data, iIndex1, iIndex2) as DecisionVariable;
             BCOptControls pc = GetParentControls();
             if (dvNew == null || pc == null)
                 return;
-            CStateServiceProvider.Instance.SetState(new OptData_ObjectModify(pc, oe.DataObject.ID, ModificationType.Add, false));
-            pc.Selected = true;
-            CStateServiceProvider.Instance.SetState(new ToolbarItem_Refresh(dvNew.ID));
+            Action<string> show = sID =>
+            {
+                CStateServiceProvider.Instance.SetState(new OptData_ObjectModify(pc, oe.DataObject.ID, ModificationType.Add, false));
+                pc.Selected = true;
+                CStateServiceProvider.Instance.SetState(new ToolbarItem_Refresh(sID));
+            };
+            if (vars.Count == nOld)
+                show(dvNew.ID);
+            else
+                History.DoAction(
+                    (ActionState s) => { if (!vars.Contains(dvNew)) vars.Add(dvNew); show(dvNew.ID); return true; },
+                    (ActionState s) => { oe.OptProblem.DeleteVariable(dvNew); oe.OptObjManager.RemoveObject(dvNew.ID); show(ID); return true; });
         }
 
         #region IDataSourceItem Members

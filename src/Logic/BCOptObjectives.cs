@@ -226,15 +226,11 @@ namespace ELDENIA.Arena.Logic
                                 History.DoAction(
                                     s =>
                                     {
-                                        // The dropped objective is switched off and renamed in
-                                        // place, and the clone made from it is what undo later
-                                        // deletes.
+                                        // The clone (named uniquely by CloneObjective) is switched
+                                        // off, so one objective stays active; undo deletes it.
                                         Objective obj = objCtl.AddObjRecord;
-                                        obj.Active = false;
                                         Objective n_obj = ProblemDefinitionData.CloneObjective(obj);
-                                        // The new name comes from the problem definition, so
-                                        // repeated drops give distinct "Objective" names.
-                                        obj.Name = ProblemDefinitionData.GetUniqueName("Objective", 1, "Objective");
+                                        n_obj.Active = false;
                                         // Captured for undo; it stays null until the redo step has
                                         // run, so undo does nothing before then.
                                         old_data = n_obj;
@@ -358,8 +354,10 @@ namespace ELDENIA.Arena.Logic
                             ProblemDefinitionData.Objectives.Add(ob);
                         }
                         // Names are made unique against the editor's problem, e.g. a new
-                        // "Objective" entry that does not clash with existing objective names.
-                        sNewName = ( ( OptimizationEditor ) ew ).OptProblem.GetUniqueName( "Objective", 1, "Objective" );
+                        // "Objective" entry that does not clash with existing objective names,
+                        // on the first run only: a redo keeps the name.
+                        if (sNewName.Length == 0)
+                            sNewName = ( ( OptimizationEditor ) ew ).OptProblem.GetUniqueName( "Objective", 1, "Objective" );
                         ob.NewObjective = false;
                         ob.Name = sNewName;
                         ob.Active = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
@@ -134,7 +135,8 @@ namespace ELDENIA.Arena.Logic
 
         /// <summary>
         /// Context menu "Add Response From Array" on a whole array: asks for the element indices, adds
-        /// the element (or finds the one already there) and shows it in the Responses folder.
+        /// the element (or finds the one already there) and shows it in the Responses folder. A new
+        /// element is added as one undoable step.
         /// </summary>
         public void AddResponseFromArray(object sender, EventArgs e)
         {
@@ -142,13 +144,24 @@ namespace ELDENIA.Arena.Logic
             int iIndex1, iIndex2;
             if (oe == null || !oe.OutputArenaSelectArrayElementFormValue(Data, out iIndex1, out iIndex2))
                 return;
+            List<OutputVariable> outs = oe.OptProblem.OutputVars;
+            int nOld = outs.Count;
             OutputVariable ovNew = oe.AddArrayElement(Data, iIndex1, iIndex2) as OutputVariable;
             BCOptResponses pr = GetParentResponses();
             if (ovNew == null || pr == null)
                 return;
-            CStateServiceProvider.Instance.SetState(new OptData_ObjectModify(pr, oe.DataObject.ID, ModificationType.Add, false));
-            pr.Selected = true;
-            CStateServiceProvider.Instance.SetState(new ToolbarItem_Refresh(ovNew.ID));
+            Action<string> show = sID =>
+            {
+                CStateServiceProvider.Instance.SetState(new OptData_ObjectModify(pr, oe.DataObject.ID, ModificationType.Add, false));
+                pr.Selected = true;
+                CStateServiceProvider.Instance.SetState(new ToolbarItem_Refresh(sID));
+            };
+            if (outs.Count == nOld)
+                show(ovNew.ID);
+            else
+                History.DoAction(
+                    (ActionState s) => { if (!outs.Contains(ovNew)) outs.Add(ovNew); show(ovNew.ID); return true; },
+                    (ActionState s) => { oe.OptProblem.DeleteOutputVariable(ovNew); oe.OptObjManager.RemoveObject(ovNew.ID); show(ID); return true; });
         }
 
         #region IDataSourceItem Members

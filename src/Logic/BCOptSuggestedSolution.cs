@@ -298,7 +298,9 @@ namespace ELDENIA.Arena.Logic
                         if (parentBCobj != null)
                         {
                             OptData_ObjectModify msg1 = new OptData_ObjectModify(parentBCobj, activeEw.DataObject.ID, ModificationType.Delete);
-                            CStateServiceProvider.Instance.SetState(msg1);                            
+                            CStateServiceProvider.Instance.SetState(msg1);
+                            // The grid the solution was dropped on is reloaded, as undo does.
+                            parentBCobj.Selected = true;
                         }
                         
                         

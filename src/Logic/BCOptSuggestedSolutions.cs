@@ -290,13 +290,10 @@ namespace ELDENIA.Arena.Logic
                                         delegate(ActionState s)
                                         {
                                             SuggestedSolution ss = control.AddSugRecord;
-                                            // old_data keeps the clone, and the clone is what undo
-                                            // deletes from the problem definition and the object
-                                            // manager. The dragged record itself is only renamed.
+                                            // old_data keeps the clone (named uniquely by
+                                            // CloneSuggestedSolution), and the clone is what undo
+                                            // deletes; the dragged record keeps its name.
                                             SuggestedSolution old = this.ProblemDefinitionData.CloneSuggestedSolution(ss);
-                                            // The dragged record is renamed so that it does not
-                                            // clash with an existing suggested solution name.
-                                            ss.Name = this.ProblemDefinitionData.GetUniqueName("Suggested Solution", 1, "Suggested Solution");
 
                                             old_data = old;
 
@@ -505,9 +502,10 @@ namespace ELDENIA.Arena.Logic
                         ProblemDefinitionData.SuggestedSolutions.Add(sg);
                     }
 
-                    // The name is worked out again on each do, so a redo picks a name that is free
-                    // at that moment.
-                    sNewName = ((OptimizationEditor)ew).OptProblem.GetUniqueName("Suggested Solution", 1, "Suggested Solution");
+                    // The name is worked out on the first do only; a redo keeps it (the re-added
+                    // solution would otherwise find its own name taken).
+                    if (sNewName.Length == 0)
+                        sNewName = ((OptimizationEditor)ew).OptProblem.GetUniqueName("Suggested Solution", 1, "Suggested Solution");
                     // A solution added by hand counts as no longer new, and it is included in the
                     // run straight away.
                     sg.NewSolution = false;

@@ -464,6 +464,8 @@ namespace ELDENIA.Arena.UI.Visualization
             this.ConstraintListGrid.CellValueChanged += new DataGridViewCellEventHandler(this.ConstraintListGrid_CellValueChanged);
             this.ConstraintListGrid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.ConstraintListGrid_ColumnHeaderMouseClick);
             this.ConstraintListGrid.CurrentCellDirtyStateChanged += new EventHandler(this.ConstraintListGrid_CurrentCellDirtyStateChanged);
+            // Mono marks no cell dirty on a checkbox click, so the click itself commits the include box.
+            this.ConstraintListGrid.CellContentClick += (s, e) => { if (e.ColumnIndex == IncludeColumn) ConstraintListGrid.EndEdit(); };
             this.ConstraintListGrid.DataError += new DataGridViewDataErrorEventHandler(this.ConstraintListGrid_DataError);
             this.ConstraintListGrid.KeyDown += new KeyEventHandler(this.ConstraintListGrid_KeyDown);
             //

@@ -473,6 +473,8 @@ namespace ELDENIA.Arena.UI.Visualization
             this.ObjectiveListGrid.CellValueChanged += new DataGridViewCellEventHandler(this.ObjectiveListGrid_CellValueChanged);
             this.ObjectiveListGrid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.ObjectiveListGrid_ColumnHeaderMouseClick);
             this.ObjectiveListGrid.CurrentCellDirtyStateChanged += new EventHandler(this.ObjectiveListGrid_CurrentCellDirtyStateChanged);
+            // Mono marks no cell dirty on a checkbox click, so the click itself commits the include box.
+            this.ObjectiveListGrid.CellContentClick += (s, e) => { if (e.ColumnIndex == IncludeColumn) ObjectiveListGrid.EndEdit(); };
             this.ObjectiveListGrid.DataError += new DataGridViewDataErrorEventHandler(this.ObjectiveListGrid_DataError);
             this.ObjectiveListGrid.KeyDown += new KeyEventHandler(this.ObjectiveListGrid_KeyDown);
             //

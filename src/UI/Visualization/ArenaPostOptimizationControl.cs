@@ -887,7 +887,18 @@ namespace ELDENIA.Arena.UI.Visualization
 			} // For each row in the grid
 		}
 
-        private void SolListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e) { }
+        // Mono marks no cell dirty on a checkbox click, so the click itself sends the include box; the
+        // grid is refilled, so the pending cell edit is cancelled, not committed into it.
+        private void SolListGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex != SelectColumn || e.RowIndex < 0)
+                return;
+            bool bIncluded = Convert.ToBoolean(SolListGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue);
+            SolListGrid.CancelEdit();
+            BestSolution bestSol = GetBestSolutionFromProblem(SolListGrid.Rows[e.RowIndex].Cells[IterationColumn].Value.ToString());
+            if (bestSol != null && bestSol.bInclude != bIncluded)
+                ((OptimizationEditor)this.ParentForm).MarkincludedColumn(bestSol, bIncluded);
+        }
 
         private void SolListGrid_CellClick(object sender, DataGridViewCellEventArgs e)
         {
@@ -1059,6 +1070,8 @@ namespace ELDENIA.Arena.UI.Visualization
 		/// <remarks></remarks>
 		public void SelectCurrentRowAndModify(string strSimulation)
 		{
+			// No current cell may point into the rows cleared here (rebinding would leave it, out of range).
+			SolListGrid.CurrentCell = null;
 			m_GridData.Clear();
 
 			InitForm();                                 // Clear and init
@@ -1197,6 +1210,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.SolListGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.SolListGrid_CellValueChanged);
             this.SolListGrid.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.SolListGrid_ColumnHeaderMouseClick);
             this.SolListGrid.CurrentCellDirtyStateChanged += new System.EventHandler(this.SolListGrid_CurrentCellDirtyStateChanged);
+            this.SolListGrid.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.SolListGrid_CellContentClick);
             this.SolListGrid.KeyDown += new System.Windows.Forms.KeyEventHandler(this.SolListGrid_KeyDown);
             // 
             // ObjListGridCaption

@@ -1511,6 +1511,8 @@ namespace ELDENIA.Arena.UI.Visualization
             this.SuggestionsListGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.SuggestionsListGrid_CellValueChanged);
             this.SuggestionsListGrid.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.SuggestionsListGrid_ColumnHeaderMouseClick);
             this.SuggestionsListGrid.CurrentCellDirtyStateChanged += new System.EventHandler(this.SuggestionsListGrid_CurrentCellDirtyStateChanged);
+            // Mono marks no cell dirty on a checkbox click, so the click itself commits the include box.
+            this.SuggestionsListGrid.CellContentClick += (s, e) => { if (e.ColumnIndex == IncludeColumn) SuggestionsListGrid.EndEdit(); };
             this.SuggestionsListGrid.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.SuggestionsListGrid_DataError);
             this.SuggestionsListGrid.DragDrop += new System.Windows.Forms.DragEventHandler(this.SuggestionsListGrid_DragDrop);
             this.SuggestionsListGrid.DragOver += new System.Windows.Forms.DragEventHandler(this.SuggestionsListGrid_DragOver);

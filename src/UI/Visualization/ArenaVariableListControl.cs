@@ -536,10 +536,11 @@ namespace ELDENIA.Arena.UI.Visualization
             // Grey out the include boxes of array entries and highlight invalid entries
             try
             {
-                // A negative row index is the header row, which has no tag.
-                if (e.RowIndex > -1)
+                // A negative row index is the header row, which has no tag; nor has a row painted
+                // while the grid is refilled (after an undo that ends a cell edit).
+                DecisionVariable v = e.RowIndex > -1 ? VarListGrid.Rows[e.RowIndex].Cells[TagColumn].Value as DecisionVariable : null;
+                if (v != null)
                 {
-                    DecisionVariable v = ((DecisionVariable)VarListGrid.Rows[e.RowIndex].Cells[TagColumn].Value);
                     if (v.SimulationVar.ArrayType == SimulationVariable.ArenaVarElementType.ARRAY)
                     {
                         if (e.ColumnIndex == this.IncludeColumn)

@@ -1696,7 +1696,8 @@ namespace ELDENIA.Arena.UI.Visualization
 
                 DecisionVariable oVar = (DecisionVariable)VarListGrid.CurrentRow.Cells[TagColumn].Value;
 
-                if (VarListGrid.CurrentCell.ColumnIndex == TypeColumn || VarListGrid.CurrentCell.ColumnIndex == IncludeColumn)
+                // A row emptied by a refill (an undo while a cell is current) has no variable to update.
+                if (oVar == null || VarListGrid.CurrentCell.ColumnIndex == TypeColumn || VarListGrid.CurrentCell.ColumnIndex == IncludeColumn)
                 {
                     return;
                 }
