@@ -118,7 +118,6 @@ public abstract class EditingTestsBase
     /// <summary>No error was reported and no exception was shown in a message box.</summary>
     protected void NoFaults()
     {
-        System.IO.File.WriteAllText("/tmp/ed/msgs.txt", string.Join("\n----\n", S.Messages));
         Assert.Empty(S.Errors);
         Assert.Equal("", string.Join("\n", S.Messages.Where(m => m.Contains("Exception"))));
     }
@@ -172,8 +171,8 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 19 in the other grids: the click takes effect at once (the tree is clicked right after it), and one
-    // objective stays active: activating another one switches the first off until undo.
+    // Job 19 in the other grids: the click takes effect at once, and one objective stays active: activating
+    // another one switches the first off until undo.
     [Fact]
     public void IncludeCheckboxOfConstraintObjectiveAndSuggestedSolutionGridsActsOnTheClick()
     {
@@ -182,18 +181,13 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
             string c = Add("Constraints"), s = Add("Suggested Solutions"), o1 = Add("Objectives"), o2 = Add("Objectives");
             DataGridView g = Grid("Constraints");
             Click(g, 0, Row(g, c));
-            F.SelectNode(F.EditorNode());
             Assert.False(P.Constraints.Single(x => x.Name == c).Included);
             g = Grid("Suggested Solutions");
             Click(g, 0, Row(g, s));
-            F.SelectNode(F.EditorNode());
             Assert.False(P.SuggestedSolutions.Single(x => x.Name == s).Included);
             g = Grid("Objectives");
             Click(g, 0, Row(g, o1));
-            F.SelectNode(F.EditorNode());
-            g = Grid("Objectives");
             Click(g, 0, Row(g, o2));
-            F.SelectNode(F.EditorNode());
             Assert.Equal(new[] { false, true }, new[] { o1, o2 }.Select(n => P.Objectives.Single(x => x.Name == n).Active));
             Assert.True(Undo());
             Assert.Equal(new[] { true, false }, new[] { o1, o2 }.Select(n => P.Objectives.Single(x => x.Name == n).Active));
@@ -363,7 +357,6 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
             {
                 DataGridView g = Grid("Objectives");
                 Click(g, 0, Row(g, name));
-                F.SelectNode(F.EditorNode());
             }
             string[] before = Items(folder);
             Assert.True(F.DragNode(F.EditorNode(folder, name), F.EditorNode(folder)));
@@ -590,7 +583,6 @@ public class EditingResultsTests : EditingTestsBase, IClassFixture<ShellSession>
             BestSolution best = P.BestSolutions.Single(b => b.strSimulation == Convert.ToString(g[Col(g, "Simulation"), 0].Value));
             bool was = best.bInclude;
             Click(g, 0, 0);
-            F.SelectNode(F.EditorNode());
             Assert.Equal(!was, best.bInclude);
             Assert.True(Undo());
             Assert.Equal(was, best.bInclude);
