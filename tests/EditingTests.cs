@@ -272,7 +272,8 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 22: the explorer's Delete removes a constraint, objective or suggested solution; undo restores it.
+    // Job 22: the explorer's Delete removes that constraint, objective or suggested solution (a folder refuses it);
+    // undo restores it.
     [Theory]
     [InlineData("Constraints")]
     [InlineData("Objectives")]
@@ -281,10 +282,12 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
     {
         S.Run(() =>
         {
-            string name = Add(folder);
+            string name = Add(folder), other = Add(folder);
+            Assert.False(F.DeleteNode(F.EditorNode(folder)));
             Assert.True(F.DeleteNode(F.EditorNode(folder, name)));
             Assert.DoesNotContain(name, Items(folder));
             Assert.DoesNotContain(name, Kids(folder));
+            Assert.Contains(other, Items(folder));
             Assert.True(Undo());
             Assert.Contains(name, Items(folder));
             Assert.Contains(name, Kids(folder));
