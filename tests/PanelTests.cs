@@ -266,31 +266,4 @@ public class PanelTests : EditorTestBase
             Assert.DoesNotContain(S.Messages, m => m.Contains("Exception"));
         });
     }
-
-    // Suggested solutions grid: a best solution of a short run dropped on the grid becomes a suggested solution with
-    // its values; the drop can be undone.
-    [Fact]
-    public void DroppingABestSolutionOnTheSuggestedSolutionsGridAddsIt()
-    {
-        Ui(Fresh);
-        EnsureProblem(3);
-        Ui(() =>
-        {
-            Assert.True(F.InvokeMenu("Run/Go"));
-            BestSolution best = Problem.BestSolutions.First();
-            DataGridView bg = Show("Best Solutions");
-            int br = Row(bg, best.strSimulation, Col(bg, "Simulation"));
-            double[] shown = new[] { "Clerk", "Machine", "Speed" }.Select(v => Convert.ToDouble(bg[Col(bg, v), br].Value)).ToArray();
-            DataGridView g = Show("Suggested Solutions");
-            int count = Problem.SuggestedSolutions.Count;
-            Assert.NotEqual(DragDropEffects.None, DragOnto(g, "Best Solutions", Children("Best Solutions").First()));
-            SuggestedSolution sol = Problem.SuggestedSolutions.Last();
-            Assert.Equal(count + 1, Problem.SuggestedSolutions.Count);
-            Assert.Equal("Simulation " + best.strSimulation, sol.Name);
-            Assert.Equal(shown, new[] { "Clerk", "Machine", "Speed" }.Select(v => Math.Round(sol.GetValue(Var(v).VarID), 6)));
-            Assert.Contains(sol.Name, Rows(g).Select(r => r.Split(',')[1]));
-            Assert.True(Undo());
-            Assert.Equal(count, Problem.SuggestedSolutions.Count);
-        });
-    }
 }

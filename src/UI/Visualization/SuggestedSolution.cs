@@ -364,10 +364,10 @@ namespace ELDENIA.Arena.UI.Visualization
                 Valid = true;
                 foreach (SuggestedValue val in m_suggestedValues)
                 {
-                    // Every VarID needs a DecisionVariable in DecVars. A null result throws on the
-                    // next line, and the catch then returns false.
+                    // A value whose variable is gone from DecVars (e.g. an array element whose add
+                    // was undone) is skipped like an excluded one.
                     dicVar = GetVarByID(val.VarID);
-                    if (dicVar.Included)
+                    if (dicVar != null && dicVar.Included)
                     {
                         // Bounds are inclusive, so a value equal to LowerBound or UpperBound
                         // passes. A continuous variable gets only this check.

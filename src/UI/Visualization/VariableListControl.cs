@@ -1699,7 +1699,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (oVar == null)
                     return;
 
-                if (VarListGrid.CurrentCell.ColumnIndex == TypeColumn || VarListGrid.CurrentCell.ColumnIndex == IncludeColumn)
+                // A row emptied by a refill (an undo while a cell is current) has no variable to update.
+                if (oVar == null || VarListGrid.CurrentCell.ColumnIndex == TypeColumn || VarListGrid.CurrentCell.ColumnIndex == IncludeColumn)
                 {
                     return;
                 }
