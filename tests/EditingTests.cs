@@ -323,7 +323,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 24: Add on a folder creates a uniquely named, included item shown in the tree; undo removes it.
+    // Job 24: Add on a folder creates a uniquely named, included item shown and selected in the tree; undo removes it.
     [Theory]
     [InlineData("Constraints", "Constraint")]
     [InlineData("Objectives", "Objective")]
@@ -336,6 +336,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
             Assert.StartsWith(kind + " ", a);
             Assert.NotEqual(a, b);
             Assert.Subset(new HashSet<string>(Kids(folder)), new HashSet<string> { a, b });
+            Assert.Equal(b, F.EditorTree.SelectedNode.Text); // the new item is selected, its panel and properties shown
             Assert.True(Undo());
             Assert.DoesNotContain(b, Items(folder));
             Assert.DoesNotContain(b, Kids(folder));

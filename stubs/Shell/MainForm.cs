@@ -454,6 +454,18 @@ namespace Shell
                 Do(() => bc.GetRenderClass(node.TreeView, IconDisplayFormat.Small, true).OnSelect());
         }
 
+        /// <summary>Selects the node of a new object (ToolbarItem_Refresh), as a click on it does.</summary>
+        internal void Reveal(string id)
+        {
+            if (id == null)
+                return;
+            TreeNode lazy = AllNodes(EditorTree.Nodes).FirstOrDefault(n => n.Tag is BCExplorerBase[] && ((BCExplorerBase[])n.Tag).Any(b => b.ID == id));
+            lazy?.Parent.Expand();
+            TreeNode node = FindNode(id);
+            if (node != null)
+                SelectNode(node);
+        }
+
         /// <summary>Moves the highlight to the node of the object (no selection of its own); its business object becomes the node's.</summary>
         internal void Highlight(string id, BCBase bc = null)
         {

@@ -71,7 +71,7 @@ namespace Shell
             CReports.ErrorReported += (s, e) => ShowError(e);
             ssp.SubscribeState(s => Current?.OnCurrentObject((Application_CurrentObject)s), typeof(Application_CurrentObject));
             ssp.SubscribeState(s => Current?.Reload(((OptData_ObjectModify)s).Folder), typeof(OptData_ObjectModify));
-            ssp.SubscribeState(s => Current?.Highlight(((ToolbarItem_Refresh)s).ObjectID), typeof(ToolbarItem_Refresh));
+            ssp.SubscribeState(s => Current?.Reveal(((ToolbarItem_Refresh)s).ObjectID), typeof(ToolbarItem_Refresh));
             ssp.SubscribeState(s => Current?.OnObjectModified(((DataAccess_ObjectModified)s).Value), typeof(DataAccess_ObjectModified));
             ssp.SubscribeState(s => Current?.UpdateMenus(), typeof(Application_DisabledMenuItems));
             ewsp.ActiveEditorWindowChanged += w => Current?.OnActiveEditor(w);
