@@ -272,8 +272,8 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 22: the explorer's Delete removes that constraint, objective or suggested solution (a folder refuses it);
-    // undo restores it.
+    // Job 22: the explorer's Delete removes that constraint, objective or suggested solution (a folder refuses it), and
+    // the node then selected shows its panel and properties; undo restores it.
     [Theory]
     [InlineData("Constraints")]
     [InlineData("Objectives")]
@@ -284,7 +284,14 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         {
             string name = Add(folder), other = Add(folder);
             Assert.False(F.DeleteNode(F.EditorNode(folder)));
+            F.SelectNode(F.EditorNode(folder, name));
+            object shown = F.Properties.SelectedObject;
             Assert.True(F.DeleteNode(F.EditorNode(folder, name)));
+            var now = (ELDENIA.ADK.UI.BusinessClasses.BCExplorerRootBase)F.EditorTree.SelectedNode.Tag;
+            Assert.Equal(now.ID, ((ELDENIA.ADK.UI.States.Application_CurrentObject)ELDENIA.ADK.UI.Services.CStateServiceProvider.Instance
+                .GetState(typeof(ELDENIA.ADK.UI.States.Application_CurrentObject))).Value.ID);
+            Assert.NotSame(shown, F.Properties.SelectedObject);
+            Assert.Equal(now.PropertyEditor.GetType(), F.Properties.SelectedObject.GetType());
             Assert.DoesNotContain(name, Items(folder));
             Assert.DoesNotContain(name, Kids(folder));
             Assert.Contains(other, Items(folder));

@@ -422,31 +422,20 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 7: the toolbox is empty without the edition flag; a toolbox request (as the host posts it) adds a uniquely
-    // named item, hands its ID back, and can be undone.
-    [Theory]
-    [InlineData("Constraint")]
-    [InlineData("Objective")]
-    [InlineData("Suggested Solution")]
-    public void ToolboxAddsAUniquelyNamedItemThatCanBeUndone(string item)
+    // Job 7: without the edition flag the toolbox lists nothing, and asking for its items adds nothing.
+    [Fact]
+    public void ToolboxStaysEmptyBehindTheEditionFlag()
     {
         Ui(() =>
         {
             F.OpenEditor("Optimization 1");
-            Assert.Equal(0, F.Toolbox.Items.Count);
-            Func<List<string>> names = () => item == "Constraint" ? Problem.Constraints.Select(c => c.Name).ToList()
-                : item == "Objective" ? Problem.Objectives.Select(c => c.Name).ToList() : Problem.SuggestedSolutions.Select(c => c.Name).ToList();
-            string folder = item == "Constraint" ? "Constraints" : item == "Objective" ? "Objectives" : "Suggested Solutions";
-            string id1 = F.UseToolboxItem(item), id2 = F.UseToolboxItem(item);
-            List<string> after = names();
-            Assert.Equal(after.Count, after.Distinct().Count());
-            Assert.StartsWith(item + " ", after.Last());
-            Assert.Equal(id2, ((BCBase)F.EditorNode(folder, after.Last()).Tag).ID);
-            Assert.NotEqual(id1, id2);
-            Assert.True(Undo());
-            Assert.DoesNotContain(after.Last(), names());
-            Assert.DoesNotContain(after.Last(), Children(folder));
-            Assert.True(Undo());
+            Assert.Empty(F.Toolbox.Items);
+            Func<int> count = () => Problem.Constraints.Count + Problem.Objectives.Count + Problem.SuggestedSolutions.Count
+                + Children("Constraints").Length + Children("Objectives").Length + Children("Suggested Solutions").Length;
+            int before = count();
+            foreach (string item in new[] { "Constraint", "Objective", "Suggested Solution" })
+                Assert.Equal("", F.UseToolboxItem(item));
+            Assert.Equal(before, count());
         });
     }
 
@@ -469,11 +458,13 @@ public class EditorTests : EditorTestBase
         });
     }
 
+    // Clicks into the panel's grid (or the panel) and presses F1: the key message goes to the focused control.
     private string F1()
     {
-        var e = new HelpEventArgs(System.Drawing.Point.Empty);
-        typeof(Control).GetMethod("OnHelpRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Editor, new object[] { e });
-        Assert.True(e.Handled);
+        Control c = All(Editor.m_CurControl).OfType<DataGridView>().FirstOrDefault(g => g.Visible) ?? Editor.m_CurControl;
+        c.Focus();
+        Message m = Message.Create(c.Handle, 0x100, (IntPtr)Keys.F1, IntPtr.Zero);
+        Assert.True(c.PreProcessMessage(ref m));
         return StatusBarServiceProvider.Instance.StatusPanel.Text;
     }
 

@@ -182,8 +182,7 @@ namespace ELDENIA.Arena.Logic
                 }
                 return false;
             }));
-            // The new constraint's ID goes back to the toolbox request, so the host can show it.
-            return ct == null ? sID : ct.ID;
+            return sID;
         }
 
         /// <summary>

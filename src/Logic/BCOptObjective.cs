@@ -189,8 +189,7 @@ namespace ELDENIA.Arena.Logic
 
          }
          ); 
-      // The new objective's ID goes back to the toolbox request, so the host can show it.
-      return newObj == null ? sData : newObj.ID;
+      return sData;
     }
 
     /// <summary>

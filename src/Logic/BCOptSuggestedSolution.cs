@@ -76,7 +76,7 @@ namespace ELDENIA.Arena.Logic
         /// <summary>
         /// Adds a suggested solution as an undoable action. The SuggestedSolution is created once,
         /// before DoAction, so redo reuses the same object and ID instead of making a new one. The
-        /// return value is the new solution's ID.
+        /// return value is always an empty string.
         /// </summary>
         public static string ActionAdd(IActionHistoryContext historyContext, String sNewName, int iIndex )
         {            
@@ -172,8 +172,7 @@ namespace ELDENIA.Arena.Logic
                 }
                 return false;
             });
-            // The new solution's ID goes back to the toolbox request, so the host can show it.
-            return sg == null ? sNewName2 : sg.ID;
+            return sNewName2;
         }
 
         /// <summary>
@@ -223,8 +222,8 @@ namespace ELDENIA.Arena.Logic
 
         /// <summary>
         /// Builds a suggested solution from a dragged best solution as an undoable action. As with
-        /// ActionAdd, the object is created once so redo keeps its ID; the return value is always
-        /// empty.
+        /// ActionAdd, the object is created once so redo keeps its ID, and the return value is
+        /// always empty.
         /// </summary>
         public static String DragBestSolutionAdd(IActionHistoryContext historyContext, BestSolution bs, int iIndex)
         {

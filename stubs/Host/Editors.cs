@@ -60,6 +60,14 @@ namespace ELDENIA.ADK.UI.Editors
             OnApplyChanges(ref result);
         }
 
+        /// <summary>Hands the host's F1 to the editor (Mono raises HelpRequested on the focused control only); true when a topic opened.</summary>
+        public bool RequestHelp()
+        {
+            var e = new HelpEventArgs(MousePosition);
+            OnHelpRequested(e);
+            return e.Handled;
+        }
+
         protected virtual void OnApplyChanges(ref PromptResult result)
         {
             if (result == PromptResult.Save)

@@ -107,6 +107,15 @@ namespace Shell
             StatusBarServiceProvider.Instance.ResetStatus();
         }
 
+        // F1 in the editor area asks the active editor for its help.
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            EditorWindow ew = m_ewsp.ActiveEditorWindow;
+            if (keyData == Keys.F1 && ew != null && ew.ContainsFocus)
+                return ew.RequestHelp();
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         private static Control Box(string title, Control c)
         {
             c.Dock = DockStyle.Fill;
@@ -570,6 +579,7 @@ namespace Shell
         {
             var bc = node.Tag as BCExplorerRootBase;
             var info = new DeleteInfo();
+            TreeView tree = node.TreeView;
             if (bc == null || !Check(() => bc.IsDeleteEnabled) || !Check(() => bc.Delete(info)))
                 return false;
             Quiet(node.Remove);
@@ -579,6 +589,9 @@ namespace Shell
                 else
                     Reload(r);
             m_ssp.SetState(new DataAccess_ObjectModified(bc, ModificationType.Delete));
+            // The node the tree now selects becomes current, as a click on it does.
+            if (tree.SelectedNode != null)
+                SelectNode(tree.SelectedNode);
             return true;
         }
 
@@ -632,9 +645,11 @@ namespace Shell
         #endregion
 
         #region Toolbox and task list
-        /// <summary>Uses a toolbox item on the active optimization; returns the new object's ID (may be empty).</summary>
+        /// <summary>Uses an item the toolbox lists on the active optimization, as a double click does; returns what the add hands back (empty for an unlisted item).</summary>
         public string UseToolboxItem(string name)
         {
+            if (!Toolbox.Items.Contains(name))
+                return "";
             var state = new OptToolbox_OptItem { Value = m_ewsp.ActiveEditorWindow?.DataObject, sItem = name };
             m_ssp.SetState(state);
             Highlight(state.sNewID);

@@ -58,7 +58,7 @@ namespace ELDENIA.Arena.UI.Visualization
 
     /// <summary>
     /// Toolbox item dropped on an optimization: sItem is "Constraint", "Objective" or "Suggested
-    /// Solution"; the editor returns the ID of the new object in sNewID.
+    /// Solution"; the editor puts what the add returns in sNewID.
     /// </summary>
     public class OptToolbox_OptItem : StateBase
     {
