@@ -64,7 +64,7 @@ public abstract class EditorTestBase : IClassFixture<ShellSession>
     protected static string[] Rows(DataGridView g)
     {
         return g.Rows.Cast<DataGridViewRow>().Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>()
-            .Where(c => c.OwningColumn.Visible && !(c.Value is SuggestedSolution)).Select(c => Convert.ToString(c.Value)))).ToArray();
+            .Where(c => c.OwningColumn.Visible).Select(c => Convert.ToString(c.Value)))).ToArray();
     }
 
     protected static int Row(DataGridView g, string name, int column)

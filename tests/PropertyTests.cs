@@ -304,12 +304,22 @@ public class PropertyTests : PropertyTestBase, IClassFixture<ShellSession>
             Assert.True(Editor.OptProblem.OutputVars.Single(v => v.Name == "Served").Included);
             Add("Constraints");
             string[] offered = null;
-            Edit<OptExpression>("Expression", d =>
+            string typed = null;
+            // A click on the symbol inserts it through the clipboard; an empty clipboard is left so, with no box shown.
+            Assert.Empty(Shown(() => Edit<OptExpression>("Expression", d =>
             {
-                offered = Find<TreeView>(d, "TreeView1").Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                TreeView tree = Find<TreeView>(d, "TreeView1");
+                tree.ExpandAll();
+                offered = tree.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                System.Drawing.Rectangle r = tree.Nodes[1].Nodes[0].Bounds;
+                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 2, r.X + 2, r.Y + r.Height / 2, 0) });
+                typed = Find<TextBox>(d, "ExprTxt").Text;
+                Assert.Null(Clipboard.GetDataObject());
                 Click(d, "BtnCancel");
-            });
+            })));
             Assert.Contains(offered, t => t.StartsWith("Served"));
+            Assert.Equal("[Served]", typed);
             Undo(2);
             Assert.False(Editor.OptProblem.OutputVars.Single(v => v.Name == "Served").Included);
         });
@@ -413,10 +423,11 @@ public class SuggestedSolutionPropertyTests : PropertyTestBase, IClassFixture<Sh
 {
     public SuggestedSolutionPropertyTests(ShellSession s) : base(s) { }
 
-    // Edits the value cells of the controls dialog as the user types them.
+    // Edits the value cells of the controls dialog as the user types them (its tag column is not shown).
     private static void Values(Control dialog, params Tuple<string, string>[] values)
     {
         DataGridView grid = Find<DataGridView>(dialog, "SolutionGrid");
+        Assert.DoesNotContain("Internal Tag", grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
         foreach (Tuple<string, string> v in values)
         {
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => ((string)r.Cells[0].Value).StartsWith(v.Item1)).Cells[1];

@@ -14,7 +14,7 @@ using Shell;
 using Xunit;
 
 /// <summary>Drives the sample problem (maximize [Served] subject to [TotalCost] &lt;= 145) through the shell.</summary>
-public abstract class RunTestBase : IClassFixture<ShellSession>
+public abstract class RunTestBase
 {
     protected readonly ShellSession S;
 
@@ -159,7 +159,7 @@ public abstract class RunTestBase : IClassFixture<ShellSession>
     }
 }
 
-public class RunTests : RunTestBase
+public class RunTests : RunTestBase, IClassFixture<ShellSession>
 {
     public RunTests(ShellSession session) : base(session) { }
 
@@ -504,36 +504,38 @@ public class RunTests : RunTestBase
     }
 }
 
-// Job 35: Export OptQuest on the document explorer writes one problem (.opt) or all problems (.xml); copying a problem needs an edition flag.
-public class ExportProblemTests : RunTestBase
+// Job 35: Export OptQuest on the document explorer writes one problem (.opt), an opened one or one only stored in the model,
+// or all problems (.xml); copying a problem needs an edition flag.
+public class ExportProblemTests : RunTestBase, IClassFixture<TwoOptimizationsSession>
 {
-    public ExportProblemTests(ShellSession session) : base(session) { }
+    public ExportProblemTests(TwoOptimizationsSession session) : base(session) { }
 
     [Fact]
     public void ExportOptQuestWritesOneProblemOrAllProblems()
     {
         EnsureProblem();
-        string opt = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".opt"), xml = Path.ChangeExtension(opt, ".xml");
+        string opt = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".opt"), stored = opt + "2.opt", xml = Path.ChangeExtension(opt, ".xml");
         try
         {
             Ui(() =>
             {
-                // A second optimization stored in the model whose editor is not opened.
-                string stored = OptFile.ModifyStringFromProblem(Editor.OptProblem).Replace(">Optimization 1<", ">Optimization 2<");
-                ArenaServiceProvider.Instance.Document.AddOptimization("Optimization2", "Optimization 2").OptQuestData = stored;
-                typeof(MainForm).GetMethod("FillDocument", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F, null);
                 TreeNode[] docs = F.DocumentTree.Nodes.Cast<TreeNode>().ToArray();
                 Assert.False(F.DragNode(docs[0], docs[1]));
-                F.AskExportFile = () => opt;
-                Assert.True(F.InvokeContextMenu(docs[0], "ExportOptQuest"));
-                F.AskExportFile = () => xml;
-                Assert.True(F.InvokeContextMenu(docs[1], "ExportOptQuest"));
+                foreach (var export in new[] { Tuple.Create(docs[0], opt), Tuple.Create(docs[1], stored), Tuple.Create(docs[1], xml) })
+                {
+                    F.AskExportFile = () => export.Item2;
+                    Assert.True(F.InvokeContextMenu(export.Item1, "ExportOptQuest"));
+                }
             });
-            ProblemDefinition one = null;
-            OptFile.ReadOptString(opt, ref one);
-            Assert.Equal("[Served]", one.ActiveObjective().Expression);
-            Assert.Equal(new[] { "[TotalCost] <= 145" }, one.Constraints.Select(c => c.Expression));
-            Assert.Equal(new[] { "Clerk", "Machine", "Speed" }, one.DecisionVars.Where(v => v.Included).Select(v => v.Name));
+            foreach (string file in new[] { opt, stored })
+            {
+                ProblemDefinition one = null;
+                OptFile.ReadOptString(file, ref one);
+                Assert.Equal(file == opt ? "Optimization 1" : "Optimization 2", one.strOptName);
+                Assert.Equal("[Served]", one.ActiveObjective().Expression);
+                Assert.Equal(new[] { "[TotalCost] <= 145" }, one.Constraints.Select(c => c.Expression));
+                Assert.Equal(new[] { "Clerk", "Machine", "Speed" }, one.DecisionVars.Where(v => v.Included).Select(v => v.Name));
+            }
             ProblemDefinition[] all;
             using (var f = File.OpenRead(xml))
                 all = (ProblemDefinition[])new System.Xml.Serialization.XmlSerializer(typeof(ProblemDefinition[])).Deserialize(f);
@@ -542,9 +544,58 @@ public class ExportProblemTests : RunTestBase
         }
         finally
         {
-            File.Delete(opt);
-            File.Delete(xml);
+            foreach (string file in new[] { opt, stored, xml })
+                File.Delete(file);
         }
         NoErrors();
+    }
+}
+
+// File/Import opens an exported .opt file as a new optimization of the model; a file that is not a problem is reported.
+public class ImportProblemTests : RunTestBase, IClassFixture<ShellSession>
+{
+    public ImportProblemTests(ShellSession session) : base(session) { }
+
+    [Fact]
+    public void ImportOpensAnExportedProblemAsANewOptimization()
+    {
+        EnsureProblem();
+        string opt = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".opt"), bad = Path.ChangeExtension(opt, ".txt");
+        File.WriteAllText(bad, "not a problem");
+        try
+        {
+            ProblemDefinition exported = Ui(() =>
+            {
+                F.AskExportFile = () => opt;
+                Assert.True(F.InvokeContextMenu(F.DocumentTree.Nodes[0], "ExportOptQuest"));
+                F.AskImportFile = () => opt;
+                Assert.True(F.InvokeMenu("File/Import..."));
+                return EditorWindowsServiceProvider.Instance.EditorWindows.OfType<OptimizationEditor>().First().OptProblem;
+            });
+            Ui(() =>
+            {
+                Assert.Equal(new[] { "Optimization 1", "Optimization 2" }, F.DocumentTree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                ProblemDefinition imported = Editor.OptProblem;
+                Assert.NotSame(exported, imported);
+                Assert.Same(F.DocumentTree.Nodes[1].Tag, Editor.DataObject);
+                Func<ProblemDefinition, string> shape = p => string.Join("|", p.DecisionVars.Where(v => v.Included).Select(v => v.Name + ":" + v.LowerBound + "-" + v.UpperBound))
+                    + "|" + string.Join("|", p.OutputVars.Where(v => v.Included).Select(v => v.Name))
+                    + "|" + string.Join("|", p.Constraints.Select(c => c.Name + ":" + c.Expression))
+                    + "|" + string.Join("|", p.Objectives.Select(o => o.Name + ":" + o.Expression + ":" + o.Active));
+                Assert.Equal(shape(exported), shape(imported));
+                Assert.Equal(new[] { "[TotalCost] <= 145" }, Children("Constraints").Select(c => imported.Constraints.Single(x => x.Name == c).Expression));
+                S.Messages.Clear();
+                F.AskImportFile = () => bad;
+                Assert.True(F.InvokeMenu("File/Import..."));
+                Assert.Contains("The optimization file could not be read.", S.Messages);
+                Assert.True(Editor.OptProblem.LoadFailed);
+                Assert.False(((ELDENIA.Arena.Logic.BCOptimization)Editor.DataObject).bImport);
+            });
+        }
+        finally
+        {
+            File.Delete(opt);
+            File.Delete(bad);
+        }
     }
 }

@@ -46,6 +46,13 @@ namespace Shell
             return dlg.ShowDialog() == DialogResult.OK ? dlg.FileName : null;
         };
 
+        /// <summary>Asks which .opt file File/Import reads; null cancels. Tests may replace it.</summary>
+        public Func<string> AskImportFile = () =>
+        {
+            var dlg = new OpenFileDialog { Filter = "Optimization problem (*.opt)|*.opt" };
+            return dlg.ShowDialog() == DialogResult.OK ? dlg.FileName : null;
+        };
+
         public MainForm()
         {
             ClientSize = new Size(1200, 800);
@@ -92,6 +99,7 @@ namespace Shell
             Editors.SelectedIndexChanged += (s, e) => { if (Editors.SelectedTab != null) m_ewsp.ActiveEditorWindow = (EditorWindow)Editors.SelectedTab.Tag; };
 
             AddMenu("File/Save", Save, () => true);
+            AddMenu("File/Import...", Import, () => !Running);
             AddMenu("File/Close", () => m_ewsp.ActiveEditorWindow.Close(), () => m_ewsp.ActiveEditorWindow != null);
             AddMenu("Edit/Undo", () => History.Undo(), () => History != null && History.CanUndo);
             AddMenu("Edit/Redo", () => History.Redo(), () => History != null && History.CanRedo);
@@ -312,6 +320,22 @@ namespace Shell
             ArenaServiceProvider.Instance.SaveModel();
             m_dirty = false;
             UpdateTitle();
+        }
+
+        // File/Import: a new optimization of the model, listed and opened on the chosen .opt file.
+        private void Import()
+        {
+            string file = AskImportFile();
+            if (file == null)
+                return;
+            var doc = ArenaServiceProvider.Instance.Document;
+            string name = Enumerable.Range(1, doc.Optimizations.Count + 1).Select(i => "Optimization " + i).First(n => doc.Optimizations.All(o => o.Name != n));
+            string id = doc.AddOptimization(null, name).ID;
+            FillDocument();
+            var bc = (BCOptimization)m_ewsp.bcList.First(b => b.ID == id);
+            bc.strFileName = file;
+            bc.bImport = true;
+            OpenEditor(bc);
         }
 
         // Design check: every open editor validates; the findings go to the task list.

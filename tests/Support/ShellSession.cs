@@ -17,7 +17,7 @@ using Xunit;
 /// Test code touching the window runs on the UI thread through Run. Modal dialogs opened meanwhile are offered to
 /// OnModal (true: handled); other message boxes get their default button and their texts go to Messages.
 /// </summary>
-public sealed class ShellSession : IDisposable
+public class ShellSession : IDisposable
 {
     private static Control s_ui;
     private static ShellSession s_current;
@@ -30,7 +30,10 @@ public sealed class ShellSession : IDisposable
     public List<string> Messages { get; } = new List<string>();
     public Func<Form, bool> OnModal;
 
-    public ShellSession()
+    public ShellSession() : this(Path.Combine("Sample", "sample.xml")) { }
+
+    /// <summary>A session on a copy of the given model file (relative to the test binaries).</summary>
+    protected ShellSession(string model)
     {
         if (s_ui == null)
         {
@@ -51,7 +54,7 @@ public sealed class ShellSession : IDisposable
         s_current = this;
         string bin = Path.GetDirectoryName(new Uri(typeof(ShellSession).Assembly.CodeBase).LocalPath);
         ModelPath = Path.Combine(Path.GetTempPath(), "shell-" + Guid.NewGuid().ToString("N") + ".xml");
-        File.Copy(Path.Combine(bin, "Sample", "sample.xml"), ModelPath);
+        File.Copy(Path.Combine(bin, model), ModelPath);
         m_watch = Run(() => new System.Windows.Forms.Timer { Interval = 100 });
         m_watch.Tick += (s, e) => Watch();
         Form = Run(() =>
@@ -98,4 +101,10 @@ public sealed class ShellSession : IDisposable
         });
         File.Delete(ModelPath);
     }
+}
+
+/// <summary>A session on tests/Data/two-optimizations.xml: the sample model with a second optimization whose problem was saved.</summary>
+public class TwoOptimizationsSession : ShellSession
+{
+    public TwoOptimizationsSession() : base(Path.Combine("Data", "two-optimizations.xml")) { }
 }

@@ -845,6 +845,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 {
                     SetHeaderAlignment(SuggestionsListGrid.Columns[i]);
                 }
+                // The grid's columns are made again from the table here, so the tag column is hidden again.
+                SuggestionsListGrid.Columns[TagColumn].Visible = false;
 
                 // Clear removes rows but keeps the columns just built.
                 m_GridData.Clear();

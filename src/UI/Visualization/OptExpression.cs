@@ -367,7 +367,8 @@ namespace ELDENIA.Arena.UI.Visualization
                 ExprTxt.SelectionStart = pos + text.Length;
                 this.ActiveControl=ExprTxt;
 
-                Clipboard.SetDataObject(o);               // Restore old clipboard
+                // Restore old clipboard; an empty one (null under Mono) is emptied again.
+                if (o == null) Clipboard.Clear(); else Clipboard.SetDataObject(o);
             }
             catch (Exception e)
             {

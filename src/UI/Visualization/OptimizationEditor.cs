@@ -2326,8 +2326,12 @@ namespace ELDENIA.Arena.UI.Visualization
                                 {
                                     BCOptimization bc = bcex as BCOptimization;
                                     Application.DoEvents();
-                                    OptFile.WriteOptFile(sFileName, bc.ProblemdefData);
-                                    bc.ProblemdefData.ClearModifiedStatus();
+                                    ProblemDefinition pd = bc.ProblemdefData;
+                                    // An optimization whose editor was not opened has only its stored text.
+                                    if (pd == null && !string.IsNullOrWhiteSpace(bc.Data.OptQuestData))
+                                        OptFile.ReadStrOptToProblem(bc.Data.OptQuestData, ref pd);
+                                    OptFile.WriteOptFile(sFileName, pd);
+                                    pd.ClearModifiedStatus();
                                 }
                             }
 

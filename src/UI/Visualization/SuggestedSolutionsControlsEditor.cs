@@ -46,6 +46,13 @@ namespace ELDENIA.Arena.UI.Visualization
             EditSolution(solution, problem);
         }
 
+        // Showing the dialog makes the grid's columns again from the table, so the tag column is hidden again.
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            SolutionGrid.Columns[TagColumn].Visible = false;
+        }
+
         //Form overrides dispose to clean up the component list.
         protected override void Dispose(bool disposing)
         {
