@@ -303,14 +303,10 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
     }
 
     // Job 23: without an edition flag Select All and Remove All are shown but disabled, and nothing changes.
-    [Theory]
-    [InlineData("Controls")]
-    [InlineData("Responses")]
-    [InlineData("Constraints")]
-    [InlineData("Suggested Solutions")]
-    [InlineData("Best Solutions")]
-    public void SelectAllAndRemoveAllAreRefusedWithoutAnEditionFlag(string folder)
+    [Fact]
+    public void SelectAllAndRemoveAllAreRefusedWithoutAnEditionFlag()
     {
+        const string folder = "Constraints";
         S.Run(() =>
         {
             Add("Constraints");

@@ -152,20 +152,6 @@ public abstract class EditorTestBase : IClassFixture<ShellSession>
         return list(Problem).Last();
     }
 
-    // Types the expression into the expression dialog opened by the property grid's "..." button and presses OK.
-    protected void SetExpression(string text)
-    {
-        S.OnModal = f =>
-        {
-            if (!(f is OptExpression)) return false;
-            f.Controls.Find("ExprTxt", true)[0].Text = text;
-            f.BeginInvoke((Action)((Button)f.Controls.Find("BtnOK", true)[0]).PerformClick);
-            return true;
-        };
-        try { Ui(() => F.EditProperty("Expression")); }
-        finally { S.OnModal = null; }
-    }
-
     /// <summary>Builds the sample problem when the editor has no active objective: controls and responses included,
     /// maximize [Served] subject to [TotalCost] &lt;= 145, a stop after the given number of simulations.</summary>
     protected void EnsureProblem(int simulations)
@@ -183,7 +169,7 @@ public abstract class EditorTestBase : IClassFixture<ShellSession>
                 Objective obj = Add("Objectives", p => p.Objectives);
                 F.SelectNode(F.EditorNode("Objectives", obj.Name));
             });
-            SetExpression("[Served]");
+            S.SetExpression("[Served]");
             Ui(() =>
             {
                 F.SetProperty("Goal", "Maximize");
@@ -191,7 +177,7 @@ public abstract class EditorTestBase : IClassFixture<ShellSession>
                 Constraint c = Add("Constraints", p => p.Constraints);
                 F.SelectNode(F.EditorNode("Constraints", c.Name));
             });
-            SetExpression("[TotalCost] <= 145");
+            S.SetExpression("[TotalCost] <= 145");
         }
         Ui(() =>
         {

@@ -52,20 +52,8 @@ public class PersistenceTests
         /// <summary>Types the text into the node's expression dialog and clicks OK.</summary>
         public void Expression(string text, params string[] path)
         {
-            var seen = new HashSet<Form>();
-            S.OnModal = d =>
-            {
-                if (!(d is OptExpression))
-                    return false;
-                if (seen.Add(d))
-                {
-                    Find(d, "ExprTxt").Text = text;
-                    d.BeginInvoke(new Action(((Button)Find(d, "BtnOK")).PerformClick));
-                }
-                return true;
-            };
-            try { Run(f => { f.SelectNode(f.EditorNode(path)); f.EditProperty("Expression"); }); }
-            finally { S.OnModal = null; }
+            Run(f => f.SelectNode(f.EditorNode(path)));
+            S.SetExpression(text);
         }
 
         public string[] Check() { return Run(f => { Assert.True(f.InvokeMenu("Run/Check")); return f.TaskList.Items.Cast<object>().Select(i => i.ToString()).ToArray(); }); }
@@ -76,11 +64,6 @@ public class PersistenceTests
                 S.Run(() => F.Close());
             S.Dispose();
         }
-    }
-
-    private static Control Find(Control c, string name)
-    {
-        return c.Name == name ? c : c.Controls.Cast<Control>().Select(k => Find(k, name)).FirstOrDefault(k => k != null);
     }
 
     private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)

@@ -71,20 +71,6 @@ public abstract class RunTestBase
         });
     }
 
-    // Types the expression into the expression dialog opened by the property grid's "..." button and presses OK.
-    private void SetExpression(string text)
-    {
-        S.OnModal = f =>
-        {
-            if (!(f is OptExpression)) return false;
-            f.Controls.Find("ExprTxt", true)[0].Text = text;
-            f.BeginInvoke((Action)((Button)f.Controls.Find("BtnOK", true)[0]).PerformClick);
-            return true;
-        };
-        try { Ui(() => F.EditProperty("Expression")); }
-        finally { S.OnModal = null; }
-    }
-
     private TreeNode First(string folder)
     {
         TreeNode node = F.EditorNode(folder);
@@ -108,7 +94,7 @@ public abstract class RunTestBase
             Assert.True(F.InvokeContextMenu(F.EditorNode("Objectives"), "Add"));
             F.SelectNode(First("Objectives"));
         });
-        SetExpression("[Served]");
+        S.SetExpression("[Served]");
         Ui(() =>
         {
             F.SetProperty("Goal", "Maximize");
@@ -116,7 +102,7 @@ public abstract class RunTestBase
             Assert.True(F.InvokeContextMenu(F.EditorNode("Constraints"), "Add"));
             F.SelectNode(First("Constraints"));
         });
-        SetExpression("[TotalCost] <= 145");
+        S.SetExpression("[TotalCost] <= 145");
     }
 
     protected void SetRoot(string name, object value)

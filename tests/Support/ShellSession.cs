@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
+using ELDENIA.Arena.UI.Visualization;
 using Shell;
 using Xunit;
 
@@ -75,6 +76,27 @@ public class ShellSession : IDisposable
     }
 
     public void Run(Action a) { Run(() => { a(); return 0; }); }
+
+    /// <summary>Opens the expression dialog of the current object's property grid ("..." button), types the text and presses OK.</summary>
+    public void SetExpression(string text)
+    {
+        bool typed = false;
+        OnModal = f =>
+        {
+            if (!(f is OptExpression))
+                return false;
+            if (!typed)
+            {
+                typed = true;
+                f.Controls.Find("ExprTxt", true)[0].Text = text;
+                f.BeginInvoke((Action)((Button)f.Controls.Find("BtnOK", true)[0]).PerformClick);
+            }
+            return true;
+        };
+        // The open main window (a test may have started the shell again on the model).
+        try { Run(() => Starter.Current.EditProperty("Expression")); }
+        finally { OnModal = null; }
+    }
 
     private void Watch()
     {
