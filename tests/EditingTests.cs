@@ -272,8 +272,8 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 22: the explorer's Delete removes that constraint, objective or suggested solution (a folder refuses it), and
-    // the node then selected shows its panel and properties; undo restores it.
+    // Job 22: the Delete key of the tree (which keeps the focus of a click) removes that constraint, objective or suggested
+    // solution (a folder refuses it), and the node then selected shows its panel and properties; undo restores it.
     [Theory]
     [InlineData("Constraints")]
     [InlineData("Objectives")]
@@ -284,9 +284,11 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         {
             string name = Add(folder), other = Add(folder);
             Assert.False(F.DeleteNode(F.EditorNode(folder)));
+            F.EditorTree.Focus();
             F.SelectNode(F.EditorNode(folder, name));
             object shown = F.Properties.SelectedObject;
-            Assert.True(F.DeleteNode(F.EditorNode(folder, name)));
+            Assert.True(F.EditorTree.Focused);
+            Key(F.EditorTree, Keys.Delete);
             var now = (ELDENIA.ADK.UI.BusinessClasses.BCExplorerRootBase)F.EditorTree.SelectedNode.Tag;
             Assert.Equal(now.ID, ((ELDENIA.ADK.UI.States.Application_CurrentObject)ELDENIA.ADK.UI.Services.CStateServiceProvider.Instance
                 .GetState(typeof(ELDENIA.ADK.UI.States.Application_CurrentObject))).Value.ID);

@@ -483,8 +483,13 @@ namespace Shell
         private void Select(TreeNode node)
         {
             var bc = node.Tag as BCExplorerRootBase;
+            TreeView tree = node.TreeView;
+            bool focused = tree.Focused;
             if (bc != null)
-                Do(() => bc.GetRenderClass(node.TreeView, IconDisplayFormat.Small, true).OnSelect());
+                Do(() => bc.GetRenderClass(tree, IconDisplayFormat.Small, true).OnSelect());
+            // The tree keeps the focus of a click on its node, so its Delete key acts on that node.
+            if (focused)
+                tree.Focus();
         }
 
         /// <summary>Selects the node of a new object (ToolbarItem_Refresh), as a click on it does.</summary>
