@@ -681,7 +681,6 @@ namespace Shell
                 return "";
             var state = new OptToolbox_OptItem { Value = m_ewsp.ActiveEditorWindow?.DataObject, sItem = name };
             m_ssp.SetState(state);
-            Highlight(state.sNewID);
             return state.sNewID;
         }
 
