@@ -490,8 +490,8 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
     }
 }
 
-// Job 35: Export OptQuest on the document explorer writes one problem (.opt), an opened one or one only stored in the model,
-// or all problems (.xml); copying a problem needs an edition flag.
+// Job 35: Export OptQuest on the document explorer writes one problem (.opt), also with no editor open (the shell opens the
+// selected one's) or one only stored in the model, or all problems (.xml); copying a problem needs an edition flag.
 public class ExportProblemTests : RunTestBase, IClassFixture<TwoOptimizationsSession>
 {
     public ExportProblemTests(TwoOptimizationsSession session) : base(session) { }
@@ -499,19 +499,20 @@ public class ExportProblemTests : RunTestBase, IClassFixture<TwoOptimizationsSes
     [Fact]
     public void ExportOptQuestWritesOneProblemOrAllProblems()
     {
-        EnsureProblem();
         string opt = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".opt"), stored = opt + "2.opt", xml = Path.ChangeExtension(opt, ".xml");
         try
         {
             Ui(() =>
             {
                 TreeNode[] docs = F.DocumentTree.Nodes.Cast<TreeNode>().ToArray();
+                Assert.Empty(EditorWindowsServiceProvider.Instance.EditorWindows);
                 Assert.False(F.DragNode(docs[0], docs[1]));
                 foreach (var export in new[] { Tuple.Create(docs[0], opt), Tuple.Create(docs[1], stored), Tuple.Create(docs[1], xml) })
                 {
                     F.AskExportFile = () => export.Item2;
                     Assert.True(F.InvokeContextMenu(export.Item1, "ExportOptQuest"));
                 }
+                Assert.Same(docs[0].Tag, EditorWindowsServiceProvider.Instance.EditorWindows.Single().DataObject);
             });
             foreach (string file in new[] { opt, stored })
             {

@@ -352,6 +352,9 @@ namespace Shell
         {
             var cur = m_ssp.GetState(typeof(Application_CurrentObject)) as Application_CurrentObject;
             string file = cur == null || cur.IsNone ? null : AskExportFile();
+            // An open editor does the export: with none open, open the selected optimization's, as a double click does.
+            if (file != null && m_ewsp.EditorWindows.Count == 0)
+                OpenEditor(cur.Value as BCExplorerBase);
             if (file != null)
                 m_ssp.SetState(new StateNodeOpt { bExport = true, bFile = file.EndsWith(".xml", StringComparison.OrdinalIgnoreCase), sFile = file, sID = cur.Value.ID, bcList = m_ewsp.bcList.ToArray() });
         }

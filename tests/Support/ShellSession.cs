@@ -125,7 +125,7 @@ public class ShellSession : IDisposable
     }
 }
 
-/// <summary>A session on tests/Data/two-optimizations.xml: the sample model with a second optimization whose problem was saved.</summary>
+/// <summary>A session on tests/Data/two-optimizations.xml: the sample model with two optimizations whose problems were saved.</summary>
 public class TwoOptimizationsSession : ShellSession
 {
     public TwoOptimizationsSession() : base(Path.Combine("Data", "two-optimizations.xml")) { }
