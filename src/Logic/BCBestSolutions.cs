@@ -142,10 +142,10 @@ namespace ELDENIA.Arena.Logic {
          saveFileDialog.FileName = ProblemDefinitionData.ResultsFile;
          try {
             saveFileDialog.InitialDirectory = ProblemDefinitionData.ResultsFile;
-            if (saveFileDialog.ShowDialog() == DialogResult.OK)
-               ProblemDefinitionData.ResultsFile = saveFileDialog.FileName;
-            // The file is written whether or not the dialog was confirmed. On Cancel, the previous
-            // or default path is overwritten.
+            if (saveFileDialog.ShowDialog() != DialogResult.OK)
+               return;
+            ProblemDefinitionData.ResultsFile = saveFileDialog.FileName;
+            // The file is written only when the dialog was confirmed.
             sw = new StreamWriter(ProblemDefinitionData.ResultsFile, false);
             sw.WriteLine(this.ProblemDefinitionData.ModelName);
             sw.WriteLine(DateTime.Now.ToString());
