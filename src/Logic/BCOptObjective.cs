@@ -21,7 +21,7 @@ namespace ELDENIA.Arena.Logic
     public const string ICON_KEY = "optquestitem";
     private string m_iconKey;
     private List<Objective> m_list;
-    protected static BCOptObjectives m_parent;
+    protected BCOptObjectives m_parent;
 
     public BCOptObjective(Objective o) : this(new DataMemberInfo(o)) { }
 
@@ -458,7 +458,7 @@ namespace ELDENIA.Arena.Logic
       }
    }
    /// <summary>
-   /// The backing field is static, so all instances share one parent, and the last value set wins.
+   /// Each instance keeps its own parent.
    /// </summary>
    public BCOptObjectives ParentDataInstance
    {
