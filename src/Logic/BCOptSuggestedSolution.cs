@@ -297,7 +297,7 @@ namespace ELDENIA.Arena.Logic
                         BCOptSuggestedSolutions parentBCobj = GetParentSuggestedSolutions();
                         if (parentBCobj != null)
                         {
-                            OptData_ObjectModify msg1 = new OptData_ObjectModify(parentBCobj, activeEw.DataObject.ID, ModificationType.Delete);
+                            OptData_ObjectModify msg1 = new OptData_ObjectModify(parentBCobj, activeEw.DataObject.ID, ModificationType.Create);
                             CStateServiceProvider.Instance.SetState(msg1);
                             // The grid the solution was dropped on is reloaded, as undo does.
                             parentBCobj.Selected = true;
