@@ -112,11 +112,11 @@ namespace ELDENIA.Arena.UI.Visualization
 				// Caps both solution counts at 25, the same value as NUMROWS used for the designer
 				// defaults.
 				int numberofCompletedIterations = System.Math.Min(25, this.m_opt.GetNumberofCompletedIterations());
-				this.NumRepSolutions.Value = numberofCompletedIterations;
+				this.NumRepSolutions.Value = System.Math.Max(this.NumRepSolutions.Minimum, numberofCompletedIterations);
 				// Index 2 is "95%" in the designer item list, so reordering the items changes this
 				// default.
 				this.ComboProb.SelectedIndex = 2;
-				this.NumRSSolCount.Value = numberofCompletedIterations;
+				this.NumRSSolCount.Value = System.Math.Max(this.NumRSSolCount.Minimum, numberofCompletedIterations);
 				this.NumRSReps.Value = this.m_opt.GetMaximumReplications() + 10;
 				double num = this.DefaultIndifferenceZone();
 				// Six decimals keep a small zone such as 1E-05 from showing as 0.00.
@@ -242,7 +242,7 @@ namespace ELDENIA.Arena.UI.Visualization
 						// re-enables it even when the run throws.
 						this.Enabled = false;
 						OptimizationEditor optimizationEditor = (OptimizationEditor)this.ParentForm;
-						optimizationEditor.RunMoreReplications(System.Convert.ToInt32(this.NumMaxReps.Text), System.Convert.ToInt32(this.NumRepSolutions.Text));
+						optimizationEditor.RunMoreReplications(System.Convert.ToInt32(this.NumMaxReps.Text), (int)this.NumRepSolutions.Value);
 					}
 					else if (this.RadioRankSelect.Checked)
 					{
