@@ -328,12 +328,12 @@ namespace ELDENIA.Arena.UI.Visualization
 				{
 					// With no bounds, or with two equal neighbouring bounds, the range stays zero
 					// and the axis keeps its previous settings. Past this point the minimum is
-					// never below zero, unlike the single-bound case above.
+					// below zero only when the smallest bound is negative.
 					return;
 				}
 				
 				// set the minimum to the label
-				EFGraph.ChartAreas[0].AxisX.Minimum = Math.Max(0, _minValue - _range);
+				EFGraph.ChartAreas[0].AxisX.Minimum = (_minValue < 0) ? _minValue - _range : Math.Max(0, _minValue - _range);
 				
 				// set the maximum to the label
 				EFGraph.ChartAreas[0].AxisX.Maximum = _maxValue + _range;
@@ -377,6 +377,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (maxValue < 0)
                 {
                     _topNumber = _increment * Convert.ToInt32((minValue - _increment) / _increment);
+                    EFGraph.ChartAreas[0].AxisY.Maximum = 0;
                 }
                 else
                 {
@@ -388,8 +389,11 @@ namespace ELDENIA.Arena.UI.Visualization
                         _topNumber = 0;
                     }
 
-                    Convert.ToInt32((maxValue + _increment) / _increment);
+                    EFGraph.ChartAreas[0].AxisY.Maximum = _increment * Convert.ToInt32((maxValue + _increment) / _increment);
                 }
+
+                EFGraph.ChartAreas[0].AxisY.Minimum = _topNumber;
+                EFGraph.ChartAreas[0].AxisY.Interval = _increment;
 			}
 			catch(Exception ex)
 			{
@@ -698,6 +702,11 @@ namespace ELDENIA.Arena.UI.Visualization
 				
 				//plot the feasible and infeasible points
 				LabelGridXAxis();
+				
+				_EFFeasibleSeries.Points.Clear();
+				_EFFeasibleSeries.Points.AddXY(0, 0);
+				_EFInfeasibleSeries.Points.Clear();
+				_EFInfeasibleSeries.Points.AddXY(0, 0);
 				
 				int _feasibleCount = 0;
 				int _infeasibleCount = 0;
