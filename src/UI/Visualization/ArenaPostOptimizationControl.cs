@@ -173,6 +173,7 @@ namespace ELDENIA.Arena.UI.Visualization
 
 				// Decision variables.
 
+				m_colHdrs.Clear();
 				foreach (DecisionVariable d in m_problem.DecisionVars) {
 					if (d.Included) {
 						column = new DataColumn(d.Name, Type.GetType("System.String"));
@@ -481,6 +482,8 @@ namespace ELDENIA.Arena.UI.Visualization
 				if (saveToFileDialog.ShowDialog() == DialogResult.OK) {
 					// file to save  
 					m_problem.ResultsFile = saveToFileDialog.FileName;
+				} else {
+					return;
 				}
 
 				// open results file
@@ -1030,8 +1033,9 @@ namespace ELDENIA.Arena.UI.Visualization
 				int i = SolListGrid.CurrentCell.RowIndex;
 				if ((i + 1) < SolListGrid.RowCount) {
 
-					BestSolution bestSol = m_problem.BestSolutions[i + 1];
-					ot.SelectObjectInRow(bestSol);
+					BestSolution bestSol = GetBestSolutionFromProblem(SolListGrid.Rows[i + 1].Cells[IterationColumn].Value.ToString());
+					if (bestSol != null)
+						ot.SelectObjectInRow(bestSol);
 				} else {
 					return;
 				}
@@ -1043,8 +1047,9 @@ namespace ELDENIA.Arena.UI.Visualization
 				int i = SolListGrid.CurrentCell.RowIndex;
 				if ((i - 1) >= 0) {
 
-					BestSolution bestSol = m_problem.BestSolutions[i - 1];
-					ot.SelectObjectInRow(bestSol);
+					BestSolution bestSol = GetBestSolutionFromProblem(SolListGrid.Rows[i - 1].Cells[IterationColumn].Value.ToString());
+					if (bestSol != null)
+						ot.SelectObjectInRow(bestSol);
 				}
 			}
 
