@@ -523,7 +523,7 @@ namespace ELDENIA.Arena.UI.Visualization
 
 				//Enable Buttons
 				BtnCheck.Enabled = true ;
-				BtnOK.Enabled = m_Modified ;
+				BtnOK.Enabled = m_Modified || m_Solution.NewSolution ;
 				BtnCancel.Enabled = true ;
 			}
 						
@@ -804,12 +804,15 @@ namespace ELDENIA.Arena.UI.Visualization
             // SolutionGrid
             // 
             this.SolutionGrid.AllowUserToOrderColumns = true;
+            this.SolutionGrid.AllowUserToAddRows = false;
             this.SolutionGrid.BackgroundColor = System.Drawing.SystemColors.Window;
             this.SolutionGrid.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.SolutionGrid.Location = new System.Drawing.Point(16, 64);
             this.SolutionGrid.Name = "SolutionGrid";
             this.SolutionGrid.Size = new System.Drawing.Size(384, 164);
             this.SolutionGrid.TabIndex = 15;
+            this.SolutionGrid.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.SolutionGrid_BeforeColEdit);
+            this.SolutionGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.SolutionGrid_Change);
             // 
             // Button1
             // 
@@ -828,6 +831,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.NameText.ScrollBars = System.Windows.Forms.ScrollBars.Horizontal;
             this.NameText.Size = new System.Drawing.Size(312, 20);
             this.NameText.TabIndex = 0;
+            this.NameText.TextChanged += new System.EventHandler(this.NameText_TextChanged);
             // 
             // NameLbl
             // 
