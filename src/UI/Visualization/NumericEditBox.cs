@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing;
+using System.Globalization;
 
 
 namespace ELDENIA.Arena.UI.Visualization
@@ -117,7 +118,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 // branch taken below depends on which of these is nonzero.
                 if (-1 != leftString.IndexOf('.'))
                 {
-                    ResultVal = Convert.ToDouble(leftString);
+                    ResultVal = Convert.ToDouble(leftString, CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -152,19 +153,20 @@ namespace ELDENIA.Arena.UI.Visualization
                 {
                     LeftVal = Convert.ToDouble(intExp);
                     RightVal = doubleExp;
-                    // Integer scaling runs in int arithmetic, so a large mantissa or exponent
-                    // overflows silently. For example, "3E+9" cannot fit in an int.
+                    // Integer scaling runs in double arithmetic, so a value such as "3E+9" that
+                    // cannot fit in an int is still scaled correctly.
+                    double scaledExp = Convert.ToDouble(intExp);
                     for (int i = 0; i < doubleExp; i++)
                     {
-                        intExp = intExp * 10;
+                        scaledExp = scaledExp * 10;
                     }
-                    return Convert.ToDouble(intExp);
+                    return scaledExp;
                 }
             }
             else if (curText != "")
             {
                 //当输入框中不包含"E+"文本时
-                LeftVal = Convert.ToDouble(curText);
+                LeftVal = Convert.ToDouble(curText, CultureInfo.InvariantCulture);
                 return LeftVal;
             }
             else
@@ -215,7 +217,8 @@ namespace ELDENIA.Arena.UI.Visualization
             }
             else
             {
-                isFilted = true;
+                // Ctrl+A, Ctrl+C, Ctrl+V and Ctrl+X pass so the editing shortcuts keep working.
+                isFilted = !(curChar == (char)1 || curChar == (char)3 || curChar == (char)22 || curChar == (char)24);
             }
             if (isEorX && !isFilted)
             {
@@ -286,6 +289,7 @@ namespace ELDENIA.Arena.UI.Visualization
                 // the insert does not repeat.
                 this.SelectionStart = curText.Length;
             }
+            base.OnTextChanged(e);
         }
 
         /// <summary>
@@ -295,11 +299,18 @@ namespace ELDENIA.Arena.UI.Visualization
         protected override void OnLeave(EventArgs e)
         {
             string curText = this.Text;
-            // On leaving, the text is replaced with the computed value in the default double
-            // format. Text that cannot be parsed throws from here.
-            double curNumber = CheckExpFunction(curText);
+            // On leaving, the text is replaced with the computed value in the invariant double
+            // format. Text that cannot be parsed, such as "12E+" or ".", is left as it is.
+            try
+            {
+                double curNumber = CheckExpFunction(curText);
 
-            this.Text = Convert.ToString(curNumber);
+                this.Text = Convert.ToString(curNumber, CultureInfo.InvariantCulture);
+            }
+            catch (FormatException)
+            {
+            }
+            base.OnLeave(e);
         }
 
 
@@ -356,10 +367,10 @@ namespace ELDENIA.Arena.UI.Visualization
                 {
                     cur = Char.ToUpper(inputText[i]);
                 }
-                // The filter test uses the text as it was before the paste. A point therefore
-                // passes only if the box has none, and each filtered point also moves
-                // SelectionStart.
-                if (!IsFilted(cur, curText))
+                // The filter test uses the text before the paste plus the characters accepted so
+                // far. A point therefore passes only if neither has one, and each filtered point
+                // also moves SelectionStart.
+                if (!IsFilted(cur, curText + FiltedText.ToUpper()))
                 {
                     FiltedText += inputText[i];
                     if ((cur == 'E') && (-1 == curText.IndexOf('+')))
@@ -370,8 +381,8 @@ namespace ELDENIA.Arena.UI.Visualization
             }
             inputText = FiltedText;
             inputText = inputText.ToUpper();
-            // With no selection, only a pasted value that contains a point rewrites the text.
-            // Without a point, curText stays as it is.
+            // With no selection, a pasted value that contains a point is spliced as below.
+            // Without a point, it is inserted at the caret.
             if (this.SelectedText == "")
             {
                 if (-1 != inputText.IndexOf('.'))
@@ -436,6 +447,10 @@ namespace ELDENIA.Arena.UI.Visualization
                         this.RightVal = tmpRightVal;
                     }
                 }
+                else
+                {
+                    curText = curText.Insert(this.SelectionStart, inputText);
+                }
             }
             else
             {
@@ -445,6 +460,11 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (SelectLen == curText.Length)
                 {
                     curText = inputText;
+                }
+                else if (-1 == inputText.IndexOf('.') && -1 == inputText.IndexOf("E+"))
+                {
+                    // A plain pasted number replaces the selected part of the text.
+                    curText = curText.Remove(SelectIndex, SelectLen).Insert(SelectIndex, inputText);
                 }
                 else if (SelectIndex <= curText.IndexOf('.'))
                 {
