@@ -182,9 +182,9 @@ namespace ELDENIA.Arena.UI.Visualization
             }
             set
             {
-                // The comparison is made against the cached m_Goal, which may be stale. Setting
-                // Maximize directly does not update the cache until Goal is read again.
-                if (m_Goal != value)
+                // The comparison is made against Goal, which refreshes the cached m_Goal from
+                // Maximize before comparing.
+                if (Goal != value)
                 {
                     m_Goal = value;
 
