@@ -1401,6 +1401,11 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
                     LoadOptData(fileDialog.FileName, true);
+                    if (!m_ProblemDefn.LoadFailed)
+                    {
+                        CurrentFile = fileDialog.FileName;
+                        Text = Application.ProductName + "  [" + CurrentFile + "]";
+                    }
 
                     // Update the dirty status of this toolwindow tab.
                     CStateServiceProvider.Instance.SetState(new EditorWindows_LastEditorChange(Editor.ID, DataObject, EditorChangeAction.UPDATED));
