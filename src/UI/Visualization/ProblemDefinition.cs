@@ -536,8 +536,8 @@ namespace ELDENIA.Arena.UI.Visualization
 
                 // The new name goes in before the first existing name that sorts at or before it,
                 // which gives descending order only when the list is already descending. If no
-                // such name exists, including when the list is empty, the variable is returned
-                // without being added to OutputVars.
+                // such name exists, including when the list is empty, the variable is added at
+                // the end of OutputVars.
                 for (int i = 0; i <= OutputVars.Count - 1; i++)
                 {
                     aVar = (OutputVariable)OutputVars[i];
@@ -549,6 +549,9 @@ namespace ELDENIA.Arena.UI.Visualization
                         break;
                     }
                 }
+
+                if (!OutputVars.Contains(newVar))
+                    OutputVars.Add(newVar);
 
                 return (newVar);
             }
@@ -1391,6 +1394,7 @@ namespace ELDENIA.Arena.UI.Visualization
 
         public bool ValidUserSolutions()
         {
+            bool allValid = true;
             try
             {
                 foreach (SuggestedSolution sol in SuggestedSolutions)
@@ -1400,15 +1404,17 @@ namespace ELDENIA.Arena.UI.Visualization
                         if (sol.Valid == false)
                             return (false);
 
-                        // An included solution with bad bounds is marked invalid here, but the
-                        // method still returns true on this pass. The false result comes only from
-                        // a later call that sees Valid already false.
+                        // An included solution with bad bounds is marked invalid here, and the
+                        // method returns false once every included solution is checked.
                         if (sol.ValidBounds() == false)
+                        {
                             sol.Valid = false;
+                            allValid = false;
+                        }
                     }
                 }
 
-                return (true);
+                return (allValid);
             }
             catch (Exception exc)
             {
@@ -1427,10 +1433,10 @@ namespace ELDENIA.Arena.UI.Visualization
                 Options.RunSuggestedSolutions = false;
 
                 // With the option cleared and no stop rule set (auto, manual or iteration count),
-                // the result is the inverse of Options.Valid.
+                // the options are not valid.
                 if ((Options.AutoStop == false) && (Options.ManualStop == false)
                     && (Options.IterationCountStop == false))
-                    return (!Options.Valid);
+                    return (false);
             }
 
             return (Options.Valid);
