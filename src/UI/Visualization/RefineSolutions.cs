@@ -221,7 +221,7 @@ namespace ELDENIA.Arena.UI.Visualization
 			}
 			set
 			{
-				if ((m_RefineTypeDisplay != value))
+				if ((RefineType2 != value))
 				{
 					m_RefineTypeDisplay = value;
 					_Modified = true;
