@@ -796,12 +796,13 @@ namespace ELDENIA.Arena.UI.Visualization.Services
                 ValidationHelper.BeforeValidationInit();
 
                 // The editor and tree enter simulate mode before the check for the active editor.
-                // If that check returns early, the state is not reset here.
+                // If that check returns early, the state is reset before returning.
                 SetStateChangeEditorAndTree(RunMode.fastforward);
                 EditorWindow activeewin = m_ewsp.ActiveEditorWindow;
 
                 if (activeewin == null || !string.Equals(activeewin.DataObject.Type, "Optimization"))
                 {
+                    ResetStateChangeEditorAndTree();
                     return;
                 }
               
