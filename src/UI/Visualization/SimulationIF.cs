@@ -160,11 +160,11 @@ namespace ELDENIA.Arena.UI.Visualization
 
         public bool SupprotRunOpt
         {
-            // True when the start-over flag and the stop flag differ. ArenaStartOver and
+            // True while no stop has been requested. ArenaStartOver and
             // SimulationInit stop early when this is false.
             get
             {
-                if (_EventStartOver != _ArenaStop)
+                if (!_ArenaStop)
                 {
                     return true;
                 }
@@ -1052,10 +1052,9 @@ namespace ELDENIA.Arena.UI.Visualization
                     modVar = model.FindOutput(currVar.SimulationOutput);
                     if (modVar == null)
                     {
-                        // Unlike decision variables, a missing output is removed only when it is
-                        // an array element whose whole array is also gone; other missing outputs
-                        // stay in the problem.
-                        if (currVar.SimulationOutput.ArrayType == SimulationOutput.ArenaOutElementType.ARRAYELEMENT && !(ArrayExists(model, currVar.SimulationOutput)))
+                        // As with decision variables, a missing array element is kept when its
+                        // whole array still exists; any other missing output is removed.
+                        if (currVar.SimulationOutput.ArrayType != SimulationOutput.ArenaOutElementType.ARRAYELEMENT || !(ArrayExists(model, currVar.SimulationOutput)))
                         {
                             removeVars.Add(currVar);
                             if (currVar.Included)
