@@ -641,16 +641,23 @@ namespace ELDENIA.Arena.UI.Visualization
             double tempd = 0;
             DecisionVariable dv = null;
             DataRow row = null;
+            double[] values = new double[m_GridData.Rows.Count];
+            int index = 0;
 
             try
             {
+                // All values are converted first, so nothing is written when one cannot be read.
+                for (int i = 0; i < m_GridData.Rows.Count; i++)
+                {
+                    values[i] = Convert.ToDouble(m_GridData.Rows[i][ValueColumn]);
+                }
                 // Unlike BtnCheck_Click, this writes straight into m_Solution and then checks that
                 // object itself.
                 foreach (DataRow curRow in m_GridData.Rows)
                 {
                     row = curRow;
                     dv = (DecisionVariable)row[TagColumn];
-                    tempd = Convert.ToDouble(row[ValueColumn]);
+                    tempd = values[index++];
                     m_Solution.SetValue(dv, tempd);
                 }
                 CheckSolution(m_Solution);
@@ -658,6 +665,8 @@ namespace ELDENIA.Arena.UI.Visualization
             catch (Exception ex)
             {
                 OptQuestEx.ShowException(ex);
+                this.Cursor = Cursors.Default;
+                DialogResult = DialogResult.None;
             }
         }
 
@@ -665,12 +674,12 @@ namespace ELDENIA.Arena.UI.Visualization
         private void BtnOK_Click(object sender, System.EventArgs e)
         {
             this.Cursor = Cursors.WaitCursor;
+            DialogResult = DialogResult.OK;
             // Unchanged values are not written back or rechecked.
             if (IsDirty)
             {
                 Save();
             }
-            DialogResult = DialogResult.OK;
         }
 
         private void BtnCancel_Click(object sender, System.EventArgs e)
