@@ -180,10 +180,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 }
 
                 {
-                    // activeDoc is cast before the null check further down, so this block expects
-                    // an optimization editor to be active.
+                    // activeDoc is type-checked before it is cast, so this block also runs when
+                    // no optimization editor is active.
                     EditorWindow activeDoc = EditorWindowsServiceProvider.Instance.ActiveEditorWindow ;
-                    if(((OptimizationEditor)activeDoc).m_CurControl != null && ((OptimizationEditor)activeDoc).m_CurControl is ArenaPostOptimizationControl)
+                    if(activeDoc is OptimizationEditor && ((OptimizationEditor)activeDoc).m_CurControl != null && ((OptimizationEditor)activeDoc).m_CurControl is ArenaPostOptimizationControl)
                     {
                         ((ArenaPostOptimizationControl)((OptimizationEditor)activeDoc).m_CurControl).SelectCurrentRowAndModify(this.bs.strSimulation);
                     }
@@ -325,14 +325,14 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
         {
             get
             {
-                ProblemDefinition pd = null;
+                ProblemDefinition pd = m_ProblemDef;
                 EditorWindow activeDoc = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
                 if (activeDoc != null && string.Equals(activeDoc.DataObject.Type, "Optimization"))
                 {
                     pd = ((OptimizationEditor)activeDoc).OptProblem;
                 }
-                // pd is null unless an optimization editor is active, so this read expects one to
-                // be active.
+                // pd falls back to the stored problem definition when no optimization editor is
+                // active.
                 if (pd.Options.Fix)
                 {
                     PropertyDescriptors[PROPERTY_BSOUTION_CONF].HideFlag = true;                
@@ -385,13 +385,13 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
         [Browsable(false)]
         protected override void RefreshProperties()
         {
-            ProblemDefinition pd = null;
+            ProblemDefinition pd = m_ProblemDef;
             EditorWindow activeDoc = EditorWindowsServiceProvider.Instance.ActiveEditorWindow ;
             if (activeDoc != null && string.Equals(activeDoc.DataObject.Type, "Optimization"))
             {
                 pd = ((OptimizationEditor)activeDoc).OptProblem;
             }
-            // Like Confidence, this expects an optimization editor to be active.
+            // Like Confidence, this falls back to the stored problem definition.
             if (pd.Options.Fix)
             {
                 PropertyDescriptors[PROPERTY_BSOUTION_CONF].HideFlag = true;
