@@ -157,15 +157,16 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
 					}
 				}
 
-				// The active editor is cast to OptimizationEditor below. The code expects this
-				// wrapper to be used only while an optimization editor is active.
+				// The active editor is cast to OptimizationEditor below. When no optimization
+				// editor is active, the variable list step is skipped.
 				EditorWindow edWw = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
+				OptimizationEditor optEd = edWw as OptimizationEditor;
 
 				// If the variable list is showing and contains this control, its row is selected
 				// and marked modified. Otherwise the control is just flagged as selected.
-				if (((OptimizationEditor)edWw).m_CurControl != null && ((OptimizationEditor)edWw).m_CurControl is ArenaVariableListControl && (((BCOptControl)m_historyContext).IsVariableInControl(((BCOptControl)m_historyContext).ID)))
+				if (optEd != null && optEd.m_CurControl != null && optEd.m_CurControl is ArenaVariableListControl && (((BCOptControl)m_historyContext).IsVariableInControl(((BCOptControl)m_historyContext).ID)))
 				{
-					((ArenaVariableListControl)((OptimizationEditor)edWw).m_CurControl).SelectCurrentRowAndModify(((BCOptControl)m_historyContext).ID);
+					((ArenaVariableListControl)optEd.m_CurControl).SelectCurrentRowAndModify(((BCOptControl)m_historyContext).ID);
 				}
 				else if (m_historyContext != null)
 				{
