@@ -567,7 +567,7 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
             // Type can be edited only while the active editor has an optimization loaded. The flag
             // must be set before the base refresh so the grid picks it up.
             EditorWindow ew = EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
-            if (ew != null && ((OptimizationEditor)ew).Opt != null)
+            if (ew is OptimizationEditor && ((OptimizationEditor)ew).Opt != null)
             {
                 PropertyDescriptors[PROPERTY_REFINE_TYPE].ReadOnlyFlag = false;
             }
