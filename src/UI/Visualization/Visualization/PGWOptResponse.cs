@@ -146,7 +146,7 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
 
                 // If the editor's current control lists this response, the row is selected and
                 // updated there. Otherwise the business object is only flagged as selected.
-                if (ew != null && ((OptimizationEditor)ew).m_CurControl != null && ((OptimizationEditor)ew).m_CurControl is ArenaOutputVariableListControl && ((ArenaOutputVariableListControl)(((OptimizationEditor)ew).m_CurControl)).IsOutputInControl(((BCOptResponse)m_historyContext).ID))
+                if (ew is OptimizationEditor && ((OptimizationEditor)ew).m_CurControl != null && ((OptimizationEditor)ew).m_CurControl is ArenaOutputVariableListControl && ((ArenaOutputVariableListControl)(((OptimizationEditor)ew).m_CurControl)).IsOutputInControl(((BCOptResponse)m_historyContext).ID))
                 {
                     ((ArenaOutputVariableListControl)(((OptimizationEditor)ew).m_CurControl)).SelectCurrentRowAndModify(((BCOptResponse)m_historyContext).ID);
                     //In case something odd happened and currentselected response is not in this context update the selected in this context
