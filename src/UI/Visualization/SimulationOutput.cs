@@ -503,6 +503,7 @@ namespace ELDENIA.Arena.UI.Visualization
             catch (System.Exception ex)
             {
                 OptQuestEx.ShowException(ex);
+                return false;
             }
             return true;
         }
