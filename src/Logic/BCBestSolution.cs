@@ -299,8 +299,8 @@ namespace ELDENIA.Arena.Logic
 
         /// <summary>
         /// Writes the model name, a timestamp and, for an included solution, its objective,
-        /// feasibility, replications and decision values. If the dialog is cancelled, the file is
-        /// still written to the current results path.
+        /// feasibility, replications and decision values. If the dialog is cancelled, nothing is
+        /// written.
         /// </summary>
         private void Export(System.Object sender, EventArgs e)
         {
@@ -324,10 +324,9 @@ namespace ELDENIA.Arena.Logic
             try 
             {
                 fileDialog.InitialDirectory = this.ProblemDefinitionData.ResultsFile;
-                if (fileDialog.ShowDialog() == DialogResult.OK)
-                {
-                    this.ProblemDefinitionData.ResultsFile = fileDialog.FileName;
-                }
+                if (fileDialog.ShowDialog() != DialogResult.OK)
+                    return;
+                this.ProblemDefinitionData.ResultsFile = fileDialog.FileName;
             
                 // Export the File
                 s = new StreamWriter(this.ProblemDefinitionData.ResultsFile, false);
