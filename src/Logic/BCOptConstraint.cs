@@ -19,7 +19,7 @@ namespace ELDENIA.Arena.Logic
         public const string ICON_KEY = "optquestitem";
         private string m_iconKey;
         List<ELDENIA.Arena.UI.Visualization.Constraint> m_list;
-        public static ELDENIA.Arena.Logic.BCOptConstraints m_parent;
+        public ELDENIA.Arena.Logic.BCOptConstraints m_parent;
         #endregion
 
         #region Construction/Destruction
@@ -269,8 +269,7 @@ namespace ELDENIA.Arena.Logic
 
         #region Drag&Drop
         /// <summary>
-        /// The backing field is static, so setting this on any constraint changes it for every
-        /// BCOptConstraint instance.
+        /// Each constraint keeps its own parent.
         /// </summary>
         public virtual BCOptConstraints ParentDataInstance
         {

@@ -21,7 +21,7 @@ namespace ELDENIA.Arena.Logic
         public const string ICON_KEY = "optquestitem";
 
         private String m_iconKey;
-        public static BCOptSuggestedSolutions m_parent; 
+        public BCOptSuggestedSolutions m_parent; 
 
         public BCOptSuggestedSolution(SuggestedSolution ss)
             : this(new DataMemberInfo(ss))
@@ -537,8 +537,7 @@ namespace ELDENIA.Arena.Logic
 
         #region IDataSourceItem 
         /// <summary>
-        /// The backing field is static, so setting this on one instance changes the parent for all
-        /// BCOptSuggestedSolution instances.
+        /// Each suggested solution keeps its own parent.
         /// </summary>
         public BCOptSuggestedSolutions ParentDataInstance
         {
