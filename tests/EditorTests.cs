@@ -505,6 +505,17 @@ public class EditorTests : EditorTestBase
     {
         Ui(() =>
         {
+            // A stored response that the model no longer has is reported and dropped.
+            Fresh();
+            F.SelectNode(F.EditorNode("Responses", "Cost", "Real", "TotalCost (Output)"));
+            F.SetProperty("Included", true);
+            Assert.True(F.InvokeMenu("File/Save"));
+            CloseEditor();
+            Document.Data.OptQuestData = Document.Data.OptQuestData.Replace(">TotalCost<", ">Gone<");
+            F.OpenEditor("Optimization 1");
+            Assert.Contains(S.Messages, m => m.StartsWith("These responses are no longer in the model:") && m.Contains("Gone"));
+            Assert.DoesNotContain(Problem.OutputVars, v => v.Name == "Gone");
+
             CloseEditor();
             BCOptimization bc = Document;
             bc.Data.OptQuestData = "<broken";
