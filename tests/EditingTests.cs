@@ -1,4 +1,4 @@
-// Editing operations (jobs 19-29): include, inline edit, delete, select/remove all, add, copy by drag, drop on a grid,
+// Editing operations: include, inline edit, delete, select/remove all, add, copy by drag, drop on a grid,
 // array elements, undo/redo and the Properties window, each driven through the shell as a user does it.
 using System;
 using System.Collections.Generic;
@@ -154,7 +154,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
 {
     public EditingTests(ShellSession session) : base(session) { }
 
-    // Job 19: the include checkbox of the Controls grid includes the variable as one undoable step.
+    // The include checkbox of the Controls grid includes the variable as one undoable step.
     [Fact]
     public void IncludeCheckboxIncludesAControlAndUndoExcludesIt()
     {
@@ -171,7 +171,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 19 in the other grids: the click takes effect at once, and one objective stays active: activating
+    // Include in the other grids: the click takes effect at once, and one objective stays active: activating
     // another one switches the first off until undo.
     [Fact]
     public void IncludeCheckboxOfConstraintObjectiveAndSuggestedSolutionGridsActsOnTheClick()
@@ -195,7 +195,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 19, Space over several selected rows: the unchecked rows that may be included are included in one step
+    // Include, Space over several selected rows: the unchecked rows that may be included are included in one step
     // (a whole array is not), and one undo excludes them again.
     [Fact]
     public void SpaceOverSelectedControlRowsIncludesThemInOneStep()
@@ -215,7 +215,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 20: typing a new upper bound into the Controls grid sets it; undo puts the old one back.
+    // Typing a new upper bound into the Controls grid sets it; undo puts the old one back.
     [Fact]
     public void InlineEditOfAControlBoundSetsItAndUndoRestoresIt()
     {
@@ -231,7 +231,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 20, name cells: a rename reaches the tree; a name another constraint has is refused with a message.
+    // Cell edit, name cells: a rename reaches the tree; a name another constraint has is refused with a message.
     [Fact]
     public void GridRenameOfAConstraintReachesTheTreeAndADuplicateIsRefused()
     {
@@ -251,7 +251,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 21: the Delete key removes the selected constraint rows in one step; undo brings both back.
+    // The Delete key removes the selected constraint rows in one step; undo brings both back.
     [Fact]
     public void DeleteKeyRemovesSelectedConstraintRowsAndUndoBringsThemBack()
     {
@@ -272,7 +272,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 22: the Delete key of the tree (which keeps the focus of a click) removes that constraint, objective or suggested
+    // The Delete key of the tree (which keeps the focus of a click) removes that constraint, objective or suggested
     // solution (a folder refuses it), and the node then selected shows its panel and properties; undo restores it.
     [Theory]
     [InlineData("Constraints")]
@@ -304,7 +304,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 23: without an edition flag Select All and Remove All are shown but disabled, and nothing changes.
+    // Without an edition flag Select All and Remove All are shown but disabled, and nothing changes.
     [Fact]
     public void SelectAllAndRemoveAllAreRefusedWithoutAnEditionFlag()
     {
@@ -328,7 +328,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 24: Add on a folder creates a uniquely named, included item shown and selected in the tree; undo removes it.
+    // Add on a folder creates a uniquely named, included item shown and selected in the tree; undo removes it.
     [Theory]
     [InlineData("Constraints", "Constraint")]
     [InlineData("Objectives", "Objective")]
@@ -351,7 +351,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 25: dragging an item onto its folder adds a copy under a new name; the dragged item keeps its name
+    // Dragging an item onto its folder adds a copy under a new name; the dragged item keeps its name
     // (and an active objective stays the active one). Undo removes the copy.
     [Theory]
     [InlineData("Constraints")]
@@ -380,7 +380,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 26: a variable or response dragged from the tree onto its grid is included; undo excludes it again.
+    // A variable or response dragged from the tree onto its grid is included; undo excludes it again.
     [Fact]
     public void DroppingAVariableOrResponseOnItsGridIncludesIt()
     {
@@ -397,7 +397,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 27: "Add Control From Array" adds the element chosen in the dialog, included, in the tree; choosing it
+    // "Add Control From Array" adds the element chosen in the dialog, included, in the tree; choosing it
     // again adds nothing; undo removes it. A response element works the same way.
     [Fact]
     public void AddFromArrayAddsTheChosenElementOnceAndUndoRemovesIt()
@@ -424,7 +424,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 27, the rules around it: the item is offered only on a whole array, and a cancelled dialog adds nothing.
+    // Add Control From Array, the rules around it: the item is offered only on a whole array, and a cancelled dialog adds nothing.
     [Fact]
     public void AddFromArrayIsOfferedOnlyOnAWholeArrayAndCancelAddsNothing()
     {
@@ -442,7 +442,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 28: Edit/Undo steps back through a sequence of edits of several kinds and Edit/Redo replays it.
+    // Edit/Undo steps back through a sequence of edits of several kinds and Edit/Redo replays it.
     [Fact]
     public void UndoAndRedoStepThroughASequenceOfEdits()
     {
@@ -472,7 +472,7 @@ public class EditingTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 29: "Properties" on a node brings the property window forward showing that node's properties.
+    // "Properties" on a node brings the property window forward showing that node's properties.
     [Fact]
     public void PropertiesMenuFocusesThePropertyWindowOnTheNode()
     {
@@ -539,7 +539,7 @@ public class EditingResultsTests : EditingTestsBase, IClassFixture<ShellSession>
         return new[] { "Clerk", "Machine" }.Select(n => sol.GetVariableValue(b.m_listDecVar.Single(v => v.Name == n).OptQuestVar)).ToArray();
     }
 
-    // Job 25, best solutions: dragging one onto the Suggested Solutions folder adds it with its values, once; undo
+    // Copy by drag, best solutions: dragging one onto the Suggested Solutions folder adds it with its values, once; undo
     // removes it and makes it draggable again.
     [Fact]
     public void PastingABestSolutionAddsItOnceAsASuggestedSolution()
@@ -563,7 +563,7 @@ public class EditingResultsTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 26, best solutions: one dropped on the Suggested Solutions grid becomes an included row of that grid.
+    // Drop on a grid, best solutions: one dropped on the Suggested Solutions grid becomes an included row of that grid.
     [Fact]
     public void DroppingABestSolutionOnTheSuggestedSolutionsGridAddsARow()
     {
@@ -582,7 +582,7 @@ public class EditingResultsTests : EditingTestsBase, IClassFixture<ShellSession>
         NoFaults();
     }
 
-    // Job 19, best solutions grid: the include checkbox marks the solution at the click.
+    // Include, best solutions grid: the include checkbox marks the solution at the click.
     [Fact]
     public void IncludeCheckboxOfTheBestSolutionsGridActsOnTheClick()
     {

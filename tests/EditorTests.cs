@@ -1,4 +1,4 @@
-// Document, editor and tree (jobs 1-9): the optimization node, opening the editor, its tree, selection, tree/grid sync,
+// Document, editor and tree: the optimization node, opening the editor, its tree, selection, tree/grid sync,
 // grid row to current object, toolbox, F1 help and the close guard; the shared helpers of EditorTests and PanelTests.
 using System;
 using System.Collections.Generic;
@@ -192,7 +192,7 @@ public class EditorTests : EditorTestBase
 {
     public EditorTests(ShellSession session) : base(session) { }
 
-    // Job 1: without the edition flag the node can be neither renamed, deleted nor dragged; its rename rule itself keeps
+    // Without the edition flag the node can be neither renamed, deleted nor dragged; its rename rule itself keeps
     // a blank name out.
     [Fact]
     public void OptimizationNodeIsNotRenamedDeletedOrDraggedWithoutTheEdition()
@@ -214,7 +214,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 2: an optimization without a stored problem opens a new one from the model; once saved, the next opening
+    // An optimization without a stored problem opens a new one from the model; once saved, the next opening
     // reads the stored string.
     [Fact]
     public void EditorOpensANewProblemFromTheModelAndLaterTheStoredOne()
@@ -239,7 +239,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 3: the tree lists every folder; controls are grouped by category, responses by category and data type.
+    // The tree lists every folder; controls are grouped by category, responses by category and data type.
     [Fact]
     public void EditorTreeShowsEveryFolderWithItsItemsByCategory()
     {
@@ -260,8 +260,8 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 4: every folder and item of the tree, once clicked, shows the panel of its kind and its own properties (an
-    // item its name), without errors; the root shows its properties (its first click opened Controls, job 5).
+    // Every folder and item of the tree, once clicked, shows the panel of its kind and its own properties (an
+    // item its name), without errors; the root shows its properties (its first click opened Controls).
     [Fact]
     public void EveryNodeOfTheTreeShowsItsPanelAndProperties()
     {
@@ -310,7 +310,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 4 after a run: a constraint added since still lets a best solution show its detail, listing the run's
+    // Tree selection after a run: a constraint added since still lets a best solution show its detail, listing the run's
     // constraints only.
     [Fact]
     public void ABestSolutionShowsItsDetailAfterAConstraintWasAdded()
@@ -332,7 +332,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 5: the first root selection opens Controls; an item selected in the tree selects its row; a name changed in a
+    // The first root selection opens Controls; an item selected in the tree selects its row; a name changed in a
     // grid is shown by the tree.
     [Fact]
     public void TreeAndGridFollowEachOther()
@@ -359,7 +359,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 6: a click on a grid row makes its object the current one: the property window and the tree follow.
+    // A click on a grid row makes its object the current one: the property window and the tree follow.
     [Fact]
     public void ClickingAGridRowMakesItsObjectCurrent()
     {
@@ -380,7 +380,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 6 with the keyboard: Up and Down make the neighbouring row's object current in the order shown, also after
+    // Grid row to current object with the keyboard: Up and Down make the neighbouring row's object current in the order shown, also after
     // a header sort.
     [Fact]
     public void UpAndDownFollowTheRowsAsShownAfterASort()
@@ -408,7 +408,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 7: without the edition flag the toolbox lists nothing, and asking for its items adds nothing.
+    // Without the edition flag the toolbox lists nothing, and asking for its items adds nothing.
     [Fact]
     public void ToolboxStaysEmptyBehindTheEditionFlag()
     {
@@ -425,7 +425,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 8: F1 opens the help topic of the shown panel; with no panel active, the optimization's overview.
+    // F1 opens the help topic of the shown panel; with no panel active, the optimization's overview.
     [Theory]
     [InlineData("Controls", "Controls.htm")]
     [InlineData("Responses", "Responses.htm")]
@@ -454,7 +454,7 @@ public class EditorTests : EditorTestBase
         return StatusBarServiceProvider.Instance.StatusPanel.Text;
     }
 
-    // Job 8: a panel without a topic of its own (one best solution) falls back to the optimization's overview.
+    // A panel without a topic of its own (one best solution) falls back to the optimization's overview.
     [Fact]
     public void F1OnAPanelWithoutATopicOpensTheOverview()
     {
@@ -469,7 +469,7 @@ public class EditorTests : EditorTestBase
         });
     }
 
-    // Job 9: closing is refused while a run is in progress; otherwise the editor closes and writes its window settings.
+    // Closing is refused while a run is in progress; otherwise the editor closes and writes its window settings.
     [Fact]
     public void ClosingIsRefusedDuringARunAndOtherwiseWritesTheSettings()
     {
@@ -499,7 +499,7 @@ public class EditorTests : EditorTestBase
         Assert.True(File.GetLastWriteTimeUtc(config) > before);
     }
 
-    // Job 2's load rule: a stored problem that cannot be read is reported and left as it was in the model.
+    // The editor's load rule: a stored problem that cannot be read is reported and left as it was in the model.
     [Fact]
     public void AStoredProblemThatCannotBeReadIsReportedAndKept()
     {

@@ -1,4 +1,4 @@
-// The list panels of section B that are not run panels: the Controls, Responses, Constraints, Objectives and
+// The list panels that are not run panels: the Controls, Responses, Constraints, Objectives and
 // Suggested Solutions grids, driven by clicks, typing, keys and drops as a user does.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs 38-41 (save into the model, cache problem strings, design check, task-list navigation) and the menu predicates of the service.
+// Save into the model, cache problem strings, design check, task-list navigation and the menu predicates of the service.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

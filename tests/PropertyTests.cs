@@ -1,4 +1,4 @@
-// Property grids and dialogs (jobs 10-18): each is driven through the shell's property grid and its "..." dialogs on the sample model.
+// Property grids and dialogs: each is driven through the shell's property grid and its "..." dialogs on the sample model.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -152,7 +152,7 @@ public abstract class PropertyTestBase : IDisposable
     }
 }
 
-/// <summary>Jobs 10-12: optimization settings, control properties, response include.</summary>
+/// <summary>Optimization settings, control properties, response include.</summary>
 public class PropertyTests : PropertyTestBase, IClassFixture<ShellSession>
 {
     public PropertyTests(ShellSession s) : base(s) { }
@@ -326,7 +326,7 @@ public class PropertyTests : PropertyTestBase, IClassFixture<ShellSession>
     }
 }
 
-/// <summary>Jobs 13-14: constraint and objective properties with their expression dialogs.</summary>
+/// <summary>Constraint and objective properties with their expression dialogs.</summary>
 public class ExpressionPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
 {
     public ExpressionPropertyTests(ShellSession s) : base(s) { }
@@ -418,7 +418,7 @@ public class ExpressionPropertyTests : PropertyTestBase, IClassFixture<ShellSess
     }
 }
 
-/// <summary>Job 15: suggested solution values through the controls dialog and its Check Solution.</summary>
+/// <summary>Suggested solution values through the controls dialog and its Check Solution.</summary>
 public class SuggestedSolutionPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
 {
     public SuggestedSolutionPropertyTests(ShellSession s) : base(s) { }
@@ -477,7 +477,7 @@ public class SuggestedSolutionPropertyTests : PropertyTestBase, IClassFixture<Sh
     }
 }
 
-/// <summary>Jobs 16-18: best solutions, refine settings, solution log (on a finished run).</summary>
+/// <summary>Best solutions, refine settings, solution log (on a finished run).</summary>
 public class RunPropertyTests : PropertyTestBase, IClassFixture<ShellSession>
 {
     public RunPropertyTests(ShellSession s) : base(s) { }

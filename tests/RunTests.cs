@@ -1,4 +1,4 @@
-// Run, stop, refine, more solutions, exports, run menu and solution logs (jobs 30-37) and the run panels of section B.
+// Run, stop, refine, more solutions, exports, run menu and solution logs and the run panels.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -149,7 +149,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
 {
     public RunTests(ShellSession session) : base(session) { }
 
-    // Job 30 (Run/Go), issue 11 and the best solutions grid: the run ends, the ranked list starts with the known best.
+    // Run/Go and the best solutions grid: the run ends, the ranked list starts with the known best.
     [Fact]
     public void RunGoListsRankedDistinctSolutionsWithTheKnownBestFirst()
     {
@@ -192,7 +192,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 31 and the run menu during a run: Run/End from the progress callback stops the run.
+    // Run/End and the run menu during a run: Run/End from the progress callback stops the run.
     [Fact]
     public void RunEndStopsTheRunningOptimization()
     {
@@ -220,7 +220,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 32 from the context menu and the add-replications panel: the settings of the Optimization folder are used.
+    // Refine from the context menu and the add-replications panel: the settings of the Optimization folder are used.
     [Fact]
     public void ContextRefineAddsReplicationsToTheBestSolutions()
     {
@@ -238,7 +238,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 32 from Run/Refine and the rank-and-select panel: only the best stays in play.
+    // Refine from Run/Refine and the rank-and-select panel: only the best stays in play.
     [Fact]
     public void RunRefineRanksAndSelectsTheBest()
     {
@@ -255,7 +255,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 33: More Solutions after a refine continues the search, shows it on the progress panel and lists the new solutions.
+    // More Solutions after a refine continues the search, shows it on the progress panel and lists the new solutions.
     [Fact]
     public void MoreSolutionsContinuesTheSearchOnTheRunsStreams()
     {
@@ -275,7 +275,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 34: exporting best solutions needs an edition flag; the menu item is there and refused.
+    // Exporting best solutions needs an edition flag; the menu item is there and refused.
     [Fact]
     public void ExportOfBestSolutionsIsRefusedWithoutTheEdition()
     {
@@ -336,7 +336,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 36: the Run menu follows the active editor, the run and the refine settings; reopening the editor asks nothing.
+    // The Run menu follows the active editor, the run and the refine settings; reopening the editor asks nothing.
     [Fact]
     public void RunMenuFollowsTheEditorAndTheRefineSettings()
     {
@@ -354,7 +354,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
         NoErrors();
     }
 
-    // Job 37: the text log records every simulation and a summary; the engine's CSV log has one row per simulation.
+    // The text log records every simulation and a summary; the engine's CSV log has one row per simulation.
     [Fact]
     public void SolutionLogsRecordEverySimulation()
     {
@@ -490,7 +490,7 @@ public class RunTests : RunTestBase, IClassFixture<ShellSession>
     }
 }
 
-// Job 35: Export OptQuest on the document explorer writes one problem (.opt), also with no editor open (the shell opens the
+// Export OptQuest on the document explorer writes one problem (.opt), also with no editor open (the shell opens the
 // selected one's) or one only stored in the model, or all problems (.xml); copying a problem needs an edition flag.
 public class ExportProblemTests : RunTestBase, IClassFixture<TwoOptimizationsSession>
 {

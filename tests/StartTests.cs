@@ -1,4 +1,4 @@
-// The start (issue 11): the window opens on the sample model and lists its optimization.
+// The start: the window opens on the sample model and lists its optimization.
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
