@@ -308,13 +308,13 @@ namespace ELDENIA.Arena.Logic
             string Line = "";
             int n = 0;
             double v = 0;
-            System.Resources.ResourceManager rmPostulator =
+            System.Resources.ResourceManager rm =
                 new System.Resources.ResourceManager(MyStrings, CServiceManager.Instance.ApplicationResourceAssembly);
 
             // Defaults to a resource-named file in the working directory the first time.
             if (this.ProblemDefinitionData.ResultsFile == null)
                 this.ProblemDefinitionData.ResultsFile = Directory.GetCurrentDirectory()+ "\\" + 
-                    rmPostulator.GetString("STR_DEFAULTRESULTSFILE");
+                    rm.GetString("STR_DEFAULTRESULTSFILE");
 
             // create the dialog
             SaveFileDialog fileDialog = new SaveFileDialog();
@@ -353,9 +353,9 @@ namespace ELDENIA.Arena.Logic
                     v = pSoln.GetObjectiveValue();
                     Line = this.ProblemDefinitionData.ActiveObjective().Name + ":  " + v.ToString();
                     if (pSoln.IsFeasible())
-                        Line = Line + "  " + rmPostulator.GetString("STR_FEASIBLE");
+                        Line = Line + "  " + rm.GetString("STR_FEASIBLE");
                     else
-                        Line = Line + "  " + rmPostulator.GetString("STR_INFEASIBLE");
+                        Line = Line + "  " + rm.GetString("STR_INFEASIBLE");
 
                     s.WriteLine(Line);
 

@@ -220,7 +220,7 @@ namespace ELDENIA.Arena.Logic {
          base.GetRootPath();
          // Collects the solutions that were already included, so undo clears only the ones this
          // action switched on.
-         List<BestSolution> decisionVarOldData = new List<BestSolution>();
+         List<BestSolution> bestSolOldData = new List<BestSolution>();
          History.DoAction(
             (ActionState s) => {
                foreach (BestSolution bestSal in ProblemDefinitionData.BestSolutions) {
@@ -228,7 +228,7 @@ namespace ELDENIA.Arena.Logic {
                      bestSal.bInclude = true;
                   }
                   else {
-                     decisionVarOldData.Add(bestSal);
+                     bestSolOldData.Add(bestSal);
                   }  //End if
                }
 
@@ -241,7 +241,7 @@ namespace ELDENIA.Arena.Logic {
                // Undo clears every solution not in the saved list. A solution added after the
                // action ran would therefore be cleared as well.
                foreach (BestSolution bestSal in ProblemDefinitionData.BestSolutions) {
-                  if (!IsBSolutionVarIn(bestSal, decisionVarOldData)) {
+                  if (!IsBSolutionVarIn(bestSal, bestSolOldData)) {
                      bestSal.bInclude = false;
                   }
                }
@@ -257,7 +257,7 @@ namespace ELDENIA.Arena.Logic {
          base.GetRootPath();
          // Collects the solutions that were already excluded, so undo re-includes only the ones
          // this action cleared.
-         List<BestSolution> decisionVarOldData = new List<BestSolution>();
+         List<BestSolution> bestSolOldData = new List<BestSolution>();
          History.DoAction(
             (ActionState s) => {
                foreach (BestSolution bestSal in ProblemDefinitionData.BestSolutions) {
@@ -265,7 +265,7 @@ namespace ELDENIA.Arena.Logic {
                      bestSal.bInclude = false;
                   }
                   else {
-                     decisionVarOldData.Add(bestSal);
+                     bestSolOldData.Add(bestSal);
                   }  //End if
                }
 
@@ -276,7 +276,7 @@ namespace ELDENIA.Arena.Logic {
             },
             (ActionState s) => {
                foreach (BestSolution bestSal in ProblemDefinitionData.BestSolutions) {
-                  if (!IsBSolutionVarIn(bestSal, decisionVarOldData)) {
+                  if (!IsBSolutionVarIn(bestSal, bestSolOldData)) {
                      bestSal.bInclude = true;
                   }
                }

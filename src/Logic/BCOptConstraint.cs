@@ -120,8 +120,8 @@ namespace ELDENIA.Arena.Logic
                         // added only when no entry with its ID exists. This stops a first run or a
                         // redo from adding it twice.
                         bool bFound = false;
-                        foreach (ELDENIA.Arena.UI.Visualization.Constraint file in ((ELDENIA.Arena.UI.Visualization.OptimizationEditor)ew).OptProblem.Constraints)
-                            if (file.ID.Equals(ct.ID))
+                        foreach (ELDENIA.Arena.UI.Visualization.Constraint existing in ((ELDENIA.Arena.UI.Visualization.OptimizationEditor)ew).OptProblem.Constraints)
+                            if (existing.ID.Equals(ct.ID))
                             { bFound = true; break; }
                         if (bFound == false)
                             ((ELDENIA.Arena.UI.Visualization.OptimizationEditor)ew).OptProblem.Constraints.Add(ct);
@@ -294,10 +294,10 @@ namespace ELDENIA.Arena.Logic
 
         public virtual DataItem CreateDataItem()
         {
-            IControl iContact = new ELDENIA.Arena.UI.Visualization.OptObject_Control(this.Data);
-            iContact.Type = this.GetType().Name;
-            iContact.Index = 0;
-            iContact.Name = "Constraint";
+            IControl pData = new ELDENIA.Arena.UI.Visualization.OptObject_Control(this.Data);
+            pData.Type = this.GetType().Name;
+            pData.Index = 0;
+            pData.Name = "Constraint";
             EditorWindow ew = ELDENIA.ADK.UI.Services.EditorWindowsServiceProvider.Instance.ActiveEditorWindow;
             // The active editor is cast to OptimizationEditor without a check, so this throws when
             // no editor is open or the active one is of another kind.
@@ -306,7 +306,7 @@ namespace ELDENIA.Arena.Logic
             // optimization root ID as owner, so a drop target can resolve the item again.
             DataItem dataItem = new DataItem("Visualization",
                 CDataAccessServiceProvider.Instance.DocumentPort.DocumentFullName,
-                iContact,
+                pData,
                 DataItemType.OutlineView,
                 this.ID,
                 typeof(ELDENIA.Arena.Logic.BCOptConstraint).FullName,

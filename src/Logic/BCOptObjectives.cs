@@ -174,8 +174,8 @@ namespace ELDENIA.Arena.Logic
                     {
                         if (bcbase.ID.Equals(bc1.ID))
                         {
-                            BCOptObjective bbb = bcbase as BCOptObjective;
-                            return bbb;
+                            BCOptObjective objective = bcbase as BCOptObjective;
+                            return objective;
                         }
                     }
                 }
@@ -338,18 +338,18 @@ namespace ELDENIA.Arena.Logic
                     // action changes nothing but still reports success.
                     if (ew != null && string.Equals(ew.DataObject.Type, "Optimization"))
                     {
-                        Boolean add = false; // true if this data object already exists.
+                        Boolean bFound = false; // true if this data object already exists.
                         // Redo can run again after undo, so the objective is only added when no
                         // entry with its ID is present yet.
-                        foreach (Objective adding in ProblemDefinitionData.Objectives)
+                        foreach (Objective existing in ProblemDefinitionData.Objectives)
                         {
-                            if (adding.ID.Equals(ob.ID))
+                            if (existing.ID.Equals(ob.ID))
                             {
-                                add = true;//Already added.
+                                bFound = true;//Already added.
                                 break;
                             }
                         }
-                        if (!add)
+                        if (!bFound)
                         {
                             ProblemDefinitionData.Objectives.Add(ob);
                         }

@@ -103,12 +103,12 @@ namespace ELDENIA.Arena.Logic
                     if (activeEw != null && (string.Equals(activeEw.DataObject.Type, "Optimization")))
                     {
                         Boolean bFoundmm = false;
-                        foreach (SuggestedSolution teest in ((OptimizationEditor)activeEw).OptProblem.SuggestedSolutions)
+                        foreach (SuggestedSolution existing in ((OptimizationEditor)activeEw).OptProblem.SuggestedSolutions)
                         {
                             // sg is set only when the active window was an optimization editor at
                             // call time. The same test guards this delegate, so sg is not null
                             // here while that window stays active.
-                            if (teest.ID.Equals(sg.ID))
+                            if (existing.ID.Equals(sg.ID))
                             {
                                 bFoundmm = true;
                                 break;
@@ -243,9 +243,9 @@ namespace ELDENIA.Arena.Logic
                     if (activeEw != null && (string.Equals(activeEw.DataObject.Type, "Optimization")))
                     {
                         Boolean bFoundmm = false;
-                        foreach (SuggestedSolution teest in ((OptimizationEditor)activeEw).OptProblem.SuggestedSolutions)
+                        foreach (SuggestedSolution existing in ((OptimizationEditor)activeEw).OptProblem.SuggestedSolutions)
                         {
-                            if (teest.ID.Equals(sg.ID))
+                            if (existing.ID.Equals(sg.ID))
                             {
                                 bFoundmm = true;
                                 break;

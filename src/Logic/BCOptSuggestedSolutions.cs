@@ -421,16 +421,16 @@ namespace ELDENIA.Arena.Logic
         /// </summary>
         private bool HaveSameName(string name)
         {
-            bool bans = false;
+            bool bHave = false;
             foreach (SuggestedSolution ss in ProblemDefinitionData.SuggestedSolutions)
             {
                 if (string.Equals(name, ss.Name))
                 {
-                    bans = true;
+                    bHave = true;
                     break;
                 }
             }
-            return bans;
+            return bHave;
         }
         public DragDropEffects GetTargetEffects(IDataObject data)
         {

@@ -175,8 +175,8 @@ namespace ELDENIA.Arena.UI.Visualization
 
 					gridRow[SimulationColumn] = oSol.GetIteration();
 
-					OQDouble message = new OQDouble(oSol.GetObjectiveValue(), OQDouble.DisplayType.DISPLAY_DOUBLE);
-					gridRow[OriginalObjectiveColumn] = message.ToString();
+					OQDouble objVal = new OQDouble(oSol.GetObjectiveValue(), OQDouble.DisplayType.DISPLAY_DOUBLE);
+					gridRow[OriginalObjectiveColumn] = objVal.ToString();
 
 					if (oSol.IsFeasible())
 					{
@@ -202,7 +202,7 @@ namespace ELDENIA.Arena.UI.Visualization
 
 					// The current objective starts equal to the original one and is overwritten by
 					// MyUpdateDisplay as further replications arrive.
-					gridRow[CurrentObjectiveColumn] = message.ToString();
+					gridRow[CurrentObjectiveColumn] = objVal.ToString();
 					gridRow[ReplicationCountColumn] = oSol.GetReplication();
 					// The iteration is stored twice: in the visible simulation column and in the
 					// hidden tag column, which FindSolutionInGrid, SelectRow and UpdateStatus
@@ -276,8 +276,8 @@ namespace ELDENIA.Arena.UI.Visualization
 				}
 
 				gridRow[ReplicationCountColumn] = replication;
-				OQDouble message = new OQDouble(solution.GetObjectiveValue(), OQDouble.DisplayType.DISPLAY_DOUBLE);
-				gridRow[CurrentObjectiveColumn] = message.ToString();
+				OQDouble objVal = new OQDouble(solution.GetObjectiveValue(), OQDouble.DisplayType.DISPLAY_DOUBLE);
+				gridRow[CurrentObjectiveColumn] = objVal.ToString();
 
 				// Pumps the message queue so the grid repaints and a stop request can be
 				// registered while the optimization callback is still running.

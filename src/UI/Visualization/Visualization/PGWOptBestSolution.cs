@@ -249,10 +249,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 (
                 ActionTarget => 
                 {
-                    var rhs = (PGWOptBestSolution)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptBestSolution)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        BestSolution dataObject = rhs.DataObject;
+                        BestSolution dataObject = pc.DataObject;
                         dataObject.bInclude = (value);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_BSOUTION_SELECT));
                         return true;
@@ -263,10 +263,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 , 
                 ActionTarget => 
                 {
-                    var rhs = (PGWOptBestSolution)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptBestSolution)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        BestSolution dataObject = rhs.DataObject;
+                        BestSolution dataObject = pc.DataObject;
                         dataObject.bInclude = (oldVal);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_BSOUTION_SELECT));
                         return true;

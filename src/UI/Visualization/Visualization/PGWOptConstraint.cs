@@ -30,12 +30,12 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
         private Constraint constraint;
         private ProblemDefinition m_ProblemDef;
 
-		public PGWOptConstraint(BCOptConstraint bc, ProblemDefinition pron, bool readOnly): 
+		public PGWOptConstraint(BCOptConstraint bc, ProblemDefinition pd, bool readOnly): 
 			base( bc, readOnly )
 		{
             constraint = (Constraint)bc.Data;
             m_historyContext = bc;
-            m_ProblemDef = pron;
+            m_ProblemDef = pd;
 
             PropertyDescriptors[PROPERTY_CONSTRAINT_NAME].ReadOnlyFlag = false;
             PropertyDescriptors[PROPERTY_CONSTRAINT_DESCRIPTION].ReadOnlyFlag = false;
@@ -280,10 +280,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 (
                 ActionTarget =>
                 {
-                    var rhs = (PGWOptConstraint)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptConstraint)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        Constraint dataObject = rhs.DataObject;
+                        Constraint dataObject = pc.DataObject;
                         dataObject.Name = (value);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_CONSTRAINT_NAME));
                         return true;
@@ -293,10 +293,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 ,
                 ActionTarget =>
                 {
-                    var rhs = (PGWOptConstraint)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptConstraint)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        Constraint dataObject = rhs.DataObject;
+                        Constraint dataObject = pc.DataObject;
                         dataObject.Name = (oldVal);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_CONSTRAINT_NAME));
                         return true;
@@ -323,10 +323,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 (
                 ActionTarget =>
                 {
-                    var rhs = (PGWOptConstraint)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptConstraint)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        Constraint dataObject = rhs.DataObject;
+                        Constraint dataObject = pc.DataObject;
                         dataObject.Description = (value);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_CONSTRAINT_DESCRIPTION));
                         return true;
@@ -336,10 +336,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 ,
                 ActionTarget =>
                 {
-                    var rhs = (PGWOptConstraint)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptConstraint)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        Constraint dataObject = rhs.DataObject;
+                        Constraint dataObject = pc.DataObject;
                         dataObject.Description = (oldVal);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_CONSTRAINT_DESCRIPTION));
                         return true;
@@ -406,10 +406,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 (
                 ActionTarget =>
                 {
-                    var rhs = (PGWOptConstraint)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptConstraint)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        Constraint dataObject = rhs.DataObject;
+                        Constraint dataObject = pc.DataObject;
                         dataObject.Included = (value);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_CONSTRAINT_INCD));
                         return true;
@@ -419,10 +419,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                 ,
                 ActionTarget =>
                 {
-                    var rhs = (PGWOptConstraint)GetContextByRootPath(rootPath);
-                    if (rhs != null)
+                    var pc = (PGWOptConstraint)GetContextByRootPath(rootPath);
+                    if (pc != null)
                     {
-                        Constraint dataObject = rhs.DataObject;
+                        Constraint dataObject = pc.DataObject;
                         dataObject.Included = (oldVal);
                         OnPropertyChanged(new PropertyChangedArgs(PROPERTY_CONSTRAINT_INCD));
                         return true;

@@ -41,7 +41,7 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
 		/// </summary>
 		/// <param name="bc">Contains the control information.</param>
 		/// <param name="readOnly">Property window current mode (read-only or read-write).</param>
-		public PGWOptControl(BCOptControl bc, ProblemDefinition pron, Boolean readOnly)
+		public PGWOptControl(BCOptControl bc, ProblemDefinition pd, Boolean readOnly)
 			: base(bc, readOnly)
 		{
             // The control's data must be a DecisionVariable, or this cast throws
@@ -51,7 +51,7 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
             // The control itself is the history context. OnPropertyChanged later casts
             // m_historyContext back to BCOptControl, so it must stay one.
             m_historyContext = bc;
-			m_ProblemDef = pron;
+			m_ProblemDef = pd;
 
 			//Updates the read-only flag.
 			base.PropertyDescriptors[PROPERTY_CONTROL_NAME].ReadOnlyFlag = true;

@@ -49,10 +49,10 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
         /// </summary>
         /// <param name="bc">The objective business object whose properties are wrapped
         /// by this PGWOptObjective instance.</param>
-        /// <param name="pron">The problem definition the objective belongs to.</param>
+        /// <param name="pd">The problem definition the objective belongs to.</param>
         /// <param name="readOnly">Indicates whether the target
         /// objective is read only.</param>
-        public PGWOptObjective(BCOptObjective bc, ProblemDefinition pron,
+        public PGWOptObjective(BCOptObjective bc, ProblemDefinition pd,
                                 bool readOnly) : base(bc, readOnly)
         {
 
@@ -61,7 +61,7 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
             // The business object serves as the history context, so undo, redo and lookup by path
             // all go through it.
             m_historyContext = bc;
-            m_ProblemDef = pron;
+            m_ProblemDef = pd;
             // Change the ReadOnlyFlag for the properties that are not
             // read only.
             PropertyDescriptors[PROPERTY_OBJECTIVE_NAME].ReadOnlyFlag = false;

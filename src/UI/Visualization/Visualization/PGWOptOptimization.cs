@@ -154,8 +154,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.RefineType2 = value;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.RefineType2 = value;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_REFINE_TYPE));
                                           // Setting this state after a change to the data lets
                                           // toolbar items react to the editor having been
@@ -173,8 +173,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.RefineType2 = oldVal;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.RefineType2 = oldVal;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_REFINE_TYPE));
                                           CStateServiceProvider.Instance.SetState(new DisableToolbarItem_EditorWndChg());
                                           return true;
@@ -219,8 +219,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.intAdditional = value;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.intAdditional = value;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_ADDITIONAL_REPLICATIONS));
                                           CStateServiceProvider.Instance.SetState(new DisableToolbarItem_EditorWndChg());
                                           return true;
@@ -235,8 +235,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.intAdditional = oldVal;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.intAdditional = oldVal;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_ADDITIONAL_REPLICATIONS));
                                           return true;
                                       }
@@ -301,8 +301,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.intBest_RunRank = value;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.intBest_RunRank = value;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_NUMBER_OF_BESTSOLUTIONS));
                                           CStateServiceProvider.Instance.SetState(new DisableToolbarItem_EditorWndChg());
                                           return true;
@@ -317,8 +317,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.intBest_RunRank = oldVal;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.intBest_RunRank = oldVal;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_NUMBER_OF_BESTSOLUTIONS));
                                           return true;
                                       }
@@ -359,8 +359,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.intMax = value;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.intMax = value;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_MAXIMUM_REPLOCATIONS));
                                           CStateServiceProvider.Instance.SetState(new DisableToolbarItem_EditorWndChg());
                                           return true;
@@ -375,8 +375,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.intMax = oldVal;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.intMax = oldVal;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_MAXIMUM_REPLOCATIONS));
                                           return true;
                                       }
@@ -417,8 +417,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.dblIndifference = value;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.dblIndifference = value;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_INDIFFERENCE_ZONE));
                                           CStateServiceProvider.Instance.SetState(new DisableToolbarItem_EditorWndChg());
                                           return true;
@@ -433,8 +433,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.dblIndifference = oldVal;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.dblIndifference = oldVal;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_INDIFFERENCE_ZONE));
                                           return true;
                                       }
@@ -475,8 +475,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.EnumProbability = value;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.EnumProbability = value;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_PROBABILITY));
                                           CStateServiceProvider.Instance.SetState(new DisableToolbarItem_EditorWndChg());
                                           return true;
@@ -491,8 +491,8 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
                                       PGWOptOptimization pc = (PGWOptOptimization)GetContextByRootPath(path);
                                       if (pc != null)
                                       {
-                                          RefineSolutions outMeas = pc.DataObject;
-                                          outMeas.EnumProbability = oldVal;
+                                          RefineSolutions refine = pc.DataObject;
+                                          refine.EnumProbability = oldVal;
                                           OnPropertyChanged(new PropertyChangedArgs(PROPERTY_PROBABILITY));
                                           return true;
                                       }

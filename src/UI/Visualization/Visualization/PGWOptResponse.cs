@@ -34,12 +34,12 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
 
         #region contructor
 
-        public PGWOptResponse(BCOptResponse bc, ProblemDefinition pron, bool readOnly)
+        public PGWOptResponse(BCOptResponse bc, ProblemDefinition pd, bool readOnly)
             : base(bc, readOnly)
         {
             ov = (OutputVariable)bc.Data;
             m_historyContext = bc;
-            m_ProblemDef = pron;
+            m_ProblemDef = pd;
             // Name is fixed because it identifies the response. Only inclusion can be toggled.
             PropertyDescriptors[PROPERTY_CONTROL_NAME].ReadOnlyFlag = true;
             PropertyDescriptors[PROPERTY_RESP_INC].ReadOnlyFlag = false;
