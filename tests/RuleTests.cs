@@ -350,7 +350,7 @@ public class RuleTests : IClassFixture<ShellSession>
             string file = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N") + ".opt");
             OptFile.WriteOptFile(file, p);
             ProblemDefinition fromFile = null, fromText = null;
-            OptFile.ReadOptString(file, ref fromFile);
+            OptFile.ReadOptFile(file, ref fromFile);
             File.Delete(file);
             OptFile.ReadStrOptToProblem(OptFile.ModifyStringToProblem(OptFile.ModifyStringFromProblem(p)), ref fromText);
             Assert.Equal(Describe(p), Describe(fromFile));

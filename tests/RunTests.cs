@@ -517,7 +517,7 @@ public class ExportProblemTests : RunTestBase, IClassFixture<TwoOptimizationsSes
             foreach (string file in new[] { opt, stored })
             {
                 ProblemDefinition one = null;
-                OptFile.ReadOptString(file, ref one);
+                OptFile.ReadOptFile(file, ref one);
                 Assert.Equal(file == opt ? "Optimization 1" : "Optimization 2", one.strOptName);
                 Assert.Equal("[Served]", one.ActiveObjective().Expression);
                 Assert.Equal(new[] { "[TotalCost] <= 145" }, one.Constraints.Select(c => c.Expression));

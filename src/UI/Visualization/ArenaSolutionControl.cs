@@ -1680,7 +1680,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
         private void RefreshVariableTable()
         {
             this.AddVariableTable();
-            this.RemoveVariableRowExit();
+            this.RemoveExcludedVariableRows();
             if (VariablesGrid.Rows.Count > 0)
             {
                 VariablesGrid.Rows[0].Selected = false;
@@ -1689,7 +1689,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
         private void RefreshConstrainTable()
         {
             this.AddConstrainTable();
-            this.RemoveConstraintRowExit();
+            this.RemoveExcludedConstraintRows();
             if (ConstraintGrid.Rows.Count > 0)
             {
                 ConstraintGrid.Rows[0].Selected = false;
@@ -1701,9 +1701,9 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
             DataRow dr;
             foreach (DecisionVariable dv in _problem.DecisionVars)
             {
-                // IsVariableRowExit returns true when the variable has no row yet, so only missing
+                // IsVariableRowMissing returns true when the variable has no row yet, so only missing
                 // rows are added.
-                if (dv.Included && this.IsVariableRowExit(dv))
+                if (dv.Included && this.IsVariableRowMissing(dv))
                 {
 
                     dr = _VarGridData.NewRow();
@@ -1723,7 +1723,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
             System.Resources.ResourceManager resMgr = new System.Resources.ResourceManager(this.MyStrings, CServiceManager.Instance.ApplicationResourceAssembly);
             foreach (Constraint cn in _problem.Constraints)
             {
-                if (cn.Included && this.IsConstrainRowExit(cn))
+                if (cn.Included && this.IsConstraintRowMissing(cn))
                 {
                     dr = _ConstraintGridData.NewRow();
                     dr[CON_NAMECOL] = cn.Name;
@@ -1749,7 +1749,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
         /// Matches by object reference, not by name. Returns false when a row for dv already exists
         /// and true when it does not.
         /// </summary>
-        private bool IsVariableRowExit(DecisionVariable dv)
+        private bool IsVariableRowMissing(DecisionVariable dv)
         {
             DecisionVariable tmpDV;
             foreach (DataRow drnew in _VarGridData.Rows)
@@ -1763,7 +1763,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
             return true;
         }
 
-        private void RemoveVariableRowExit()
+        private void RemoveExcludedVariableRows()
         {
             if (_VarGridData == null)
             {
@@ -1786,7 +1786,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
         /// Matches by object reference. Returns false when a row for cn already exists and true
         /// when it does not.
         /// </summary>
-        private bool IsConstrainRowExit(Constraint cn)
+        private bool IsConstraintRowMissing(Constraint cn)
         {
             Constraint tmpCn;
             foreach (DataRow drnew in _ConstraintGridData.Rows)
@@ -1801,7 +1801,7 @@ public class ArenaSolutionControl : ArenaOptControlBase, ControlForm
             return true;
         }
 
-        private void RemoveConstraintRowExit()
+        private void RemoveExcludedConstraintRows()
         {
             if (_ConstraintGridData == null)
             {

@@ -1343,7 +1343,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 {
                                     case "ELDENIA.Arena.UI.Visualization.BestSolution":
                                         //here need to check whether the drag item in the sg_collection
-                                        if (!IsHaveSaveNameItem(di[0].DataID))
+                                        if (!IsNameFreeForSuggestion(di[0].DataID))
                                         {
                                             mgr = new ResourceManager(MyStrings, CServiceManager.Instance.ApplicationResourceAssembly);
                                             System.Windows.Forms.MessageBox.Show(mgr.GetString("STR_SAMENAME"), mgr.GetString("STR_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1438,7 +1438,7 @@ namespace ELDENIA.Arena.UI.Visualization
         /// Returns false when the best solution with id sID shares its name with any suggested
         /// solution, and true otherwise, including when no best solution has that id.
         /// </summary>
-        private bool IsHaveSaveNameItem(string sID)
+        private bool IsNameFreeForSuggestion(string sID)
         {
             foreach (BestSolution item in m_problem.BestSolutions)
             {

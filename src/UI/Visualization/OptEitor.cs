@@ -354,10 +354,9 @@ namespace ELDENIA.Arena.UI.Visualization
         }
 
         /// <summary>
-        /// Despite the name, opt is a file path, not XML text. For XML text use
-        /// ReadStrOptToProblem.
+        /// opt is a file path, not XML text. For XML text use ReadStrOptToProblem.
         /// </summary>
-        public static void ReadOptString(string opt, ref ProblemDefinition problem)
+        public static void ReadOptFile(string opt, ref ProblemDefinition problem)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(ProblemDefinition));
             serializer.UnknownNode += new XmlNodeEventHandler(serializer_UnknownNode);

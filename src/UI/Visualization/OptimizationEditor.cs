@@ -1784,7 +1784,7 @@ namespace ELDENIA.Arena.UI.Visualization
                     // bPath selects the input: true reads from a file path, false parses the text
                     // directly.
                     if (bPath)
-                        OptFile.ReadOptString(opt, ref m_ProblemDefn);
+                        OptFile.ReadOptFile(opt, ref m_ProblemDefn);
                     else
                         OptFile.ReadStrOptToProblem(opt, ref m_ProblemDefn);
                 }

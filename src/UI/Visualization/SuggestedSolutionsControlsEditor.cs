@@ -5,7 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Resources;
 
-using UICulture = ELDENIA.ADK.UI.CServiceManager;
+using ELDENIA.ADK.UI;
 using ELDENIA.ADK.UI.BusinessClasses;
 
 namespace ELDENIA.Arena.UI.Visualization
@@ -27,11 +27,11 @@ namespace ELDENIA.Arena.UI.Visualization
             //
             // Localization code
             //
-            BtnCancel.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "General.Cancel");
-            BtnOK.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "General.Ok");
-            BtnCheck.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.BtnCheck.Text");
-            LabelSolution.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.LabelSolution.Text");
-            this.Text = UICulture.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.Text");
+            BtnCancel.Text = CServiceManager.Instance.ApplicationResourceReader.GetString("", "General.Cancel");
+            BtnOK.Text = CServiceManager.Instance.ApplicationResourceReader.GetString("", "General.Ok");
+            BtnCheck.Text = CServiceManager.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.BtnCheck.Text");
+            LabelSolution.Text = CServiceManager.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.LabelSolution.Text");
+            this.Text = CServiceManager.Instance.ApplicationResourceReader.GetString("", "SuggestedSolutionControlsEditor.Text");
 
             m_context = context;
             m_Solution = solution;
@@ -252,7 +252,7 @@ namespace ELDENIA.Arena.UI.Visualization
             {
                 //Create localization obj
                 resManager = new ResourceManager(MyStrings, 
-                    UICulture.Instance.ApplicationResourceAssembly);
+                    CServiceManager.Instance.ApplicationResourceAssembly);
 
                 // If two resource strings give the same column name, Columns.Add throws. The
                 // exception is caught below and the grid is left without a data source.
@@ -575,7 +575,7 @@ namespace ELDENIA.Arena.UI.Visualization
             try
             {
 
-                ResourceManager resManager = new ResourceManager(MyStrings, UICulture.Instance.ApplicationResourceAssembly);
+                ResourceManager resManager = new ResourceManager(MyStrings, CServiceManager.Instance.ApplicationResourceAssembly);
 
 
                 this.Cursor = Cursors.WaitCursor;

@@ -1237,7 +1237,7 @@ namespace ELDENIA.Arena.UI.Visualization
         /// allows inclusion and is not a whole array. An unknown ID, or a failure inside the loop, gives
         /// false.
         /// </summary>
-        private bool IsControlInList(string strID)
+        private bool CanIncludeControl(string strID)
         {
 
             try
@@ -1345,7 +1345,7 @@ namespace ELDENIA.Arena.UI.Visualization
                             {
                                 case "ELDENIA.Arena.UI.Visualization.DecisionVariable":
                                     //allow only if no currently included
-                                    if (IsControlInList(items[0].DataID) == false)
+                                    if (CanIncludeControl(items[0].DataID) == false)
                                     {
                                         drgevent.Effect = DragDropEffects.None;
                                         return;
