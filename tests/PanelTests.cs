@@ -3,7 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ELDENIA.Arena.UI.Visualization;
 using Xunit;
@@ -86,6 +88,25 @@ public class PanelTests : EditorTestBase
             Assert.Equal("1", Convert.ToString(g[Col(g, "Lower Bound"), Row(g, "Machine", 2)].Value));
             Assert.True(Undo());
             Assert.Equal("Discrete", machine.TypeAsString);
+
+            // The same rule where the decimal separator is a comma: Speed's fractional bounds keep it invalid as an integer.
+            DecisionVariable speed = Var("Speed");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                S.Messages.Clear();
+                g.CurrentCell = g[Col(g, "Type"), Row(g, "Speed", 2)];
+                All(Editor.m_CurControl).OfType<ComboBox>().Single().SelectedIndex = 3;
+                Assert.Single(S.Messages);
+                Assert.False(speed.Valid);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.True(Undo());
+            Assert.Equal("Continuous", speed.TypeAsString);
 
             int r = Row(g, "Rate[1..3]", 2);
             Click(g, 0, r);

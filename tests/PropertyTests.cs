@@ -1,8 +1,10 @@
 // Property grids and dialogs: each is driven through the shell's property grid and its "..." dialogs on the sample model.
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ELDENIA.ADK.UI.BusinessClasses;
 using ELDENIA.ADK.UI.Services;
@@ -290,6 +292,18 @@ public class PropertyTests : PropertyTestBase, IClassFixture<ShellSession>
 
             Sel("Controls", "Controls", "Speed (Variable)");
             Assert.Equal(new[] { "An integer control needs whole-number bounds and suggested value." }, Shown(() => Set("Type", "Integer")));
+            // The same where the decimal separator is a comma.
+            Set("Type", "Continuous");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(new[] { "An integer control needs whole-number bounds and suggested value." }, Shown(() => Set("Type", "Integer")));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         });
     }
 

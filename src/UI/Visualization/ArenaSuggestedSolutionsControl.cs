@@ -474,6 +474,11 @@ namespace ELDENIA.Arena.UI.Visualization
                     if (bRecreateGrid)
                     {
                         CreateSuggestionsDataTable();
+                        // The new table has only the fixed columns. loadData adds the variable
+                        // columns and rebuilds m_colHdrs; its rows are dropped, as the loop below
+                        // fills them.
+                        loadData(null);
+                        m_GridData.Rows.Clear();
                     }
                     else
                     {
@@ -742,6 +747,11 @@ namespace ELDENIA.Arena.UI.Visualization
                 if (RecreateGrid())
                 {
                     CreateSuggestionsDataTable();
+                    // loadData adds the variable columns, rebuilds m_colHdrs and lists the
+                    // problem's solutions again, which may already hold this one.
+                    loadData(null);
+                    if (FindSolutionInGrid(sol) != null)
+                        return;
                 }
 
                 row = m_GridData.NewRow();
@@ -1589,6 +1599,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.BtnCopyRow.TabIndex = 0;
             this.BtnCopyRow.Text = "Duplicate Selected Solution";
             this.BtnCopyRow.UseVisualStyleBackColor = false;
+            this.BtnCopyRow.Click += new System.EventHandler(this.BtnCopyRow_Click);
             //
             //Panel1
             //
@@ -1613,6 +1624,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.BtnModify.TabIndex = 1;
             this.BtnModify.Text = "Modify";
             this.BtnModify.UseVisualStyleBackColor = false;
+            this.BtnModify.Click += new System.EventHandler(this.BtnModify_Click);
             //
             //DeleteBtn
             //
@@ -1625,6 +1637,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.DeleteBtn.TabIndex = 2;
             this.DeleteBtn.Text = "Delete";
             this.DeleteBtn.UseVisualStyleBackColor = false;
+            this.DeleteBtn.Click += new System.EventHandler(this.DeleteBtn_Click);
             //
             //AddBtn
             //
@@ -1637,6 +1650,7 @@ namespace ELDENIA.Arena.UI.Visualization
             this.AddBtn.TabIndex = 0;
             this.AddBtn.Text = "Add";
             this.AddBtn.UseVisualStyleBackColor = false;
+            this.AddBtn.Click += new System.EventHandler(this.AddBtn_Click);
             //
             //ArenaSuggestedSolutionsControl
             //

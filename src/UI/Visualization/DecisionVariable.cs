@@ -196,7 +196,8 @@ namespace ELDENIA.Arena.UI.Visualization
             }
             set
             {
-                if (m_TypeDisplay != value)
+                // Compared through the getter, which refreshes the cached m_TypeDisplay from m_Type.
+                if (TypeDisplay != value)
                 {
                     m_TypeDisplay = value;
                     switch (m_TypeDisplay)

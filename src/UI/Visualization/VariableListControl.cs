@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Data; 
 using System.Diagnostics;
 using System.Drawing; 
+using System.Globalization;
 using System.Windows.Forms;
 using System.Resources;
 #endregion
@@ -763,13 +764,13 @@ namespace ELDENIA.Arena.UI.Visualization
                     // TypeAsText that the grid shows.
                     if(var.TypeAsString == "Integer")
                     {
-                        // A bound whose text has a "." counts as non-integer. For example, 2.5
+                        // A bound whose invariant text has a "." counts as non-integer. For example, 2.5
                         // prints as "2.5" and fails, while 3.0 prints as "3" and passes.
                         isContain = var.CheckBounds(var.LowerBound, var.SuggestedValue, var.UpperBound, var.DiscreteStepSize);
                         if(isContain == false)
                         {
                             var.Valid = false;
-                        }else if (var.LowerBound.ToString().Contains(".") == true || (var.SuggestedValue.ToString().Contains(".") == true || var.UpperBound.ToString().Contains(".") == true))
+                        }else if (var.LowerBound.ToString(CultureInfo.InvariantCulture).Contains(".") == true || (var.SuggestedValue.ToString(CultureInfo.InvariantCulture).Contains(".") == true || var.UpperBound.ToString(CultureInfo.InvariantCulture).Contains(".") == true))
                         {
                             var.Valid = false;
                         }
@@ -1050,7 +1051,7 @@ namespace ELDENIA.Arena.UI.Visualization
                         MessageBox.Show(strMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         oVar.Valid = false;
                     }
-                    else if (oVar.LowerBound.ToString().Contains(".") != true && (oVar.SuggestedValue.ToString().Contains(".") != true && oVar.UpperBound.ToString().Contains(".") != true))
+                    else if (oVar.LowerBound.ToString(CultureInfo.InvariantCulture).Contains(".") != true && (oVar.SuggestedValue.ToString(CultureInfo.InvariantCulture).Contains(".") != true && oVar.UpperBound.ToString(CultureInfo.InvariantCulture).Contains(".") != true))
                     {
                         oVar.Valid = true;
 
@@ -1134,8 +1135,8 @@ namespace ELDENIA.Arena.UI.Visualization
             try
             {
 
-                //Just for the include column
-                if (e.ColumnIndex == IncludeColumn)
+                //Just for the include column, and the header row (index -1), which has no variable
+                if (e.ColumnIndex == IncludeColumn || e.RowIndex < 0)
                 {
                     return;
                 }
@@ -1769,7 +1770,7 @@ namespace ELDENIA.Arena.UI.Visualization
                             // untouched. A changed value whose text has a "." is rejected and
                             // reverted. For example, 4.5 is refused and 4 is accepted.
                             if (e.ColumnIndex == LowerBoundColumn && (double)VarListGrid.CurrentCell.Value != oVar.LowerBound &&
-                               VarListGrid.CurrentCell.Value.ToString().Contains(".") == true)
+                               Convert.ToString(VarListGrid.CurrentCell.Value, CultureInfo.InvariantCulture).Contains(".") == true)
                             {
                                 string strMsg = CServiceManager.Instance.ApplicationResourceReader.GetString("", "VariableListControl.InputShouldBeInteger");
                                 MessageBox.Show(strMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1777,7 +1778,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 return;
                             }
                             else if (e.ColumnIndex == SuggestedValueColumn && (double)VarListGrid.CurrentCell.Value != oVar.SuggestedValue &&
-                              VarListGrid.CurrentCell.Value.ToString().Contains(".") == true)
+                              Convert.ToString(VarListGrid.CurrentCell.Value, CultureInfo.InvariantCulture).Contains(".") == true)
                             {
                                 string strMsg = CServiceManager.Instance.ApplicationResourceReader.GetString("", "VariableListControl.InputShouldBeInteger");
                                 MessageBox.Show(strMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1786,7 +1787,7 @@ namespace ELDENIA.Arena.UI.Visualization
                                 return;
                             }
                             else if (e.ColumnIndex == UpperBoundColumn && (double)VarListGrid.CurrentCell.Value != oVar.UpperBound &&
-                                   VarListGrid.CurrentCell.Value.ToString().Contains(".") == true)
+                                   Convert.ToString(VarListGrid.CurrentCell.Value, CultureInfo.InvariantCulture).Contains(".") == true)
                             {
                                 string strMsg = CServiceManager.Instance.ApplicationResourceReader.GetString("", "VariableListControl.InputShouldBeInteger");
                                 MessageBox.Show(strMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

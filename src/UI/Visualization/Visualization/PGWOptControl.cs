@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using ELDENIA.ADK.UI.ToolWindows;
@@ -331,14 +332,14 @@ namespace ELDENIA.Arena.UI.Visualization.Visualization
 			set
 			{
                     // A bound or suggested value with a fractional part gets an error message when
-                    // switching to Integer. The test looks for "." in the default double
+                    // switching to Integer. The test looks for "." in the invariant double
                     // formatting.
                     if (value.ToString() == "Integer")
                     {
                             double lb = DataObject.LowerBound;
                             double sv = DataObject.SuggestedValue;
                             double ub = DataObject.UpperBound;
-                            if ((lb.ToString().Contains(".")) || (sv.ToString().Contains(".")) || (ub.ToString().Contains(".")))
+                            if ((lb.ToString(CultureInfo.InvariantCulture).Contains(".")) || (sv.ToString(CultureInfo.InvariantCulture).Contains(".")) || (ub.ToString(CultureInfo.InvariantCulture).Contains(".")))
                             {
                                 string errMsg = CServiceManager.Instance.ApplicationResourceReader.GetString("", "PGWOptControl.IntegerError");
                                 MessageBox.Show(errMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
