@@ -764,8 +764,8 @@ namespace ELDENIA.Arena.UI.Visualization
                     // TypeAsText that the grid shows.
                     if(var.TypeAsString == "Integer")
                     {
-                        // A bound whose invariant text has a "." counts as non-integer. For example, 2.5
-                        // prints as "2.5" and fails, while 3.0 prints as "3" and passes.
+                        // A bound whose invariant text has a "." counts as non-integer. For
+                        // example, 2.5 prints as "2.5" and fails, while 3.0 prints as "3" and passes.
                         isContain = var.CheckBounds(var.LowerBound, var.SuggestedValue, var.UpperBound, var.DiscreteStepSize);
                         if(isContain == false)
                         {
